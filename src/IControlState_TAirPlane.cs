@@ -1,0 +1,6 @@
+public interface IControlState_TAirPlane {
+	/// <summary>
+	/// Exposes only a read-only blockedness value.
+	/// </summary>
+	float Blockedness { get; }
+}
