@@ -749,7 +749,7 @@ public class AppMaster : MonoBehaviour {
 		
 		// This covers levels 0 up to levelNumber minus one. Every collectable is added as viewed.
 		for (int i = 0; i < levelNumber; i++) {
-			Collectable[] collectables = eSectionData.GetCollectablesForLevel (i);
+			List<Collectable> collectables = eSectionData.GetCollectablesForLevel (i);
 			foreach (Collectable c in collectables) {
 				AddCollectable (c, true);
 				if (haveSeen) {

@@ -48,7 +48,7 @@ public abstract class AvatarAction_WithDuration : AvatarAction
         AudioClip clip = null;
 
         // Each lookup retries with "DK" when the current language has no clip.
-        if (state.textSheet == AppSettings.TextReferenceType.STORY_GLOBAL && appMaster.settings.dialogueAudio != null && SceneController.Instance.dialogueTextDataBase != null)
+        if (state.textSheet == AppSettings.TextReferenceType.DIALOGUE && appMaster.settings.dialogueAudio != null && SceneController.Instance.dialogueTextDataBase != null)
         {
             clip = appMaster.settings.dialogueAudio.GetClipFromScene(SceneController.Instance.dialogueTextDataBase, appMaster.Language, state.textID);
             if (clip == null)

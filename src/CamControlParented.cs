@@ -572,7 +572,7 @@ public class CamControlParented : MonoBehaviour {
         Vector3 TrotPosInCamSpaceFlat = new Vector3(trotPosInCamSpace.x, 0, trotPosInCamSpace.z);
         Vector3 trotDirInCamSpaceFlat = TrotPosInCamSpaceFlat.normalized;
         float camMoveSpeed = 0.0f;
-        if (this.tConScript.TState == TState.TPlayer) {
+        if (this.tConScript.TState == TStateType.ROLLING) {
             // Character ahead of the camera plane: pull speed grows with distance ahead plus a
             // blocked bonus; behind it, speedBackupRolling applies instead.
             if (TrotPosInCamSpaceFlat.z > 0) {
@@ -586,7 +586,7 @@ public class CamControlParented : MonoBehaviour {
         } else {
             camMoveSpeed = trotPosInCamSpace.magnitude * this.camSettings.speedForwardRolling;
         }
-        float leftLookButRightMoveCorr = this.tConScript.TState == TState.TPlayer ? camMoveSpeed * deltaTimeUsed : camMoveSpeed * deltaTimeUsed;
+        float leftLookButRightMoveCorr = this.tConScript.TState == TStateType.ROLLING ? camMoveSpeed * deltaTimeUsed : camMoveSpeed * deltaTimeUsed;
         // smoothly adjust my position to maintain an equal distance to camera in order to avoid clipping
         float adaptHorFactPerSec = deltaTimeUsed * 1f;
         // Lerp clamps its factor at 1, so high speed times step snaps straight onto the character.

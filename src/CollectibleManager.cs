@@ -62,7 +62,7 @@ public class CollectibleManager : MonoBehaviour {
 		InteractiveObject_AutoPickup[] autoPickUps = GetComponentsInChildren<InteractiveObject_AutoPickup>(true);
 		foreach(InteractiveObject_AutoPickup pickUp in autoPickUps)
 		{
-			if(pickUp.autoPickupType == InteractiveObject_AutoPickup.TYPES.CORE)
+			if(pickUp.autoPickupType == InteractiveObject_AutoPickup.AutoPickupType.FERRITCORE)
 			{
 				retVal.Add(pickUp);
 			}

@@ -27,7 +27,7 @@ public class GrenadeTrigger : MonoBehaviour {
       var ray = scene.camControl.cam.ScreenPointToRay(Input.mousePosition);
       RaycastHit hit;
       // Hits only this pickup's own collider, within 20 units.
-      if (t.TState == TController.CurState.STILL && col.Raycast(ray, out hit, 20f)) {
+      if (t.TState == TStateType.STANDING && col.Raycast(ray, out hit, 20f)) {
         t.GoToThrowState(Instantiate(throwPrefab), transform.forward);
       }
     }

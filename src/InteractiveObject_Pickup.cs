@@ -470,7 +470,7 @@ public class InteractiveObject_Pickup : InteractiveObject
     {
 
         var ss = collectableLink.partOfStorySet;
-        if (ss.storySetType == StorySet.StorySetType.OBJECTIVE)
+        if (ss.storySetType == StorySetType.NORMAL)
         {
             int found = 0;
             foreach (Collectable c in ss.collectables)

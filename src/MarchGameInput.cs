@@ -383,16 +383,10 @@ public class MarchGameInput : MonoBehaviour {
 		PlatformInfo.Platform platform = PlatformInfo.ActivePlatform;
 
 		switch (platform) {
-		case PlatformInfo.Platform.AppleTV:
-			break;
-
-		case PlatformInfo.Platform.iOS:
+		case PlatformInfo.Platform.IOS:
 			break;
 
 		case PlatformInfo.Platform.Android:
-			break;
-
-		case PlatformInfo.Platform.OSX:
 			break;
 
 		// Only PC has extra graphics to toggle.

@@ -1303,7 +1303,7 @@ public class MenuBar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
 		return Vector2.zero;
 	}
 
-	public void ShowMenuButton(MenuButtonType menuButton, bool show, bool instant, bool changeState = true) {
+	public void ShowMenuButton(MenuButtonType menuButton, bool show = true, bool instant = false, bool changeState = true) {
 		if (show) {
 			if (instant) {
 				ShowButtonInstant(GetMenuButtonGameObject(menuButton), GetMenuButtonAnchor(menuButton), true);

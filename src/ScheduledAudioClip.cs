@@ -63,8 +63,8 @@ public class ScheduledAudioClip {
 	/// <param name="clip">Clip.</param>
 	/// <param name="playTimeFromNow">Play time from now - if -1 plays immediately</param>
 	/// <param name="volume">Volume.</param>
-	public ScheduledAudioClip(AudioClip clip, double playTimeFromNow, float volume, bool adjustToLatency,
-		bool clampToZero)
+	public ScheduledAudioClip(AudioClip clip, double playTimeFromNow, float volume, bool adjustToLatency = true,
+		bool clampToZero = true)
 	{
 		_clip = clip;
 		

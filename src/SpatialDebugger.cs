@@ -154,7 +154,7 @@ public class SpatialDebugView{
 		registeredCustomDebugs.Clear();
 	}
 	
-	public void MakeDebugArrow(Color col, Vector3 startPos, Vector3 endPos, string label){	
+	public void MakeDebugArrow(Color col, Vector3 startPos, Vector3 endPos, string label = ""){	
 		registeredCustomDebugs.Add(new CustomDebugArrow(col, startPos, endPos, label));
 	}
 	public void MakeDebugPoint(Color col, Vector3 position,float size, string label){	

@@ -103,7 +103,7 @@ public abstract class SpeechBubbleProducer : MonoBehaviour, WELVANIX_GUIElement
 		sC.PuppetMasterInstance.RegisterPuppetControllerShowing(this);
 	}
 	
-	public void Deactivate(AvatarAction avAcToDeactivate)
+	public void Deactivate(AvatarAction avAcToDeactivate = null)
 	{
 		// Passing null removes all current actions.
 		if(avAcToDeactivate == null)

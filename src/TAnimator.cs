@@ -131,7 +131,7 @@ public class TAnimator : MonoBehaviour
 	/// <summary>
 	/// Plays a WELVANIXAnimation
 	/// </summary>
-    public void PlayWELVANIXAnimation(WELVANIXAnimation cTSA, float fadeLength, WELVANIXAnimation nextAnim, bool playsound = true, PlayMode playMode = PlayMode.StopSameLayer)
+    public void PlayWELVANIXAnimation(WELVANIXAnimation cTSA, float fadeLength = 0f, WELVANIXAnimation nextAnim = null, bool playsound = true, PlayMode playMode = PlayMode.StopSameLayer)
     {
         PlayWELVANIXAnimation(cTSA, fadeLength, nextAnim, playsound,true, playMode);
     }

@@ -538,7 +538,7 @@ public class UiView_Collectable : UiView
 		closeButtonButton.onClick.AddListener(() =>  
 		                           {
 			//close within menubar instead
-			mBar.CloseUiView(mBar.collectableActiveObj, view: mBar.collectableView);
+			mBar.CloseUiView(mBar.collectableActiveObj, null, mBar.collectableView);
 		});
 		// selectables gains one entry per build and is never cleared in this class.
 		selectables.Add(closeButtonButton);

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UI;
 using BackToMyself.Analytics;
 
-public enum MenuViewType { PROFILES, SETTINGS, CREDITS }
 public class UiView_Settings : UiView
 {
     public UiDraging drag;

@@ -151,7 +151,7 @@ public class UiView_WorldMap : UiView {
 	/// </summary>
 	protected override void OnCloseView ()
 	{
-		mBar.eventLogView = null;
+		mBar.worldMapView = null;
 		gameObject.SetActive (false);
 		Destroy (gameObject);
 	}

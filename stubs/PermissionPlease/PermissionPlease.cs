@@ -1,0 +1,27 @@
+// Small working replacement for the "Permission Please" Android plug-in: the device's permission dialog answers what Answer is set to.
+using System;
+using UnityEngine;
+
+namespace Plugins.Android.PermissionPlease
+{
+	public class PermissionPlease : MonoBehaviour
+	{
+		public enum AndroidPermission
+		{
+			READ_EXTERNAL_STORAGE
+		}
+
+		/// <summary>
+		/// What the user answers in the permission dialog (set by a test or the start); refused by default.
+		/// </summary>
+		public static bool Answer = false;
+
+		public static void GrantPermission(AndroidPermission permission, Action<bool> requestCallback = null, bool enableLogging = false)
+		{
+			if (enableLogging)
+				Debug.Log("PermissionPlease: " + permission + " " + (Answer ? "granted" : "refused"));
+			if (requestCallback != null)
+				requestCallback(Answer);
+		}
+	}
+}

@@ -1,0 +1,337 @@
+// Stand-in for Unity (UnityEngine): physics — Rigidbody, the colliders, Collision, ContactPoint, RaycastHit and Physics; values are kept, casts hit nothing.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum ForceMode
+	{
+		Force = 0,
+		Impulse = 1,
+		VelocityChange = 2,
+		Acceleration = 5
+	}
+
+	public enum CollisionDetectionMode
+	{
+		Discrete = 0,
+		Continuous = 1,
+		ContinuousDynamic = 2
+	}
+
+	[Flags]
+	public enum RigidbodyConstraints
+	{
+		None = 0,
+		FreezePositionX = 2,
+		FreezePositionY = 4,
+		FreezePositionZ = 8,
+		FreezeRotationX = 16,
+		FreezeRotationY = 32,
+		FreezeRotationZ = 64,
+		FreezePosition = 14,
+		FreezeRotation = 112,
+		FreezeAll = 126
+	}
+
+	public sealed class Rigidbody : Component
+	{
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
+		public bool isKinematic { get; set; }
+		public bool useGravity { get; set; } = true;
+		public float mass { get; set; } = 1f;
+		public float drag { get; set; }
+		public float angularDrag { get; set; } = 0.05f;
+		public float sleepThreshold { get; set; } = 0.005f;
+		public RigidbodyConstraints constraints { get; set; }
+		public CollisionDetectionMode collisionDetectionMode { get; set; }
+
+		public Vector3 position
+		{
+			get { return transform.position; }
+			set { transform.position = value; }
+		}
+
+		public Quaternion rotation
+		{
+			get { return transform.rotation; }
+			set { transform.rotation = value; }
+		}
+
+		// No simulation runs: a force changes the velocity as one fixed step would.
+		public void AddForce(Vector3 force)
+		{
+			AddForce(force, ForceMode.Force);
+		}
+
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			if (isKinematic)
+				return;
+			switch (mode)
+			{
+				case ForceMode.Force:
+					velocity += force * Time.fixedDeltaTime / mass;
+					break;
+				case ForceMode.Acceleration:
+					velocity += force * Time.fixedDeltaTime;
+					break;
+				case ForceMode.Impulse:
+					velocity += force / mass;
+					break;
+				default:
+					velocity += force;
+					break;
+			}
+		}
+
+		public void MovePosition(Vector3 position)
+		{
+			transform.position = position;
+		}
+
+		public void WakeUp()
+		{
+		}
+	}
+
+	public class Collider : Component
+	{
+		private bool m_Enabled = true;
+
+		public bool enabled
+		{
+			get { return m_Enabled; }
+			set { m_Enabled = value; }
+		}
+
+		public bool isTrigger { get; set; }
+
+		public Rigidbody attachedRigidbody
+		{
+			get { return GetComponentInParent<Rigidbody>(); }
+		}
+
+		public virtual Bounds bounds
+		{
+			get { return new Bounds(transform.position, Vector3.zero); }
+		}
+
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+	}
+
+	public sealed class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 scale = transform.lossyScale;
+				return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, new Vector3(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z))));
+			}
+		}
+	}
+
+	public sealed class SphereCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 scale = transform.lossyScale;
+				float size = 2f * radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Max(Mathf.Abs(scale.y), Mathf.Abs(scale.z)));
+				return new Bounds(transform.TransformPoint(center), new Vector3(size, size, size));
+			}
+		}
+	}
+
+	public sealed class CapsuleCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+		public float height { get; set; } = 2f;
+
+		// Upright along the local y axis, as Unity's default direction.
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 scale = transform.lossyScale;
+				float across = 2f * radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.z));
+				float up = Mathf.Max(height * Mathf.Abs(scale.y), across);
+				return new Bounds(transform.TransformPoint(center), new Vector3(across, up, across));
+			}
+		}
+	}
+
+	public sealed class MeshCollider : Collider
+	{
+		public Mesh sharedMesh { get; set; }
+		public bool convex { get; set; }
+	}
+
+	public struct ContactPoint
+	{
+		internal Vector3 m_Point;
+		internal Vector3 m_Normal;
+
+		public Vector3 point
+		{
+			get { return m_Point; }
+		}
+
+		public Vector3 normal
+		{
+			get { return m_Normal; }
+		}
+	}
+
+	public class Collision
+	{
+		internal Collider m_Collider;
+		internal Vector3 m_RelativeVelocity;
+		internal ContactPoint[] m_Contacts = new ContactPoint[0];
+
+		public Collider collider
+		{
+			get { return m_Collider; }
+		}
+
+		public GameObject gameObject
+		{
+			get { return m_Collider != null ? m_Collider.gameObject : null; }
+		}
+
+		public Transform transform
+		{
+			get { return m_Collider != null ? m_Collider.transform : null; }
+		}
+
+		public Rigidbody rigidbody
+		{
+			get { return m_Collider != null ? m_Collider.attachedRigidbody : null; }
+		}
+
+		public Vector3 relativeVelocity
+		{
+			get { return m_RelativeVelocity; }
+		}
+
+		public ContactPoint[] contacts
+		{
+			get { return m_Contacts; }
+		}
+	}
+
+	public struct RaycastHit
+	{
+		internal Collider m_Collider;
+
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+
+		public Collider collider
+		{
+			get { return m_Collider; }
+		}
+
+		public Transform transform
+		{
+			get { return m_Collider != null ? m_Collider.transform : null; }
+		}
+
+		public Rigidbody rigidbody
+		{
+			get { return m_Collider != null ? m_Collider.attachedRigidbody : null; }
+		}
+	}
+
+	public static class Physics
+	{
+		public const int DefaultRaycastLayers = -5;
+
+		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return false;
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+
+		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return false;
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return new RaycastHit[0];
+		}
+
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return new RaycastHit[0];
+		}
+
+		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+
+		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+
+		public static int SphereCastNonAlloc(Ray ray, float radius, RaycastHit[] results, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return 0;
+		}
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1)
+		{
+			return new Collider[0];
+		}
+
+		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers)
+		{
+			return false;
+		}
+
+		private static HashSet<KeyValuePair<Collider, Collider>> ignored = new HashSet<KeyValuePair<Collider, Collider>>();
+
+		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
+		{
+			KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(collider1, collider2);
+			if (ignore)
+				ignored.Add(pair);
+			else
+				ignored.Remove(pair);
+		}
+	}
+}

@@ -1,0 +1,407 @@
+// Stand-in for Unity (UnityEngine): the immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin, GUIContent, Event); nothing is drawn and no control is ever pressed.
+using System;
+
+namespace UnityEngine
+{
+	public enum EventType
+	{
+		MouseDown = 0,
+		MouseUp = 1,
+		MouseMove = 2,
+		MouseDrag = 3,
+		KeyDown = 4,
+		KeyUp = 5,
+		ScrollWheel = 6,
+		Repaint = 7,
+		Layout = 8,
+		Used = 12
+	}
+
+	public sealed class Event
+	{
+		private static Event s_Current;
+
+		public EventType type { get; set; } = EventType.Layout;
+		public Vector2 mousePosition { get; set; }
+
+		// The GUI never runs, so the current event is always a layout pass.
+		public static Event current
+		{
+			get
+			{
+				if (s_Current == null)
+					s_Current = new Event();
+				return s_Current;
+			}
+			set { s_Current = value; }
+		}
+
+		public void Use()
+		{
+			type = EventType.Used;
+		}
+	}
+
+	[Serializable]
+	public class RectOffset
+	{
+		public int left;
+		public int right;
+		public int top;
+		public int bottom;
+
+		public RectOffset()
+		{
+		}
+
+		public RectOffset(int left, int right, int top, int bottom)
+		{
+			this.left = left;
+			this.right = right;
+			this.top = top;
+			this.bottom = bottom;
+		}
+	}
+
+	[Serializable]
+	public class GUIStyleState
+	{
+		public Texture2D background;
+		public Color textColor = Color.black;
+	}
+
+	[Serializable]
+	public class GUIStyle
+	{
+		public GUIStyleState normal = new GUIStyleState();
+		public GUIStyleState hover = new GUIStyleState();
+		public GUIStyleState active = new GUIStyleState();
+		public RectOffset border = new RectOffset();
+		public string name = "";
+
+		public GUIStyle()
+		{
+		}
+
+		public GUIStyle(GUIStyle other)
+		{
+			name = other.name;
+			normal = other.normal;
+			hover = other.hover;
+			active = other.active;
+			fontSize = other.fontSize;
+			alignment = other.alignment;
+			wordWrap = other.wordWrap;
+			font = other.font;
+			border = new RectOffset(other.border.left, other.border.right, other.border.top, other.border.bottom);
+			fixedWidth = other.fixedWidth;
+			fixedHeight = other.fixedHeight;
+		}
+
+		public Font font { get; set; }
+		public int fontSize { get; set; }
+		public TextAnchor alignment { get; set; }
+		public bool wordWrap { get; set; }
+		public float fixedWidth { get; set; }
+		public float fixedHeight { get; set; }
+
+		private float CharWidth
+		{
+			get { return (fontSize > 0 ? fontSize : 13) * 0.5f; }
+		}
+
+		private float LineHeight
+		{
+			get { return fontSize > 0 ? fontSize : 13; }
+		}
+
+		// Laid out as the text generator does: fixed-width cells of half the font size.
+		public Vector2 CalcSize(GUIContent content)
+		{
+			string text = content != null && content.text != null ? content.text : "";
+			string[] lines = text.Split('\n');
+			int longest = 0;
+			foreach (string line in lines)
+				longest = Math.Max(longest, line.Length);
+			return new Vector2(longest * CharWidth, lines.Length * LineHeight);
+		}
+
+		public float CalcHeight(GUIContent content, float width)
+		{
+			string text = content != null && content.text != null ? content.text : "";
+			if (!wordWrap || width <= 0f)
+				return CalcSize(content).y;
+			int perLine = Math.Max(1, (int)(width / CharWidth));
+			int lines = 0;
+			foreach (string line in text.Split('\n'))
+				lines += Math.Max(1, (line.Length + perLine - 1) / perLine);
+			return lines * LineHeight;
+		}
+	}
+
+	public sealed class GUISkin : ScriptableObject
+	{
+		public GUIStyle label = new GUIStyle();
+		public GUIStyle box = new GUIStyle();
+		public GUIStyle button = new GUIStyle();
+		public GUIStyle toggle = new GUIStyle();
+		public GUIStyle verticalScrollbar = new GUIStyle();
+		public GUIStyle verticalScrollbarThumb = new GUIStyle();
+		public GUIStyle horizontalSlider = new GUIStyle();
+		public GUIStyle horizontalSliderThumb = new GUIStyle();
+	}
+
+	public class GUIContent
+	{
+		public string text = "";
+		public string tooltip = "";
+		public Texture image;
+
+		public GUIContent()
+		{
+		}
+
+		public GUIContent(string text)
+		{
+			this.text = text;
+		}
+
+		public GUIContent(string text, string tooltip)
+		{
+			this.text = text;
+			this.tooltip = tooltip;
+		}
+
+		public static GUIContent none
+		{
+			get { return new GUIContent(""); }
+		}
+	}
+
+	public sealed class GUILayoutOption
+	{
+		internal GUILayoutOption()
+		{
+		}
+	}
+
+	public static class GUI
+	{
+		private static GUISkin s_Skin;
+
+		public delegate void WindowFunction(int id);
+
+		public static GUISkin skin
+		{
+			get
+			{
+				if (s_Skin == null)
+					s_Skin = ScriptableObject.CreateInstance<GUISkin>();
+				return s_Skin;
+			}
+			set { s_Skin = value; }
+		}
+
+		public static Color color { get; set; } = Color.white;
+		public static Color contentColor { get; set; } = Color.white;
+		public static Color backgroundColor { get; set; } = Color.white;
+		public static bool enabled { get; set; } = true;
+		public static int depth { get; set; }
+		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+
+		public static void Label(Rect position, string text)
+		{
+		}
+
+		public static void Label(Rect position, string text, GUIStyle style)
+		{
+		}
+
+		public static void Label(Rect position, GUIContent content, GUIStyle style)
+		{
+		}
+
+		public static void Label(Rect position, Texture image, GUIStyle style)
+		{
+		}
+
+		public static void Box(Rect position, string text)
+		{
+		}
+
+		public static bool Button(Rect position, string text)
+		{
+			return false;
+		}
+
+		public static bool Button(Rect position, Texture image)
+		{
+			return false;
+		}
+
+		public static bool Button(Rect position, string text, GUIStyle style)
+		{
+			return false;
+		}
+
+		public static bool Button(Rect position, Texture image, GUIStyle style)
+		{
+			return false;
+		}
+
+		public static bool Button(Rect position, GUIContent content, GUIStyle style)
+		{
+			return false;
+		}
+
+		public static void DrawTexture(Rect position, Texture image)
+		{
+		}
+
+		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords)
+		{
+		}
+
+		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb)
+		{
+			return value;
+		}
+
+		public static void BeginGroup(Rect position)
+		{
+		}
+
+		public static void EndGroup()
+		{
+		}
+
+		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
+		{
+			return scrollPosition;
+		}
+
+		public static void EndScrollView()
+		{
+		}
+
+		public static void DragWindow()
+		{
+		}
+
+		public static void DragWindow(Rect position)
+		{
+		}
+	}
+
+	public static class GUILayout
+	{
+		private static readonly GUILayoutOption option = new GUILayoutOption();
+
+		public static GUILayoutOption Width(float width)
+		{
+			return option;
+		}
+
+		public static GUILayoutOption Height(float height)
+		{
+			return option;
+		}
+
+		public static GUILayoutOption ExpandWidth(bool expand)
+		{
+			return option;
+		}
+
+		public static void Label(string text, params GUILayoutOption[] options)
+		{
+		}
+
+		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options)
+		{
+		}
+
+		public static void Box(string text, params GUILayoutOption[] options)
+		{
+		}
+
+		public static void Box(Texture image, params GUILayoutOption[] options)
+		{
+		}
+
+		public static void Label(GUIContent content, params GUILayoutOption[] options)
+		{
+		}
+
+		public static bool Button(string text, params GUILayoutOption[] options)
+		{
+			return false;
+		}
+
+		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options)
+		{
+			return false;
+		}
+
+		public static bool Button(GUIContent content, params GUILayoutOption[] options)
+		{
+			return false;
+		}
+
+		public static bool Toggle(bool value, GUIContent content, params GUILayoutOption[] options)
+		{
+			return value;
+		}
+
+		public static bool Toggle(bool value, string text, params GUILayoutOption[] options)
+		{
+			return value;
+		}
+
+		public static void BeginHorizontal(params GUILayoutOption[] options)
+		{
+		}
+
+		public static void EndHorizontal()
+		{
+		}
+
+		public static void BeginVertical(params GUILayoutOption[] options)
+		{
+		}
+
+		public static void EndVertical()
+		{
+		}
+
+		public static void BeginArea(Rect screenRect)
+		{
+		}
+
+		public static void EndArea()
+		{
+		}
+
+		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
+		{
+			return scrollPosition;
+		}
+
+		public static void EndScrollView()
+		{
+		}
+
+		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options)
+		{
+			return screenRect;
+		}
+	}
+
+	public static class GUILayoutUtility
+	{
+		// Nothing is laid out: the last control takes no room.
+		public static Rect GetLastRect()
+		{
+			return new Rect(0f, 0f, 1f, 1f);
+		}
+	}
+}

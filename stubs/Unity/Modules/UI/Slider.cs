@@ -1,0 +1,194 @@
+// Stand-in for Unity (UnityEngine.UI): Slider, InputField and Dropdown; setting a value fires its event as in Unity.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+	public class Slider : Selectable
+	{
+		[Serializable]
+		public class SliderEvent : UnityEvent<float>
+		{
+		}
+
+		private float m_MinValue;
+		private float m_MaxValue = 1f;
+		private bool m_WholeNumbers;
+		protected float m_Value;
+
+		public SliderEvent onValueChanged = new SliderEvent();
+
+		public float minValue
+		{
+			get { return m_MinValue; }
+			set
+			{
+				m_MinValue = value;
+				Set(m_Value, false);
+			}
+		}
+
+		public float maxValue
+		{
+			get { return m_MaxValue; }
+			set
+			{
+				m_MaxValue = value;
+				Set(m_Value, false);
+			}
+		}
+
+		public bool wholeNumbers
+		{
+			get { return m_WholeNumbers; }
+			set
+			{
+				m_WholeNumbers = value;
+				Set(m_Value, false);
+			}
+		}
+
+		public virtual float value
+		{
+			get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+			set { Set(value, true); }
+		}
+
+		protected virtual void Set(float input, bool sendCallback)
+		{
+			float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+			if (m_WholeNumbers)
+				newValue = Mathf.Round(newValue);
+			if (m_Value == newValue)
+				return;
+			m_Value = newValue;
+			if (sendCallback)
+				onValueChanged.Invoke(newValue);
+		}
+	}
+
+	public class InputField : Selectable
+	{
+		[Serializable]
+		public class OnChangeEvent : UnityEvent<string>
+		{
+		}
+
+		[Serializable]
+		public class SubmitEvent : UnityEvent<string>
+		{
+		}
+
+		protected string m_Text = "";
+		private int m_CharacterLimit;
+
+		public Text textComponent;
+
+		public OnChangeEvent onValueChanged = new OnChangeEvent();
+
+		public SubmitEvent onEndEdit = new SubmitEvent();
+
+		public int characterLimit
+		{
+			get { return m_CharacterLimit; }
+			set
+			{
+				m_CharacterLimit = Math.Max(0, value);
+				text = m_Text;
+			}
+		}
+
+		public string text
+		{
+			get { return m_Text; }
+			set
+			{
+				string v = value == null ? "" : value;
+				if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit)
+					v = v.Substring(0, m_CharacterLimit);
+				if (m_Text == v)
+					return;
+				m_Text = v;
+				if (textComponent != null)
+					textComponent.text = v;
+				onValueChanged.Invoke(v);
+			}
+		}
+	}
+
+	public class Dropdown : Selectable
+	{
+		[Serializable]
+		public class DropdownEvent : UnityEvent<int>
+		{
+		}
+
+		[Serializable]
+		public class OptionData
+		{
+			public OptionData()
+			{
+			}
+
+			public OptionData(string text)
+			{
+				this.text = text;
+			}
+
+			public string text { get; set; }
+		}
+
+		private List<OptionData> m_Options = new List<OptionData>();
+		private int m_Value;
+
+		public Text captionText;
+
+		public DropdownEvent onValueChanged = new DropdownEvent();
+
+		public List<OptionData> options
+		{
+			get { return m_Options; }
+			set
+			{
+				m_Options = value;
+				RefreshShownValue();
+			}
+		}
+
+		public int value
+		{
+			get { return m_Value; }
+			set
+			{
+				if (m_Options.Count == 0)
+					return;
+				int v = Mathf.Clamp(value, 0, m_Options.Count - 1);
+				if (v == m_Value)
+					return;
+				m_Value = v;
+				RefreshShownValue();
+				onValueChanged.Invoke(m_Value);
+			}
+		}
+
+		public void RefreshShownValue()
+		{
+			if (captionText != null)
+				captionText.text = m_Options.Count > 0 && m_Value < m_Options.Count ? m_Options[m_Value].text : "";
+		}
+
+		public void AddOptions(List<OptionData> options)
+		{
+			m_Options.AddRange(options);
+			RefreshShownValue();
+		}
+
+		public void ClearOptions()
+		{
+			m_Options.Clear();
+			m_Value = 0;
+			RefreshShownValue();
+		}
+	}
+}

@@ -1,0 +1,24 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+// Base of the tests that run the game: a fresh player loop, and saves in a temporary folder of the test's own.
+public abstract class GameTest : IDisposable
+{
+	protected readonly string dataPath;
+
+	protected GameTest()
+	{
+		PlayerLoop.Reset();
+		dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dataPath);
+		Application.persistentDataPath = dataPath;
+		FileBasedPrefs.SaveDataPath = dataPath;
+	}
+
+	public virtual void Dispose()
+	{
+		PlayerLoop.Reset();
+		try { Directory.Delete(dataPath, true); } catch (IOException) { }
+	}
+}
