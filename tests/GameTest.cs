@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 // Base of the tests that run the game: a fresh player loop, and saves in a temporary folder of the test's own.
@@ -14,6 +15,8 @@ public abstract class GameTest : IDisposable
 		Directory.CreateDirectory(dataPath);
 		Application.persistentDataPath = dataPath;
 		FileBasedPrefs.SaveDataPath = dataPath;
+		// Each test is a fresh start of the game: AppMaster may be created again.
+		typeof(AppMaster).GetField("appMasterFoundOnce", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 	}
 
 	public virtual void Dispose()
