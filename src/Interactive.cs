@@ -381,8 +381,10 @@ public class InSceneMoviePlayer : MonoBehaviour {
 		if (moviePlayer != null)
 			moviePlayer.TearDown();
 		
-		if (movie != null)
+		if (movie != null) {
+			moviePlayer = new VideoPlayerMoviePlayer();
 			moviePlayer.Initialize(this);
+		}
 	}
 	void Update() {
 		if (moviePlayer != null) {

@@ -211,6 +211,10 @@ public class SceneController : MonoBehaviour {
 		if (currentLevel != null) {
 			AppMaster.Instance.MaxLevelReached = currentLevel.levelNumber;
 		}
+		// The scene's menu bar is built once the scene's objects are set up.
+		if (uiMenu != null) {
+			uiMenu.BuildMenuBar ();
+		}
 		StartCoroutine (RestoreProgressWhenSceneIsReady ());
 	}
 

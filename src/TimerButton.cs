@@ -38,7 +38,7 @@ public class TimerButton : MonoBehaviour
 		PlatformInfo.Platform activePlatform = PlatformInfo.ActivePlatform;
 		if(activePlatform == PlatformInfo.Platform.PC)
 			pcGraphic.SetActive(active);
-		pushEffectImage = PushEffect.gameObject.GetComponentInChildren<Image>();
+		pushEffectImage = PushEffect.gameObject.GetComponentInChildren<Image>(true);
 		PushEffect.gameObject.SetActive(active);
 		Parent.gameObject.SetActive(active);
 		pushEffectImage.enabled = (activePlatform != PlatformInfo.Platform.PC);

@@ -2,12 +2,15 @@
 // then runs the stand-in's player loop; each line typed on standard input is a key press (its KeyCode name).
 using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class Program
 {
 	public static void Main()
 	{
+		// The build's scene list, in the order the game's SceneNames asset records it.
+		SceneManager.buildScenes = ReadSceneNames.Instance.realSceneNames.ToArray();
 		GameObject loaderObject = new GameObject("SceneLoader");
 		loaderObject.SetActive(false);
 		SceneLoader loader = loaderObject.AddComponent<SceneLoader>();

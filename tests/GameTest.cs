@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 // Base of the tests that run the game: a fresh player loop, and saves in a temporary folder of the test's own.
 public abstract class GameTest : IDisposable
@@ -11,6 +12,8 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		PlayerLoop.Reset();
+		Application.platform = RuntimePlatform.WindowsPlayer;
+		SceneManager.buildScenes = ReadSceneNames.Instance.realSceneNames.ToArray();
 		dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dataPath);
 		Application.persistentDataPath = dataPath;

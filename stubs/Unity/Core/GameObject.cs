@@ -133,6 +133,8 @@ namespace UnityEngine
 			if (componentType == typeof(Transform))
 				return m_Transform;
 			Component c = (Component)Activator.CreateInstance(componentType, true);
+			// As Unity's serializer leaves a new component: no null string, array, list or serializable class field.
+			SerializedFields.FillNulls(c, 0);
 			AttachComponent(c);
 			return c;
 		}

@@ -29,7 +29,7 @@ namespace UnityEngine
 				SendQuit();
 		}
 
-		// Advances one frame of 1/60 s.
+		// Advances one frame of 1/60 s. OnGUI runs once a frame, after the cameras render.
 		public static void Frame()
 		{
 			s_InFrame = true;
@@ -58,6 +58,7 @@ namespace UnityEngine
 				Coroutines.RunFrame();
 				Broadcast("LateUpdate");
 				RenderCameras();
+				Broadcast("OnGUI");
 				Coroutines.RunEndOfFrame();
 				ProcessDestroys();
 				SceneManagement.SceneManager.ProcessPending();

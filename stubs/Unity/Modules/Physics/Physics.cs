@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine): physics — Rigidbody, the colliders, Collision, ContactPoint, RaycastHit and Physics; values are kept, casts hit nothing.
+// Stand-in for Unity (UnityEngine): physics — Rigidbody, the colliders, Collision, ContactPoint, RaycastHit and Physics; values are kept; RaycastAll, Collider.Raycast and Physics.Raycast (box colliders) hit, the other casts hit nothing.
 using System;
 using System.Collections.Generic;
 
@@ -118,10 +118,41 @@ namespace UnityEngine
 			get { return new Bounds(transform.position, Vector3.zero); }
 		}
 
+		// Tests the ray against this one collider's bounds (slab test).
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = new RaycastHit();
-			return false;
+			if (!enabled || !gameObject.activeInHierarchy)
+				return false;
+			Bounds b = bounds;
+			float near = 0f, far = maxDistance;
+			int nearAxis = -1;
+			for (int i = 0; i < 3; i++) {
+				float o = ray.origin[i], d = ray.direction[i], min = b.min[i], max = b.max[i];
+				if (Mathf.Abs(d) < 1e-8f) {
+					if (o < min || o > max)
+						return false;
+					continue;
+				}
+				float t1 = (min - o) / d, t2 = (max - o) / d;
+				if (t1 > t2) {
+					float s = t1;
+					t1 = t2;
+					t2 = s;
+				}
+				if (t1 > near) {
+					near = t1;
+					nearAxis = i;
+				}
+				far = Mathf.Min(far, t2);
+				if (near > far)
+					return false;
+			}
+			Vector3 normal = Vector3.zero;
+			if (nearAxis >= 0)
+				normal[nearAxis] = ray.direction[nearAxis] > 0f ? -1f : 1f;
+			hitInfo = new RaycastHit { m_Collider = this, point = ray.GetPoint(near), normal = normal, distance = near };
+			return true;
 		}
 	}
 
@@ -179,6 +210,18 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh { get; set; }
 		public bool convex { get; set; }
+
+		public override Bounds bounds
+		{
+			get
+			{
+				if (sharedMesh == null)
+					return base.bounds;
+				Bounds local = sharedMesh.bounds;
+				Vector3 scale = transform.lossyScale;
+				return new Bounds(transform.TransformPoint(local.center), Vector3.Scale(local.size, new Vector3(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z))));
+			}
+		}
 	}
 
 	public struct ContactPoint
@@ -271,8 +314,7 @@ namespace UnityEngine
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
-			hitInfo = new RaycastHit();
-			return false;
+			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
 		}
 
 		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
@@ -280,15 +322,68 @@ namespace UnityEngine
 			return false;
 		}
 
+		// The nearest enabled box collider of an active object on a layer of the mask, its box taken in its own
+		// (turned and scaled) space.
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			hitInfo = new RaycastHit();
-			return false;
+			bool hit = false;
+			foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+			{
+				if (!box.enabled || ((1 << box.gameObject.layer) & layerMask) == 0)
+					continue;
+				Vector3 o = box.transform.InverseTransformPoint(ray.origin) - box.center;
+				Vector3 d = box.transform.InverseTransformPoint(ray.origin + ray.direction) - box.transform.InverseTransformPoint(ray.origin);
+				float near = 0f, far = maxDistance;
+				for (int i = 0; i < 3 && near <= far; i++)
+				{
+					float half = box.size[i] * 0.5f;
+					if (Mathf.Abs(d[i]) < 1e-8f)
+					{
+						if (o[i] < -half || o[i] > half)
+							far = -1f;
+						continue;
+					}
+					float t1 = (-half - o[i]) / d[i], t2 = (half - o[i]) / d[i];
+					near = Mathf.Max(near, Mathf.Min(t1, t2));
+					far = Mathf.Min(far, Mathf.Max(t1, t2));
+				}
+				if (near > far || (hit && near >= hitInfo.distance))
+					continue;
+				hit = true;
+				hitInfo = new RaycastHit { m_Collider = box, distance = near, point = ray.origin + ray.direction * near };
+			}
+			return hit;
 		}
 
+		// Every enabled collider of an active object on a layer of the mask whose bounds the ray crosses (the drag
+		// minigame drops its tongs on a cross with it).
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
-			return new RaycastHit[0];
+			List<RaycastHit> hits = new List<RaycastHit>();
+			Vector3 dir = direction.normalized;
+			foreach (Collider collider in Object.FindObjectsOfType<Collider>())
+			{
+				if (!collider.enabled || (layerMask & (1 << collider.gameObject.layer)) == 0)
+					continue;
+				Bounds b = collider.bounds;
+				float near = 0f, far = maxDistance;
+				for (int i = 0; i < 3 && near <= far; i++)
+				{
+					if (Mathf.Abs(dir[i]) < 1e-6f)
+					{
+						if (origin[i] < b.min[i] || origin[i] > b.max[i])
+							near = far + 1f;
+						continue;
+					}
+					float t1 = (b.min[i] - origin[i]) / dir[i], t2 = (b.max[i] - origin[i]) / dir[i];
+					near = Mathf.Max(near, Mathf.Min(t1, t2));
+					far = Mathf.Min(far, Mathf.Max(t1, t2));
+				}
+				if (near <= far)
+					hits.Add(new RaycastHit { m_Collider = collider, distance = near, point = origin + dir * near });
+			}
+			return hits.ToArray();
 		}
 
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)

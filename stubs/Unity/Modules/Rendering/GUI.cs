@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine): the immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin, GUIContent, Event); nothing is drawn and no control is ever pressed.
+// Stand-in for Unity (UnityEngine): the immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin, GUIContent, Event); nothing is drawn, a GUI.Button is pressed when the left mouse button is released over it.
 using System;
 
 namespace UnityEngine
@@ -209,6 +209,17 @@ namespace UnityEngine
 		public static int depth { get; set; }
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
+		// The mouse-up of a click inside the button: the input's position (y from the bottom) in GUI space (y from the top,
+		// through GUI.matrix).
+		private static bool Pressed(Rect position)
+		{
+			if (!enabled || !Input.GetMouseButtonUp(0))
+				return false;
+			Vector3 mouse = Input.mousePosition;
+			Vector3 point = matrix.inverse.MultiplyPoint3x4(new Vector3(mouse.x, Screen.height - mouse.y, 0f));
+			return position.Contains(new Vector2(point.x, point.y));
+		}
+
 		public static void Label(Rect position, string text)
 		{
 		}
@@ -231,27 +242,27 @@ namespace UnityEngine
 
 		public static bool Button(Rect position, string text)
 		{
-			return false;
+			return Pressed(position);
 		}
 
 		public static bool Button(Rect position, Texture image)
 		{
-			return false;
+			return Pressed(position);
 		}
 
 		public static bool Button(Rect position, string text, GUIStyle style)
 		{
-			return false;
+			return Pressed(position);
 		}
 
 		public static bool Button(Rect position, Texture image, GUIStyle style)
 		{
-			return false;
+			return Pressed(position);
 		}
 
 		public static bool Button(Rect position, GUIContent content, GUIStyle style)
 		{
-			return false;
+			return Pressed(position);
 		}
 
 		public static void DrawTexture(Rect position, Texture image)

@@ -295,15 +295,9 @@ namespace UnityEngine
 	public static class Graphics
 	{
 		// Copies the source's pixels, scaled, into the destination render texture; a material changes nothing.
+		// Nothing is drawn: a blit leaves the destination as it is.
 		public static void Blit(Texture source, RenderTexture dest)
 		{
-			if (dest == null || source == null)
-				return;
-			if (dest.pixels.Length != dest.width * dest.height)
-				dest.Create();
-			for (int y = 0; y < dest.height; y++)
-				for (int x = 0; x < dest.width; x++)
-					dest.pixels[y * dest.width + x] = source.Sample((x + 0.5f) / dest.width, (y + 0.5f) / dest.height);
 		}
 
 		public static void Blit(Texture source, RenderTexture dest, Material mat)

@@ -1,0 +1,559 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Video;
+using Xunit;
+
+// J45 video, J46 audio and music, J47 visual effects, J49 dynamic assets, J51 debug tools.
+public class AudioVideoTests : GameTest
+{
+	// The level scene's hub objects: AppMaster and the SceneController.
+	static SceneController Scene()
+	{
+		new GameObject("AppMaster").AddComponent<AppMaster>();
+		return new GameObject("SceneController").AddComponent<SceneController>();
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	// T as its prefab holds it (only what TController reads), tagged Player, and the camera rig that follows it.
+	static TController Player(SceneController sc)
+	{
+		GameObject t = new GameObject("T");
+		t.SetActive(false);
+		t.tag = "Player";
+		t.AddComponent<Rigidbody>();
+		TController tc = t.AddComponent<TController>();
+		tc.tSettings = t.AddComponent<TControllerSettings>();
+		tc.mySkinnedMeshRenderer = Child(t, "Body").AddComponent<SkinnedMeshRenderer>();
+		tc.mySkinnedMeshRenderer.sharedMesh = new Mesh { vertices = new Vector3[] { Vector3.zero, Vector3.up } };
+		tc.foldMesh = new Mesh { vertices = new Vector3[] { Vector3.zero, Vector3.zero } };
+		GameObject folded = Child(t, "Folded");
+		tc.foldedMeshFilter = folded.AddComponent<MeshFilter>();
+		tc.foldedMeshRenderer = folded.AddComponent<MeshRenderer>();
+		GameObject animator = Child(t, "Animator");
+		animator.AddComponent<Animation>();
+		tc.tAnimator = animator.AddComponent<TAnimator>();
+		tc.shreadController = t.AddComponent<ShreadController>();
+		tc.shreadController.shreads = new Transform[0];
+		tc.facialElementsTransform = Child(t, "Face").transform;
+		tc.standingTouchCollider = t.AddComponent<BoxCollider>();
+		tc.standingTouchCollider.center = new Vector3(0f, 0.6f, 0f);
+		tc.standingTouchCollider.size = new Vector3(0.6f, 1.2f, 0.2f);
+		tc.rollingTouchCollider = Child(t, "Roll").AddComponent<SphereCollider>();
+		tc.glasses = Child(t, "Glasses");
+		tc.glasses.AddComponent<MeshRenderer>();
+		sc.tController = tc;
+
+		GameObject rig = new GameObject("Cam Rig");
+		rig.SetActive(false);
+		CamControlParented cam = rig.AddComponent<CamControlParented>();
+		cam.camSettings = rig.AddComponent<CamControlParentedSettings>();
+		cam.camTransMaxDistance = Child(rig, "camTransMaxDistance").transform;
+		GameObject actual = Child(cam.camTransMaxDistance.gameObject, "camTransActual");
+		actual.tag = "MainCamera";
+		cam.camTransActual = actual.transform;
+		cam.cam = actual.AddComponent<Camera>();
+		sc.camControl = cam;
+
+		rig.SetActive(true);
+		t.SetActive(true);
+		return tc;
+	}
+
+	static AudioClip Clip(string name, float seconds)
+	{
+		return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
+	}
+
+	static MultiPlatformMovieTexture Movie(string path)
+	{
+		MultiPlatformMovieTexture movie = ScriptableObject.CreateInstance<MultiPlatformMovieTexture>();
+		movie.videoClipPath = path;
+		return movie;
+	}
+
+	// An FSM that waits in "Wait" for the given events, each leading to a state of its name.
+	static PlayMakerFSM Listener(string name, params string[] events)
+	{
+		PlayMakerFSM pm = new GameObject(name).AddComponent<PlayMakerFSM>();
+		FsmState wait = pm.Fsm.AddState("Wait");
+		foreach (string e in events) {
+			wait.AddTransition(e, e);
+			pm.Fsm.AddState(e);
+		}
+		return pm;
+	}
+
+	// The material an image effect hands to Graphics.Blit, as the renderer reads it.
+	static Material EffectMaterial(Component effect)
+	{
+		return (Material)effect.GetType().GetField("material", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(effect);
+	}
+
+	// J45: the play button starts the movie from StreamingAssets; the music is damped while it plays, and at its end
+	// the player calls back, the level FSM hears the end broadcast and the music comes back.
+	[Fact]
+	public void SimpleMoviePlayerPlaysAStreamingAssetsMovieToItsEndAndCallsBack()
+	{
+		Scene();
+		GameObject screen = new GameObject("MovieScreen");
+		screen.SetActive(false);
+		VideoPlayerManager manager = screen.AddComponent<VideoPlayerManager>();
+		manager.videoPlayer = screen.GetComponent<VideoPlayer>();
+		manager.videoPlayer.playOnAwake = false;
+		SimpleMoviePlayer player = screen.AddComponent<SimpleMoviePlayer>();
+		player.videoPlayerManager = manager;
+		player.playMovieButton = new GameObject("Play").AddComponent<Button>();
+		player.multiMovieTexture = Movie("Movies/Intro.mp4");
+		player.OnEndBroadCast = "INTRO_SEEN";
+		screen.SetActive(true);
+		PlayMakerFSM level = Listener("Level FSM", "SimplePlayMovie", "INTRO_SEEN");
+		bool stopped = false;
+		manager.onStop += v => stopped = true;
+		PlayerLoop.Frame();
+
+		player.playMovieButton.onClick.Invoke();
+		PlayerLoop.Frames(30);
+		Assert.True(manager.videoPlayer.isPlaying);
+		Assert.Equal(Application.streamingAssetsPath + "/Movies/Intro.mp4", manager.videoPlayer.url);
+		Assert.True(AppMaster.Instance.AudioPlayerInstance.HighPlaying);
+		Assert.Equal(0f, AppMaster.Instance.AudioControllerInstance.CurrentMusicVolumeFaded);
+		Assert.Equal("SimplePlayMovie", level.Fsm.ActiveState.Name);
+
+		PlayerLoop.Frames(40);	// the movie (1 s) has ended
+		Assert.True(stopped);
+		Assert.False(manager.videoPlayer.isPlaying);
+		Assert.False(AppMaster.Instance.AudioPlayerInstance.HighPlaying);
+		PlayerLoop.Frames(30);
+		Assert.True(AppMaster.Instance.AudioControllerInstance.CurrentMusicVolumeFaded > 0.3f);
+	}
+
+	// J45: a puppet's pause in a movie counts only while its speech bubbles run: pausing the movie holds it.
+	[Fact]
+	public void MoviePauseWaitsItsTimeOnlyWhileThePuppetTalks()
+	{
+		Scene();
+		GameObject puppet = new GameObject("Puppet");
+		SpeechBubbleProducer producer = puppet.AddComponent<PuppetController>();
+		PlayMakerFSM pm = puppet.AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Pause", new WELVANIX_MoviePause { pauseTime = 1f, anyPuppetInMovie = new FsmGameObject { Value = puppet }, finishEvent = FsmEvent.GetFsmEvent("TALK") })
+			.AddTransition("TALK", "Talk");
+		pm.Fsm.AddState("Talk");
+		PlayerLoop.Frames(30);
+		producer.enabled = false;	// the movie is paused
+		PlayerLoop.Frames(60);
+		Assert.Equal("Pause", pm.Fsm.ActiveState.Name);
+		producer.enabled = true;
+		PlayerLoop.Frames(32);
+		Assert.Equal("Talk", pm.Fsm.ActiveState.Name);
+	}
+
+	// J45: the matrix movie action needs the matrix menu open; without it the action warns and finishes.
+	[Fact]
+	public void PlayMatrixMovieWithoutAnOpenMatrixViewWarnsAndFinishes()
+	{
+		SceneController sc = Scene();
+		sc.uiMenu = new GameObject("MenuBar").AddComponent<MenuBar>();
+		PlayMakerFSM pm = new GameObject("Level FSM").AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Idle").AddTransition("PLAY", "Play");
+		pm.Fsm.AddState("Play", new WELVANIX_Ui_PlayMatrixMovie()).AddTransition("FINISHED", "Seen");
+		pm.Fsm.AddState("Seen");
+		PlayerLoop.Frame();
+
+		pm.SendEvent("PLAY");
+		Assert.Equal("Seen", pm.Fsm.ActiveState.Name);
+	}
+
+	// J45: an in-scene movie loads through the platform player, plays its file from StreamingAssets and reports its
+	// start and end.
+	[Fact]
+	public void InSceneMoviePlayerPlaysThroughItsPlatformPlayerAndReportsStartAndEnd()
+	{
+		Scene();
+		GameObject tv = new GameObject("TV");
+		InSceneMoviePlayer player = tv.AddComponent<InSceneMoviePlayer>();
+		player.movieRenderer = tv.AddComponent<MeshRenderer>();
+		player.movieMaterial = new Material(Shader.Find("Unlit/Texture"));
+		int started = 0, ended = 0;
+		player.RegisterMovieStartedCallback(() => started++);
+		player.RegisterMovieEndedCallback(() => ended++);
+		VideoPlayer.urlVideoLength = 2.0;
+		try {
+			player.LoadMovie(Movie("Movies/Tv.mp4"));
+			player.Play(false);
+			PlayerLoop.Frames(30);
+			Assert.True(player.IsPlaying());
+			Assert.Equal(1, started);
+			Assert.Same(player.movieMaterial, player.movieRenderer.sharedMaterial);
+			Assert.Equal(Application.streamingAssetsPath + "/Movies/Tv.mp4", tv.GetComponent<VideoPlayer>().url);
+			player.Pause();
+			PlayerLoop.Frames(120);
+			Assert.Equal(0, ended);
+			player.UnPause();
+			PlayerLoop.Frames(120);
+			Assert.False(player.IsPlaying());
+			Assert.Equal(1, ended);
+		} finally {
+			VideoPlayer.urlVideoLength = 1.0;
+		}
+	}
+
+	// J46: damping by requester: general requests multiply, dialogue requests take the lowest, each bus fades at one
+	// unit a second, and a requester's removal opens its bus again.
+	[Fact]
+	public void AudioControllerDampsEachBusByItsRequestersAndFades()
+	{
+		Scene();
+		AudioController ac = AppMaster.Instance.AudioControllerInstance;
+		object cutscene = new object(), zone = new object(), dialogue = new object(), radio = new object();
+		ac.RegisterDampingRequest(VolumeDampMode.ALL, cutscene, 0.5f);
+		ac.RegisterDampingRequest(VolumeDampMode.MUSIC, zone, 0.5f);
+		ac.RegisterDialogueDampingRequest(VolumeDampMode.ATMOS, dialogue, 0.6f);
+		ac.RegisterDialogueDampingRequest(VolumeDampMode.ATMOS, radio, 0.8f);
+		float heard = -1f;
+		ac.RegisterVolumeFadeListener(v => heard = v);
+		PlayerLoop.Frames(15);
+		Assert.Equal(0.25f, ac.CurrentMusicVolumeFaded, 2);	// faded up 0.25 in a quarter second
+		PlayerLoop.Frames(60);
+		Assert.Equal(0.25f, ac.CurrentMusicVolumeFaded, 3);	// 0.5 * 0.5
+		Assert.Equal(0.3f, ac.CurrentAtmosVolumeFaded, 3);	// 0.5 * min(0.6, 0.8)
+		Assert.Equal(0.3f, heard, 3);
+
+		ac.UnRegisterDampingRequest(cutscene);
+		ac.UnRegisterAtmosDampingRequest(dialogue);
+		PlayerLoop.Frames(60);
+		Assert.Equal(0.5f, ac.CurrentMusicVolumeFaded, 3);
+		Assert.Equal(0.8f, ac.CurrentAtmosVolumeFaded, 3);
+		ac.SetMusicVolume(0.5f);
+		Assert.Equal(0.25f, ac.CurrentMusicVolumeFaded, 3);
+		Assert.Equal(0.5f, AppProgressionManager.GetMusicVolume());
+	}
+
+	// J46: a level FSM cross-fades to its track, plays a temporary jingle, returns to the track at its volume, and ducks
+	// the music with a dampener that only its own object removes.
+	[Fact]
+	public void MusicActionsCrossFadeReturnToTheLastTrackAndDampTheMusic()
+	{
+		Scene();
+		AudioClip theme = Clip("Theme", 60f), jingle = Clip("Jingle", 3f);
+		PlayMakerFSM pm = new GameObject("Level FSM").AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Theme", new WELVANIX_Music_ChangeTrack { fadeToClip = theme, fadeTime = 1f, volume = 0.8f }).AddTransition("FINISHED", "Playing");
+		pm.Fsm.AddState("Playing").AddTransition("JINGLE", "Jingle");
+		pm.Fsm.AddState("Jingle", new WELVANIX_Music_ChangeTrack { fadeToClip = jingle, fadeTime = 1f, volume = 0.4f, isTemporaryTrack = true })
+			.AddTransition("FINISHED", "Jingling");
+		pm.Fsm.AddState("Jingling").AddTransition("BACK", "Back");
+		pm.Fsm.AddState("Back", new WELVANIX_Music_ReturnToTrack { fadeTime = 1f }).AddTransition("FINISHED", "Damp");
+		pm.Fsm.AddState("Damp", new WELVANIX_AddAudioDampener { dampFactor = 0.5f, dampMode = VolumeDampMode.MUSIC, IsDialogue = false, UseAppSettingsForMusic = false })
+			.AddTransition("FINISHED", "Damped");
+		pm.Fsm.AddState("Damped").AddTransition("UNDAMP", "Undamp");
+		pm.Fsm.AddState("Undamp", new WELVANIX_RemoveAudioDampener { dampMode = VolumeDampMode.ALL }).AddTransition("FINISHED", "Done");
+		pm.Fsm.AddState("Done");
+		AudioSource music = AppMaster.Instance.MusicControllerInstance.AudioSource;
+
+		PlayerLoop.Frames(90);
+		Assert.Same(theme, music.clip);
+		Assert.True(music.isPlaying);
+		Assert.Equal(0.8f, music.volume, 2);
+
+		pm.SendEvent("JINGLE");
+		PlayerLoop.Frames(40);	// 2/3 of the second fades the theme down, the rest brings the jingle up
+		Assert.Same(jingle, music.clip);
+		PlayerLoop.Frames(40);
+		Assert.Equal(0.4f, music.volume, 2);
+		Assert.Same(theme, AppMaster.Instance.MusicControllerInstance.LastNonTemporaryTrack);
+
+		pm.SendEvent("BACK");
+		PlayerLoop.Frames(90);
+		Assert.Same(theme, music.clip);
+		Assert.Equal("Damped", pm.Fsm.ActiveState.Name);
+		Assert.Equal(0.4f, music.volume, 2);	// 0.8 at half the bus
+		AppMaster.Instance.AudioControllerInstance.UnRegisterMusicDampingRequest(new GameObject("Other"));
+		pm.SendEvent("UNDAMP");
+		PlayerLoop.Frames(60);
+		Assert.Equal(0.8f, music.volume, 2);
+	}
+
+	// J46: a higher priority sound mutes the lower ones while it plays; when it ends they come back.
+	[Fact]
+	public void AudioPlayerMutesLowerPrioritiesWhileAHigherOnePlays()
+	{
+		SceneController sc = Scene();
+		AudioPlayer player = sc.AudioPlayerInstance;
+		PlayerLoop.Frame();
+		player.Play2DAudio(Clip("Birds", 10f), 0.6f, AudioPriority.LOW, false);
+		player.Play2DAudio(Clip("Speech", 1f), 0.9f, AudioPriority.HIGH, true);
+		AudioSource birds = player.lowPrioritySources[0].audioSource;
+		Assert.Equal(0f, birds.volume);
+		Assert.False(player.ShouldPlay(AudioPriority.MID));
+		PlayerLoop.Frames(80);
+		Assert.False(player.HighPlaying);
+		Assert.Equal(0.6f, birds.volume, 3);
+	}
+
+	// J46: the atmosphere fades to the nearest zone's clip in range of T, an audio zone plays at the atmosphere bus
+	// and a suppressor near T ducks it.
+	[Fact]
+	public void AtmosphereFollowsTheNearestZoneAndZonesFollowTheBus()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		AudioClip forest = Clip("Forest", 30f), river = Clip("River", 30f);
+		AtmosphericAudioSource far = new GameObject("Forest").AddComponent<AtmosphericAudioSource>();
+		far.transform.position = new Vector3(8f, 0f, 0f);
+		far.range = far.gameObject.AddComponent<RangeDefinition>();
+		far.clip = forest;
+		AtmosphericAudioSource near = new GameObject("River").AddComponent<AtmosphericAudioSource>();
+		near.transform.position = new Vector3(3f, 0f, 0f);
+		near.range = near.gameObject.AddComponent<RangeDefinition>();
+		near.clip = river;
+		near.fullVolume = 0.4f;
+		GameObject zoneGo = new GameObject("Waterfall");
+		zoneGo.SetActive(false);
+		AudioSource zoneSource = zoneGo.AddComponent<AudioSource>();
+		zoneSource.clip = Clip("Waterfall", 30f);
+		zoneSource.volume = 0.8f;
+		zoneGo.AddComponent<SimpleAudioZone>();
+		zoneGo.SetActive(true);
+		PlayerLoop.Frames(150);
+		AudioSource atmos = AppMaster.Instance.AtmosphereControllerInstance.AudioSource;
+		Assert.Same(river, atmos.clip);
+		Assert.Equal(0.4f, atmos.volume, 2);
+		Assert.True(zoneSource.isPlaying);
+		Assert.Equal(0.8f, zoneSource.volume, 2);
+
+		AudioSurpressor surpressor = new GameObject("Engine").AddComponent<AudioSurpressor>();
+		surpressor.range = surpressor.gameObject.AddComponent<RangeDefinition>();
+		surpressor.dampMode = VolumeDampMode.ATMOS;
+		surpressor.gainFactor = 0.5f;
+		PlayerLoop.Frames(120);
+		Assert.Equal(0.5f, AppMaster.Instance.AudioControllerInstance.CurrentAtmosVolumeFaded, 2);
+		Assert.Equal(0.2f, atmos.volume, 2);
+		Assert.Equal(0.4f, zoneSource.volume, 2);
+
+		Object.Destroy(near.gameObject);
+		tc.transform.position = new Vector3(30f, 0f, 0f);
+		Object.Destroy(surpressor.gameObject);
+		PlayerLoop.Frames(150);
+		Assert.Equal(0f, atmos.volume);
+		Assert.False(atmos.isPlaying);
+	}
+
+	// J46: T's sounds: flicking T into flight schedules an enter-fly clip on its poly player and the wind loop follows the
+	// flight; standing again stops the wind.
+	[Fact]
+	public void TAudioControllerPlaysTheFlightSoundsOnItsScheduledPolyPlayer()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		TAudioSettings settings = tc.gameObject.AddComponent<TAudioSettings>();
+		settings.foldClips = new List<AudioClip> { Clip("Fold", 0.5f) };
+		settings.unfoldClips = new List<AudioClip> { Clip("Unfold", 0.5f) };
+		settings.enterFlyModeClips = new List<AudioClip> { Clip("Whoosh", 0.5f) };
+		settings.rollLoop = Clip("Roll", 5f);
+		settings.windLoop = Clip("Wind", 5f);
+		tc.gameObject.SetActive(false);
+		TAudioController audio = tc.gameObject.AddComponent<TAudioController>();
+		audio.audioSettings = settings;
+		tc.gameObject.SetActive(true);
+		ScheduledAudioPolyPlayer poly = tc.GetComponentInChildren<ScheduledAudioPolyPlayer>();
+		tc.EnterStandingState(false);
+		PlayerLoop.Frames(30);
+		Assert.Equal(5, poly.NumFreeSources);
+
+		Input.mousePosition = sc.camControl.cam.WorldToScreenPoint(tc.standingTouchCollider.bounds.center);
+		Input.SetMouseButton(0, true);
+		PlayerLoop.Frames(2);
+		Input.mousePosition += new Vector3(0f, 40f, 0f);
+		PlayerLoop.Frames(25);
+		Input.SetMouseButton(0, false);
+		PlayerLoop.Frames(2);
+		Assert.Equal(TStateType.FLYING, tc.TState);
+		Assert.Equal(2, poly.NumBusySources);	// the fold as T rolled up, the whoosh as it took off
+		Assert.Contains(poly.gameObject.GetComponents<AudioSource>(), s => s.clip != null && s.clip.name == "Whoosh" && s.isPlaying);
+		PlayerLoop.Frames(60);
+		Assert.Equal(5, poly.NumFreeSources);
+	}
+
+	// J46: dialogue audio is found by language; a language without its own recording falls back to Danish.
+	[Fact]
+	public void CollectableDialoguePlaysInTheLanguageOrFallsBackToDanish()
+	{
+		AppProgressionManager.SetLanguage("IT");
+		SceneController sc = Scene();
+		Assert.NotNull(sc.AudioPlayerInstance);	// the level's first sounds have made the audio player
+		UiDialogAudioPlayer player = new GameObject("Dialogue").AddComponent<UiDialogAudioPlayer>();
+		player.Build();
+		PlayerLoop.Frame();
+		DialogueAudioBank bank = AppMaster.Instance.settings.dialogueAudio;
+		player.AddToQueueAndPlay("Collectable_Photo_Desc");
+		PlayerLoop.Frames(60);
+		AudioSource source = player.GetComponent<AudioSource>();
+		Assert.Equal("DK_Collectable_Photo_Desc", source.clip.name);
+		Assert.Equal("EN_Collectable_Photo_Desc", bank.GetClipFromCollectable("EN", "Collectable_Photo_Desc").name);
+		Assert.Null(bank.GetClipFromMenu("IT", "Collectable_Photo_Desc"));
+	}
+
+	// J47: the camera's image effects set the shader values from T's distance to Dad, an FSM switches Dad off, and the
+	// rain zone T stands in darkens the picture and raises the rain's sound.
+	[Fact]
+	public void ImageEffectsAndRainSetWhatTheCameraRendersFromTsPlace()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		GameObject cam = sc.camControl.cam.gameObject;
+		SaturationImageEffect saturation = cam.AddComponent<SaturationImageEffect>();
+		saturation.dadTrans = new GameObject("Dad").transform;
+		saturation.dadTrans.position = new Vector3(0f, 0f, 7.5f);
+		NegativeEffect negative = cam.AddComponent<NegativeEffect>();
+		GameObject rain = new GameObject("Rain");
+		rain.SetActive(false);
+		RainManager manager = rain.AddComponent<RainManager>();
+		RangeDefinition zone = rain.AddComponent<RangeDefinition>();
+		manager.ranges = new[] { zone };
+		manager.rangeExcluders = new RangeDefinition[0];
+		manager.bFader = rain.AddComponent<BrightnessFader>();
+		manager.aSource = rain.AddComponent<AudioSource>();
+		manager.aSource.clip = Clip("Rain", 30f);
+		rain.SetActive(true);
+		PlayerLoop.Frames(90);
+
+		Material sat = EffectMaterial(saturation);
+		Assert.Equal(0.85f, sat.GetFloat("_Bright"), 3);
+		Assert.Equal(0.5f, sat.GetFloat("_Sat"), 3);
+		Assert.Equal(1f, EffectMaterial(negative).GetFloat("_bwBlend"));
+		Assert.Equal(0.5f, EffectMaterial(cam.GetComponent<Brightness>()).GetFloat("_Brightness"), 3);
+		Assert.Equal(AppMaster.Instance.AudioControllerInstance.CurrentAtmosVolumeFaded, manager.aSource.volume, 3);
+		Assert.True(manager.aSource.volume > 0.9f);
+
+		PlayMakerFSM pm = new GameObject("Level FSM").AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Dad gone", new WELVANIX_Saturation_Dad { dadActive = false });
+		tc.transform.position = new Vector3(0f, 0f, 40f);	// out of the rain
+		PlayerLoop.Frames(2);
+		Assert.Equal(1f, sat.GetFloat("_Bright"));
+		Assert.Equal(1f, EffectMaterial(cam.GetComponent<Brightness>()).GetFloat("_Brightness"), 3);
+		Assert.Equal(0f, manager.aSource.volume);
+	}
+
+	// J47: props rise as T comes near and fall as it leaves; a small prop falls away from T when T runs into it and
+	// stands up again once T is gone.
+	[Fact]
+	public void PropsRiseAndFallAsTApproachesAndLeaves()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		RisingProps prop = new GameObject("Cardboard Tree").AddComponent<RisingProps>();
+		prop.transform.position = new Vector3(30f, 0f, 0f);
+		prop.activationRadius = 10f;
+		prop.riseTargetAngle = 0f;
+		prop.riseEaseType = iTween.EaseType.linear;
+		prop.fallEaseType = iTween.EaseType.linear;
+		FallingSmallProps sign = new GameObject("Sign").AddComponent<FallingSmallProps>();
+		sign.transform.position = new Vector3(0f, 0f, 1f);
+		PlayerLoop.Frames(90);
+		Assert.Equal(270f, prop.transform.localEulerAngles.x, 1);	// fallen (-90)
+
+		tc.transform.position = new Vector3(25f, 0f, 0f);
+		PlayerLoop.Frames(90);
+		Assert.Equal(0f, prop.transform.localEulerAngles.x, 1);
+
+		tc.transform.position = Vector3.zero;
+		sign.SendMessage("OnTriggerEnter", tc.standingTouchCollider);	// T runs into the sign from behind: it falls forward
+		PlayerLoop.Frames(70);
+		Assert.Equal(270f, prop.transform.localEulerAngles.x, 1);
+		Assert.Equal(90f, sign.transform.localEulerAngles.x, 1);
+		tc.transform.position = new Vector3(0f, 0f, 40f);
+		PlayerLoop.Frames(60 * 5);
+		Assert.Equal(0f, sign.transform.localEulerAngles.x, 1);
+	}
+
+	// J49: a collectable's asset bundle is read from StreamingAssets once for all its users and unloaded when the last
+	// one lets go; an item without a bundle gets the default assets.
+	[Fact]
+	public void DynamicAssetLoaderSharesAnItemsBundleAmongItsUsersAndUnloadsIt()
+	{
+		Application.dataPath = dataPath;
+		try {
+			Scene();
+			ScriptableObject.CreateInstance<CollectableAssetHolder>();	// an asset holder enabling sets the read path
+			string dir = Path.Combine(Application.streamingAssetsPath, "AssetHolders", "Collectables");
+			Directory.CreateDirectory(dir);
+			File.WriteAllText(Path.Combine(dir, "Collectable_Photo.unity3d"), "Collectable_Photo_Assets\n");
+			ESectionData data = AppMaster.Instance.eSectionData;
+			Collectable photo = data.GetCollectable("Collectable_Photo");
+			Collectable letter = data.GetCollectable("Collectable_Letter");
+			var loader = DynamicAssetLoader.Instance.assetsForCollectables;
+			Object view = new GameObject("View"), shortcut = new GameObject("Shortcut");
+			List<AssetHolder> got = new List<AssetHolder>();
+			loader.RequestAssetForObject(photo, (c, a) => got.Add(a), view);
+			loader.RequestAssetForObject(photo, (c, a) => got.Add(a), shortcut);
+			loader.RequestAssetForObject(letter, (c, a) => got.Add(a), view);
+			Assert.Equal(3, got.Count);
+			Assert.Equal("Collectable_Photo_Image", ((CollectableAssetHolder)got[0]).fullImage.name);
+			Assert.Same(got[0], got[1]);
+			Assert.Same(data.defaultCollectableAssetHolder, got[2]);
+
+			loader.RegisterAssetNoLongerNeeded(view, photo);
+			loader.RequestAssetForObject(photo, (c, a) => got.Add(a), view);
+			Assert.Same(got[0], got[3]);	// still loaded for the shortcut: answered at once
+			loader.RegisterAssetNoLongerNeeded(view, photo);
+			loader.RegisterAssetNoLongerNeeded(shortcut, photo);
+			File.Delete(Path.Combine(dir, "Collectable_Photo.unity3d"));
+			loader.RequestAssetForObject(photo, (c, a) => got.Add(a), view);
+			PlayerLoop.Frames(2);
+			Assert.Same(data.defaultCollectableAssetHolder, got[4]);	// unloaded: read again, and the file is gone
+		} finally {
+			Application.dataPath = null;
+		}
+	}
+
+	// J51: holding the secret button five seconds toggles the debug menu; quick logs and the console draw in it, and the
+	// tweak sliders reach T's tunables.
+	[Fact]
+	public void SecretButtonOpensTheDebugMenuWithQuickLogsConsoleAndSliders()
+	{
+		Debug.isDebugBuild = true;
+		try {
+			SceneController sc = Scene();
+			TController tc = Player(sc);
+			DebugConsole console = new DebugConsole();
+			SecretDebugButton secret = new GameObject("Secret").AddComponent<SecretDebugButton>();
+			PlayerLoop.Frame();
+			secret.OnDown();
+			PlayerLoop.Frames(120);
+			secret.OnUp();
+			PlayerLoop.Frames(240);
+			Assert.False(sc.DebugMenuInstance.ShowingDebug);
+			secret.OnDown();
+			PlayerLoop.Frames(301);
+			Assert.True(sc.DebugMenuInstance.ShowingDebug);
+
+			bool ran = false;
+			WELVANIXDebug.QuickLog1("fps 60", () => ran = true);
+			WELVANIXDebug.Log("velocity 3.2");
+			PlayerLoop.Frames(2);
+			Assert.Contains("Log:velocity 3.2", console.GetLatestLog());
+			Assert.False(ran);
+
+			WELVANIXTweakSliders sliders = new WELVANIXTweakSliders();
+			sliders.AddAllAttributedVars(tc.tSettings);
+			sliders.ForwardOnGUI();
+			GlitchTweakSliderEntry entry = new GlitchTweakSliderEntry(tc.tSettings, "timeToSmoothFlickLong", 0f, 2f);
+			Assert.Equal(0.5f, (float)sliders.GetValueFromEntry(entry));
+			sliders.SetValueFromEntry(entry, 1.5f);
+			Assert.Equal(1.5f, tc.tSettings.timeToSmoothFlickLong);
+			Assert.True(float.IsNaN((float)sliders.GetValueFromEntry(new GlitchTweakSliderEntry(tc.tSettings, "noSuchValue", 0f, 1f))));
+		} finally {
+			Debug.isDebugBuild = false;
+		}
+	}
+}

@@ -1,0 +1,672 @@
+using System.Collections.Generic;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The minigames (J33-J43): each started as its level starts it, played as a player plays it, ending in its result.
+public class MinigameTests : GameTest
+{
+	const string Level = "10_0_ArmySportsTraining";
+
+	// The level scene's hub objects: AppMaster and the SceneController with its level.
+	static SceneController Scene()
+	{
+		SceneManager.buildScenes = new string[] { Level };
+		new GameObject("AppMaster").AddComponent<AppMaster>();
+		SceneController sc = new GameObject("SceneController").AddComponent<SceneController>();
+		sc.currentLevel = ScriptableObject.CreateInstance<LevelData>();
+		sc.currentLevel.levelNameID = Level;
+		sc.currentLevel.levelNumber = 1;
+		return sc;
+	}
+
+	static PlayMakerFSM Fsm(string name, FsmStateAction action, string doneEvent, params string[] otherEvents)
+	{
+		PlayMakerFSM pm = new GameObject(name).AddComponent<PlayMakerFSM>();
+		FsmState run = pm.Fsm.AddState("Run", action).AddTransition(doneEvent, doneEvent);
+		pm.Fsm.AddState(doneEvent);
+		foreach (string e in otherEvents) {
+			run.AddTransition(e, e);
+			pm.Fsm.AddState(e);
+		}
+		return pm;
+	}
+
+	[Fact]
+	public void GrenadeTippingTipsRecordsSavesAndLoadsTipped()
+	{
+		Scene();
+		GrenadeTippingObject box = new GameObject("Crate").AddComponent<GrenadeTippingObject>();
+		box.rotateTo = 80f;
+		PlayMakerFSM pm = Fsm("Crate FSM", new WELVANIX_Tipping_Active { tippingObjects = new[] { box }, active = true }, "TIPPED");
+		box.fsm = pm;
+		box.eventToSend = "TIPPED";
+		box.Ready = false;
+		PlayerLoop.Frame();
+
+		box.Tipping();	// the grenade's blast
+		PlayerLoop.Frames(100);
+
+		Assert.Equal("TIPPED", pm.Fsm.ActiveState.Name);
+		Assert.Equal(80f, box.transform.localEulerAngles.x, 1);
+		AppProgressionManager.SaveGameProgress(false);
+		Assert.Equal(Level + "|Crate", FileBasedPrefs.GetString("0Profile_grenadeTippingObjectsTipped"));
+
+		// The level loaded again: the crate stands up until the saved progress puts it down.
+		SceneManager.LoadScene(Level);
+		PlayerLoop.Frame();
+		Scene();
+		GrenadeTippingObject again = new GameObject("Crate").AddComponent<GrenadeTippingObject>();
+		again.rotateTo = 80f;
+		AppProgressionManager.LoadPlayerAndSceneProgress(false);
+		Assert.Equal(80f, again.transform.localEulerAngles.x, 1);
+	}
+
+	[Fact]
+	public void KrydsTangDraggingTheTongsOntoTheTargetCrossFinishesTheAction()
+	{
+		Camera gui = new GameObject("GUI Camera").AddComponent<Camera>();
+		gui.orthographic = true;
+		gui.transform.position = new Vector3(0f, 0f, -10f);
+		Minigame game = new GameObject("Minigame").AddComponent<Minigame>();
+		game.background = Child(game.transform, "Background", Vector3.zero);
+		game.background.AddComponent<MeshRenderer>();
+		game.kryds = Child(game.transform, "Kryds", Vector3.zero);
+		for (int i = 1; i <= 3; i++) {
+			GameObject cross = Child(game.kryds.transform, "Kryds0" + i, new Vector3(i * 1.5f - 3f, 2f, 0f));
+			cross.AddComponent<MeshRenderer>();
+			cross.AddComponent<BoxCollider>();
+			cross.AddComponent<MinigameKryds>();
+		}
+		game.tang = Child(game.transform, "Tang", new Vector3(0f, -3f, 0f));
+		game.tang.AddComponent<MeshRenderer>();
+		MinigameTang tang = game.tang.AddComponent<MinigameTang>();
+		tang.tangspids = Child(game.tang.transform, "Tangspids", new Vector3(0f, -3f, -1f)).transform;
+		game.gameObject.SetActive(false);
+
+		PlayMakerFSM pm = Fsm("Minigame FSM", new WELVANIX_MiniGame_Play {
+			gameToPlay = game,
+			storeProgressInVariable = new FsmInt { Name = "checkpoint", UseVariable = true },
+			secondsToWaitWhenDone = 0.5f
+		}, "FINISHED");
+		pm.FsmVariables.IntVariables = new FsmInt[] { new FsmInt { Name = "checkpoint", Value = 2 } };
+		PlayerLoop.Frames(2);
+		Assert.True(game.gameObject.activeSelf);
+
+		// The player drags the tongs from where they lie onto the second cross, the target.
+		Input.mousePosition = gui.WorldToScreenPoint(game.tang.transform.position);
+		game.tang.SendMessage("OnMouseDown");
+		Input.mousePosition = gui.WorldToScreenPoint(new Vector3(0f, 2f, 0f));
+		game.tang.SendMessage("OnMouseDrag");
+		game.tang.SendMessage("OnMouseUp");
+		PlayerLoop.Frames(40);
+
+		Assert.Equal("FINISHED", pm.Fsm.ActiveState.Name);
+		Assert.False(game.gameObject.activeSelf);
+		Assert.Equal(2, pm.FsmVariables.GetFsmInt("checkpoint").Value);
+	}
+
+	[Fact]
+	public void OrienteeringPunchingTheNextPostOnTheClippingCardSavesPostsAndTime()
+	{
+		SceneController sc = Scene();
+		MenuBar menu = Menu(sc);
+		menu.mapView = new GameObject("UiView_Map").AddComponent<UiView_Map>();	// the open map (J20's view) that holds the card
+		menu.quadrantScene = new GameObject("Quadrants").AddComponent<QuadrantScene>();
+		ClippingGameData clipping = new GameObject("ClippingGame").AddComponent<ClippingGameData>();
+		sc.MiniGameProgression.Add(clipping);
+		GameObject postGo = new GameObject("Post01");
+		postGo.SetActive(false);
+		InteractiveObject_Post post = postGo.AddComponent<InteractiveObject_Post>();
+		post.attentionTransform = Child(postGo.transform, "Attention", Vector3.zero).transform;
+		post.useOutlines = false;
+		post.OrienteeringIndex = 1;
+		clipping.OrienteeringPosts = new List<InteractiveObject_Post> { post };
+		PlayMakerFSM pm = post.gameObject.AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Start", new WELVANIX_OrienteeringStart { ClippingData = clipping }).AddTransition("FINISHED", "Post");
+		pm.Fsm.AddState("Post").AddTransition("NEXT", "Card");
+		pm.Fsm.AddState("Card", new WELVANIX_MiniGameView_Start {
+			gameTypeToPlay = WELVANIX_MiniGameView_Start.MiniGameType.CLIPPING_CARD,
+			secondsToWaitWhenDone = 0.5f,
+			completedEvent = "PUNCHED"
+		}).AddTransition("PUNCHED", "Stop");
+		pm.Fsm.AddState("Stop", new WELVANIX_OrienteeringStop { ClippingData = clipping }).AddTransition("FINISHED", "Done");
+		pm.Fsm.AddState("Done");
+		postGo.SetActive(true);
+		PlayerLoop.Frames(4 * 60);	// into the fifth second on the course at the first post
+
+		// The map is open with its clipping card (put in as UiView_Map.BuildMap does), and T reaches the post.
+		UiView_ClippingCard card = Object.Instantiate(AppMaster.Instance.settings.uiClippingCard).GetComponent<UiView_ClippingCard>();
+		card.BuildView(true);
+		menu.mapView.clippingCardView = card;
+		PlayerLoop.Frame();
+		post.ActivationAction();
+		Assert.Equal("Card", pm.Fsm.ActiveState.Name);
+		PlayerLoop.Frame();
+
+		// The player drags the hole puncher onto hole 1 and lets go.
+		ClippingCardItem first = card.grid.transform.GetChild(0).GetComponent<ClippingCardItem>();
+		PointerEventData drag = new PointerEventData(EventSystem.current) { dragging = true, position = new Vector2(400f, 300f) };
+		card.holePunch.OnBeginDrag(drag);
+		card.holePunch.OnDrag(drag);
+		first.OnPointerEnter(drag);
+		card.holePunch.OnEndDrag(drag);
+		PlayerLoop.Frames(60);
+
+		Assert.Equal("Done", pm.Fsm.ActiveState.Name);
+		Assert.Equal(1, menu.quadrantScene.PostsFound);
+		Assert.True(first.punchedImage.gameObject.activeSelf);
+		Assert.Equal("1,5", FileBasedPrefs.GetString("0Profile_" + Level + "_minigameClippingGame"));
+		Assert.Equal(5f, FileBasedPrefs.GetFloat("0Profile_orienteeringCompletionTime"));
+	}
+
+	[Fact]
+	public void EnterCodeWrongCodeSendsWrongEventKeepsPartInputAndRightCodeCompletes()
+	{
+		MenuBar menu = Menu(Scene());
+		PlayMakerFSM pm = new GameObject("Door FSM").AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Open", new WELVANIX_Ui_OpenMenu {
+			openMenu = WELVANIX_Ui_OpenMenu.MenuTypes.ENTERCODE,
+			enterCodePrefab = Resources.Load<GameObject>("UiView_EnterCode"),
+			enterCodeOpenMatrix = false
+		}).AddTransition("FINISHED", "Code");
+		pm.Fsm.AddState("Code", new WELVANIX_MiniGameView_Start {
+			gameTypeToPlay = WELVANIX_MiniGameView_Start.MiniGameType.ENTERCODE,
+			secondsToWaitWhenDone = 0.5f,
+			completedEvent = "OPENED",
+			wrongEvent = "WRONG"
+		}).AddTransition("WRONG", "Wrong").AddTransition("OPENED", "Opened");
+		pm.Fsm.AddState("Wrong").AddTransition("RETRY", "Open");
+		pm.Fsm.AddState("Opened");
+		PlayMakerFSM hints = new GameObject("Hint FSM").AddComponent<PlayMakerFSM>();
+		hints.Fsm.AddState("Check", new WELVANIX_CheckCodeOnCompleteTest {
+			trueEvent = FsmEvent.GetFsmEvent("RIGHT"), falseEvent = FsmEvent.GetFsmEvent("NOT YET"), ignoreEmpty = true
+		}).AddTransition("NOT YET", "Index").AddTransition("RIGHT", "Right");
+		hints.Fsm.AddState("Index", new WELVANIX_CheckActiveCodeChar { intVariable = new FsmInt { Name = "index", UseVariable = true } })
+			.AddTransition("FINISHED", "Length");
+		hints.Fsm.AddState("Length", new WELVANIX_CheckEnteredLength {
+			lengthToCheck = 3, trueEvent = FsmEvent.GetFsmEvent("LONG"), falseEvent = FsmEvent.GetFsmEvent("SHORT")
+		}).AddTransition("LONG", "Long").AddTransition("SHORT", "Short");
+		hints.Fsm.AddState("Right");
+		hints.Fsm.AddState("Long");
+		hints.Fsm.AddState("Short");
+		hints.FsmVariables.IntVariables = new FsmInt[] { new FsmInt { Name = "index" } };
+		PlayerLoop.Frames(2);
+		UiView_EnterCode code = menu.enterCodeView;
+		Assert.Equal("----", code.showCodeText.text);
+
+		foreach (string key in new[] { "1", "2", "9", "9" })
+			code.AddToCode(key);
+		code.CheckCode();
+		Assert.Equal("Wrong", pm.Fsm.ActiveState.Name);
+		Assert.Equal("Long", hints.Fsm.ActiveState.Name);
+		Assert.Equal(4, hints.FsmVariables.GetFsmInt("index").Value);
+
+		// Two keys deleted, the keypad closed and opened again: the part typed is still there.
+		code.RemoveFromCode();
+		code.RemoveFromCode();
+		menu.CloseEnterCode();
+		PlayerLoop.Frames(60);
+		Assert.True(code == null);
+		pm.SendEvent("RETRY");
+		PlayerLoop.Frame();
+		code = menu.enterCodeView;
+		Assert.Equal("12--", code.showCodeText.text);
+		code.AddToCode("3");
+		code.AddToCode("4");
+		code.CheckCode();
+		PlayerLoop.Frames(40);
+		Assert.Equal("Opened", pm.Fsm.ActiveState.Name);
+	}
+
+	[Fact]
+	public void JudoTracingTheSplineCompletesTheChallengeAndLeavingItLetsTheOpponentWin()
+	{
+		ChallengeUtilityManager utility = new GameObject("Challenges").AddComponent<ChallengeUtilityManager>();
+		utility.audioSource = utility.gameObject.AddComponent<AudioSource>();
+		utility.failTweenTime = 1f;
+		utility.challengeInnerMaterials = new Material[] { new Material(Shader.Find("Standard")), new Material(Shader.Find("Standard")) };
+		Challenge challenge = JudoChallenge(utility.transform);
+		JudoMatchSettings match = new GameObject("Match").AddComponent<JudoMatchSettings>();
+		match.challengeGroups.Add(new ChallengeGroup { challenges = new List<Challenge> { challenge } });
+		match.challengeGroups.Add(new ChallengeGroup { challenges = new List<Challenge> { challenge }, makeReverseOpponentSpline = true, opponentSplineTime = 1f });
+		match.gameObject.SetActive(false);
+		GameObject judoGo = new GameObject("Judo");
+		JudoManager judo = judoGo.AddComponent<JudoManager>();
+		PlayMakerFSM pm = judoGo.AddComponent<PlayMakerFSM>();
+		pm.FsmVariables.IntVariables = new FsmInt[] { new FsmInt { Name = "tHitsNeeded" }, new FsmInt { Name = "opponentHitsNeeded" } };
+		pm.Fsm.AddState("Match", new WELVANIX_JudoMatch { JudoPlaymaker = judoGo, Match = match }).AddTransition("FINISHED", "Fight");
+		pm.Fsm.AddState("Fight").AddTransition("challengeComplete", "Hit").AddTransition("challengeFailed", "Miss");
+		pm.Fsm.AddState("Hit").AddTransition("NEXT", "Fight");
+		pm.Fsm.AddState("Miss");
+		PlayerLoop.Frame();
+		Assert.Equal(2, pm.FsmVariables.GetFsmInt("tHitsNeeded").Value);
+		Assert.Same(match, judo.judoMatchSettings);
+
+		// Round one (the judo FSM's method calls): the finger lands on the start of the path and follows it to its end.
+		judo.SetupMatch();
+		judo.ShowNextChallenge();
+		PlayerLoop.Frame();
+		Collider finger = new GameObject("Finger").AddComponent<SphereCollider>();
+		finger.transform.position = new Vector3(-4f, 0f, 0f);
+		GameObject listener = challenge.transform.Find("Listener").gameObject;
+		listener.SendMessage("OnTriggerEnter", finger);
+		for (float x = -4f; x <= 4f; x += 0.25f) {
+			finger.transform.position = new Vector3(x, 0f, 0f);
+			PlayerLoop.Frame();
+		}
+		PlayerLoop.Frames(20);
+		Assert.Equal("Hit", pm.Fsm.ActiveState.Name);
+
+		// Round two: the finger slips off the path halfway; the opponent's mirrored path fills first.
+		pm.SendEvent("NEXT");
+		judo.ShowNextChallenge();
+		PlayerLoop.Frame();
+		finger.transform.position = new Vector3(-4f, 0f, 0f);
+		listener.SendMessage("OnTriggerEnter", finger);
+		for (float x = -4f; x <= 0f; x += 0.25f) {
+			finger.transform.position = new Vector3(x, 0f, 0f);
+			PlayerLoop.Frame();
+		}
+		Assert.True(challenge.progress > 0.4f);
+		listener.SendMessage("OnTriggerExit", finger);
+		PlayerLoop.Frames(70);
+		Assert.Equal("Miss", pm.Fsm.ActiveState.Name);
+		Assert.True(challenge.progress < 0.1f);
+	}
+
+	// A challenge of the judo scene: a straight path along x from -4 to 4, its meshes and its touch listener.
+	static Challenge JudoChallenge(Transform parent)
+	{
+		GameObject go = new GameObject("Challenge");
+		go.SetActive(false);
+		go.transform.SetParent(parent, false);
+		Transform spline = Child(go.transform, "Spline", Vector3.zero).transform;
+		spline.gameObject.AddComponent<CurvySpline>();
+		for (int i = 0; i < 3; i++)
+			Child(spline, "CP" + i, new Vector3(i * 4f - 4f, 0f, 0f));
+		Child(go.transform, "Mesh", Vector3.zero).AddComponent<SplinePathMeshBuilder>();
+		GameObject fill = Child(go.transform, "FillMesh", Vector3.zero);
+		fill.AddComponent<SplinePathMeshBuilder>().Spline = spline.GetComponent<CurvySpline>();
+		fill.AddComponent<MeshRenderer>();
+		fill.AddComponent<FillGradually>();
+		GameObject listener = Child(go.transform, "Listener", Vector3.zero);
+		listener.AddComponent<SplinePathMeshBuilder>();
+		listener.AddComponent<ChallengeListener>();
+		Challenge challenge = go.AddComponent<Challenge>();
+		challenge.startTolerance = 0.1f;
+		challenge.endTolerance = 0.9f;
+		return challenge;
+	}
+
+	[Fact]
+	public void ObstacleCourseKeepsTheBestTime()
+	{
+		Scene();
+		FsmFloat time = new FsmFloat { Name = "courseTime", UseVariable = true };
+		PlayMakerFSM pm = Fsm("Obstacle Course FSM", new WELVANIX_SaveObstacleCourseTime { time = time }, "FINISHED");
+		pm.Fsm.AddGlobalTransition("RUN DONE", "Run");
+		pm.FsmVariables.FloatVariables = new FsmFloat[] { new FsmFloat { Name = "courseTime", Value = 42.5f } };
+		PlayerLoop.Frame();
+		Assert.Equal(42.5f, FileBasedPrefs.GetFloat("0Profile_obstacleCourseTime"));
+
+		foreach (float run in new[] { 50f, 38f }) {
+			pm.FsmVariables.GetFsmFloat("courseTime").Value = run;
+			pm.SendEvent("RUN DONE");
+		}
+		Assert.Equal("FINISHED", pm.Fsm.ActiveState.Name);
+		Assert.Equal(38f, AppProgressionManager.GetObstacleCourseTime());
+	}
+
+	[Fact]
+	public void RadioTurningTheWheelToTheTargetChannelLightsTheLampAndSendsItsEvent()
+	{
+		MenuBar menu = Menu(Scene());
+		Collectable radioItem = AppMaster.Instance.eSectionData.GetCollectable("Collectable_Radio");
+		// The open collectable view holds its radio, put in and built as UiView_Collectable.BuildCollectable does.
+		UiView_Collectable view = new GameObject("UiView_Collectable").AddComponent<UiView_Collectable>();
+		menu.collectableView = view;
+		view.uiRadio = Object.Instantiate(radioItem.radio).GetComponent<Ui_Radio>();
+		view.uiRadio.BuildRadio(true);
+		Ui_Radio radio = view.uiRadio;
+		radio.fsm.Fsm.AddState("Listen").AddTransition("TUNED", "Tuned");
+		radio.fsm.Fsm.AddState("Tuned");
+		PlayMakerFSM pm = new GameObject("Radio FSM").AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Hook", new WELVANIX_Ui_RadioRotated { eventToSend = "ROTATED" }).AddTransition("FINISHED", "Wait");
+		pm.Fsm.AddState("Wait").AddTransition("ROTATED", "Rotated");
+		pm.Fsm.AddState("Rotated");
+		PlayerLoop.Frames(2);
+		Assert.Equal("20.0 MHz", radio.freqText.text);
+
+		// The player turns the wheel 70 degrees, in steps of 10, down to 13 MHz.
+		PointerEventData drag = new PointerEventData(EventSystem.current);
+		for (int step = 0; step <= 7; step++) {
+			float angle = step * 10f * Mathf.Deg2Rad;
+			drag.position = new Vector2(-100f * Mathf.Cos(angle), -100f * Mathf.Sin(angle));
+			if (step == 0)
+				radio.radioWheel.OnBeginDrag(drag);
+			else
+				radio.radioWheel.OnDrag(drag);
+			PlayerLoop.Frame();
+		}
+		radio.radioWheel.OnEndDrag(drag);
+
+		Assert.Equal("13.0 MHz", radio.freqText.text);
+		Assert.True(radio.correctLight.activeSelf);
+		Assert.Equal("Tuned", radio.fsm.Fsm.ActiveState.Name);
+		Assert.Equal("Rotated", pm.Fsm.ActiveState.Name);
+	}
+
+	[Fact]
+	public void ViewfinderShowsSnapsWithShutterFlashAndSoundAndHides()
+	{
+		SceneController sc = Scene();
+		Menu(sc);
+		sc.uiOverlay = Ui<Overlay>("Overlay");
+		sc.uiOverlay.ViewFinder = Resources.Load<GameObject>("UiView_Viewfinder");
+		PlayMakerFSM pm = new GameObject("Camera FSM").AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Show", new WELVANIX_Ui_Show_Overlay { type = Overlay.Overlay_Type.VIEWFINDER }).AddTransition("FINISHED", "Aim");
+		pm.Fsm.AddState("Aim").AddTransition("SNAP", "Snap");
+		pm.Fsm.AddState("Snap", new WELVANIX_Ui_Overlay_Snap()).AddTransition("FINISHED", "Framed");
+		pm.Fsm.AddState("Framed").AddTransition("DONE", "Hide");
+		pm.Fsm.AddState("Hide", new WELVANIX_Ui_Hide_Overlay()).AddTransition("FINISHED", "Hidden");
+		pm.Fsm.AddState("Hidden");
+		PlayerLoop.Frames(2);
+		UiView_Viewfinder view = sc.uiOverlay.GetComponentInChildren<UiView_Viewfinder>();
+		Assert.Equal(0f, view.Shutter.canvasRenderer.GetAlpha());
+
+		pm.SendEvent("SNAP");
+		Assert.Equal("Framed", pm.Fsm.ActiveState.Name);
+		Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.clip == view.ShutterSound && a.isPlaying);
+		float brightest = 0f;
+		for (int i = 0; i < 30; i++) {
+			PlayerLoop.Frame();
+			brightest = Mathf.Max(brightest, view.Shutter.canvasRenderer.GetAlpha());
+		}
+		Assert.True(brightest > 0.9f);
+		Assert.Equal(0f, view.Shutter.canvasRenderer.GetAlpha());
+
+		pm.SendEvent("DONE");
+		PlayerLoop.Frame();
+		Assert.Equal("Hidden", pm.Fsm.ActiveState.Name);
+		Assert.True(view == null);
+	}
+
+	[Fact]
+	public void AirFilterShowsItsQuadrantAndSpeaksItsLetterAndNumberInEachLanguage()
+	{
+		SceneController sc = Scene();
+		Menu(sc);
+		QuadrantScene quadrants = new GameObject("Quadrants").AddComponent<QuadrantScene>();
+		GameObject trigger = new GameObject("QuadrantTrigger");
+		trigger.AddComponent<BoxCollider>();
+		trigger.AddComponent<MeshRenderer>();
+		QuadrantSceneTrigger triggerTemplate = trigger.AddComponent<QuadrantSceneTrigger>();
+		triggerTemplate.mat1 = new Material(Shader.Find("Standard"));
+		triggerTemplate.mat2 = new Material(Shader.Find("Standard"));
+		quadrants.quadrantTriggerObject = trigger;
+		quadrants.xQuadrants = 4;
+		quadrants.yQuadrants = 2;
+		quadrants.CreateQuadrants();	// the editor's part: rows A and B of squares 1-4
+		trigger.SetActive(false);
+		GameObject filterGo = new GameObject("AirFilter");
+		filterGo.transform.position = new Vector3(70f, 1f, 10f);	// in the square B 4
+		AirFilter filter = filterGo.AddComponent<AirFilter>();
+		filter.aSource = filterGo.AddComponent<AudioSource>();
+		filter.texts = new TextMesh[] { Child(filterGo.transform, "Label", Vector3.zero).AddComponent<TextMesh>() };
+		PlayerLoop.Frames(2);
+
+		Assert.Equal("B4", filter.texts[0].text);
+		List<string> spoken = new List<string>();
+		for (int i = 0; i < 60 * 6; i++) {
+			if (filter.aSource.isPlaying && (spoken.Count == 0 || spoken[spoken.Count - 1] != filter.aSource.clip.name))
+				spoken.Add(filter.aSource.clip.name);
+			PlayerLoop.Frame();
+		}
+		Assert.Equal(new[] { "AirFilter_DK_B", "AirFilter_DK_4", "AirFilter_EN_B", "AirFilter_EN_4", "AirFilter_DK_B" }, spoken.GetRange(0, 5));
+	}
+
+	[Fact]
+	public void PaperPlaneTakesOffFollowsTReleasesMoonRocketsCruisesAndLands()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		PlayMakerFSM pm = new GameObject("Moon FSM").AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Take off", new WELVANIX_AirplaneMode_Enter { startSpeed = new FsmVector3 { Value = new Vector3(0f, 0f, 20f) } }).AddTransition("FINISHED", "Fly");
+		pm.Fsm.AddState("Fly").AddTransition("CRUISE", "Cruise");
+		pm.Fsm.AddState("Cruise", new WELVANIX_AirplaneMode_Cruise()).AddTransition("FINISHED", "Cruising");
+		pm.Fsm.AddState("Cruising").AddTransition("LAND", "Land");
+		pm.Fsm.AddState("Land", new WELVANIX_AirplaneMode_Exit()).AddTransition("FINISHED", "Landed");
+		pm.Fsm.AddState("Landed");
+		Moon_RocketTrigger trigger = new GameObject("RocketTrigger").AddComponent<Moon_RocketTrigger>();
+		PlayerLoop.Frames(2);
+
+		Assert.Equal(TStateType.PLANE_FLY, tc.TState);
+		GameObject plane = tc.TAirPlane;
+		Transform rocket1 = plane.transform.Find("Rocket1"), rocket2 = plane.transform.Find("Rocket2");
+		Assert.True(plane.activeSelf);
+		Assert.True(rocket1.Find("Trail").gameObject.activeSelf);
+		Assert.False(rocket2.Find("Trail").gameObject.activeSelf);
+		tc.transform.position = new Vector3(5f, 40f, 12f);
+		PlayerLoop.Frame();
+		Assert.Equal(tc.transform.position, plane.transform.position);
+
+		// T flies the plane through the rocket trigger: the first rocket fires and leaves, the next one waits.
+		trigger.SendMessage("OnTriggerEnter", tc.standingTouchCollider);
+		PlayerLoop.Frames(40);
+		Assert.True(rocket1.Find("Fire").gameObject.activeSelf);
+		Assert.Null(rocket1.parent);
+		Assert.True(rocket2.Find("Trail").gameObject.activeSelf);
+
+		pm.SendEvent("CRUISE");
+		Assert.Equal(TStateType.PLANE_CRUISE, tc.TState);
+		pm.SendEvent("LAND");
+		PlayerLoop.Frame();
+		Assert.Equal("Landed", pm.Fsm.ActiveState.Name);
+		Assert.Equal(TStateType.FLYING, tc.TState);
+		Assert.False(plane.activeSelf);
+	}
+
+	// T as its prefab holds it (what TController and the plane states read), with the moon plane model, and its camera rig.
+	static TController Player(SceneController sc)
+	{
+		GameObject t = new GameObject("T");
+		t.SetActive(false);
+		t.tag = "Player";
+		t.AddComponent<Rigidbody>();
+		TController tc = t.AddComponent<TController>();
+		tc.tSettings = t.AddComponent<TControllerSettings>();
+		tc.mySkinnedMeshRenderer = Child(t.transform, "Body", Vector3.zero).AddComponent<SkinnedMeshRenderer>();
+		tc.mySkinnedMeshRenderer.sharedMesh = new Mesh { vertices = new Vector3[] { Vector3.zero, Vector3.up } };
+		tc.foldMesh = new Mesh { vertices = new Vector3[] { Vector3.zero, Vector3.zero } };
+		GameObject folded = Child(t.transform, "Folded", Vector3.zero);
+		tc.foldedMeshFilter = folded.AddComponent<MeshFilter>();
+		tc.foldedMeshRenderer = folded.AddComponent<MeshRenderer>();
+		GameObject animator = Child(t.transform, "Animator", Vector3.zero);
+		animator.AddComponent<Animation>();
+		tc.tAnimator = animator.AddComponent<TAnimator>();
+		tc.shreadController = t.AddComponent<ShreadController>();
+		tc.shreadController.shreads = new Transform[0];
+		tc.facialElementsTransform = Child(t.transform, "Face", Vector3.zero).transform;
+		tc.standingTouchCollider = t.AddComponent<BoxCollider>();
+		tc.rollingTouchCollider = Child(t.transform, "Roll", Vector3.zero).AddComponent<SphereCollider>();
+		tc.glasses = Child(t.transform, "Glasses", Vector3.zero);
+		tc.glasses.AddComponent<MeshRenderer>();
+		sc.tController = tc;
+
+		GameObject rig = new GameObject("Cam Rig");
+		rig.SetActive(false);
+		CamControlParented cam = rig.AddComponent<CamControlParented>();
+		cam.camSettings = rig.AddComponent<CamControlParentedSettings>();
+		cam.camTransMaxDistance = Child(rig.transform, "camTransMaxDistance", Vector3.zero).transform;
+		GameObject actual = Child(cam.camTransMaxDistance, "camTransActual", Vector3.zero);
+		actual.tag = "MainCamera";
+		cam.camTransActual = actual.transform;
+		cam.cam = actual.AddComponent<Camera>();
+		sc.camControl = cam;
+
+		tc.TNormal = new TController.TControlMode { controllerSettings = tc.tSettings, cameraSettings = cam.camSettings };
+		tc.TAsAirplaneMode = new TController.TControlMode { altModelPrefab = Resources.Load<GameObject>("TAirplane_Moon"), controllerSettings = tc.tSettings, cameraSettings = cam.camSettings };
+		tc.TAsAirplaneModeFast = new TController.TControlMode();
+		tc.TMarchingMode = new TController.TControlMode();
+		tc.TMarchingLeadMode = new TController.TControlMode();
+		rig.SetActive(true);
+		t.SetActive(true);
+		return tc;
+	}
+
+	[Fact]
+	public void MarchTLeadsTheGroupStepByStepToTheEndAndTheMarchCompletes()
+	{
+		SceneController sc = Scene();
+		Menu(sc);
+		TController tc = Player(sc);
+		MarchMove march = March(out Transform[] path);
+		PlayMakerFSM pm = new GameObject("March FSM").AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Start", new WELVANIX_March_LeadGameStart { MarchGame = march, Path = path, playmakerObject = pm, eventName = "MARCHED" })
+			.AddTransition("FINISHED", "Marching");
+		pm.Fsm.AddState("Marching").AddTransition("MARCHED", "Done");
+		pm.Fsm.AddState("Done");
+		MarchTrigger trigger = Child(march.transform, "LeadTrigger", Vector3.zero).AddComponent<MarchTrigger>();
+		trigger.MarchMove = march;
+		trigger.StateToStart = MarchGameInput.MARCH_STATE.MARCH_LEAD;
+		PlayerLoop.Frames(3);
+		tc.EnterStandingState(false);
+		Assert.Equal(MarchGameInput.MARCH_STATE.WAITING_LEAD, march.MarchInput.CurrentState);
+
+		// T stops in the lead trigger and walks to Mom's place at the head of the group.
+		trigger.SendMessage("OnTriggerStay", tc.rollingTouchCollider);
+		for (int i = 0; i < 600 && march.MarchInput.CurrentState != MarchGameInput.MARCH_STATE.MARCH_LEAD; i++)
+			PlayerLoop.Frame();
+		Assert.Equal(MarchGameInput.MARCH_STATE.MARCH_LEAD, march.MarchInput.CurrentState);
+		Assert.Equal("Lead", march.fSM.Fsm.ActiveState.Name);
+
+		// Left, right, left... each press takes one step towards the last waypoint.
+		for (int press = 0; press < 12 && pm.Fsm.ActiveState.Name != "Done"; press++) {
+			KeyCode key = press % 2 == 0 ? KeyCode.LeftArrow : KeyCode.RightArrow;
+			Input.SetKey(key, true);
+			PlayerLoop.Frame();
+			Input.SetKey(key, false);
+			PlayerLoop.Frames(40);
+		}
+		Assert.Equal("Done", pm.Fsm.ActiveState.Name);
+		Assert.Equal(MarchGameInput.MARCH_STATE.COMPLETED, march.MarchInput.CurrentState);
+		Assert.True(Vector3.Distance(path[1].position, march.marchGroup.transform.position) < 2f);
+	}
+
+	[Fact]
+	public void MarchFollowingWithoutKeepingTheBeatFailsAfterThreeMistakes()
+	{
+		SceneController sc = Scene();
+		Menu(sc);
+		TController tc = Player(sc);
+		MarchMove march = March(out Transform[] path);
+		PlayMakerFSM pm = Fsm("March FSM", new WELVANIX_March_GameStart { MarchGame = march, Path = path }, "FINISHED");
+		MarchTrigger trigger = Child(march.transform, "FollowTrigger", Vector3.zero).AddComponent<MarchTrigger>();
+		trigger.MarchMove = march;
+		PlayerLoop.Frames(3);
+		tc.EnterStandingState(false);
+		Assert.Equal(MarchGameInput.MARCH_STATE.WAITING_FOLLOW, march.MarchInput.CurrentState);
+
+		// T stops behind the group, the count-in runs, and the player never presses a key.
+		trigger.SendMessage("OnTriggerStay", tc.rollingTouchCollider);
+		for (int i = 0; i < 60 * 20 && march.fSM.Fsm.ActiveState.Name != "Fail"; i++)
+			PlayerLoop.Frame();
+		Assert.Equal("Fail", march.fSM.Fsm.ActiveState.Name);
+		for (int i = 0; i < 60 * 10 && march.MarchInput.CurrentState != MarchGameInput.MARCH_STATE.WAITING_FOLLOW; i++)
+			PlayerLoop.Frame();
+		Assert.Equal(MarchGameInput.MARCH_STATE.WAITING_FOLLOW, march.MarchInput.CurrentState);
+		Assert.Equal(TStateType.STANDING, tc.TState);
+	}
+
+	// The march of the level: the group with T's and Mom's places, the highlights, T's animations, its FSM and a path of two waypoints.
+	static MarchMove March(out Transform[] path)
+	{
+		GameObject go = new GameObject("March");
+		go.SetActive(false);
+		MarchMove march = go.AddComponent<MarchMove>();
+		march.marchGroup = Child(go.transform, "Group", Vector3.zero);
+		march.TsPlace = Child(march.marchGroup.transform, "TsPlace", new Vector3(0f, 0f, -1f)).transform;
+		march.MomsPlace = Child(march.marchGroup.transform, "MomsPlace", new Vector3(0f, 0f, 1f)).transform;
+		march.MarcherPlaces = new Transform[0];
+		march.BackTriggerHighlight = Child(Child(go.transform, "Back", Vector3.zero).transform, "Highlight", Vector3.zero);
+		march.FrontTriggerHighlight = Child(Child(go.transform, "Front", Vector3.zero).transform, "Highlight", Vector3.zero);
+		march.tMarchAnimation = Animation("T_March");
+		march.tIdleAnimation = Animation("T_Idle");
+		march.tMistakeAnimation = new[] { Animation("T_Mistake") };
+		march.tFailAnimation = new[] { Animation("T_Fail") };
+		march.LotteMarchAnimation = Animation("Lotte_March");
+		march.LotteIdleAnimation = Animation("Lotte_Idle");
+		march.LottePauseAnimation = Animation("Lotte_Pause");
+		march.MarchInputPrefab = Resources.Load<GameObject>("MarchGameInput");
+		march.marchAudioSource = go.AddComponent<AudioSource>();
+		march.musicAudioSource = Child(go.transform, "Music", Vector3.zero).AddComponent<AudioSource>();
+		march.fSM = go.AddComponent<PlayMakerFSM>();
+		foreach (string state in new[] { "Wait", "Begin", "Lead", "Fail" }) {
+			march.fSM.Fsm.AddState(state);
+			march.fSM.Fsm.AddGlobalTransition(state, state);
+		}
+		path = new[] { Child(null, "Waypoint1", new Vector3(0f, 0f, 6f)).transform, Child(null, "Waypoint2", new Vector3(0f, 0f, 12f)).transform };
+		march.path.AddRange(path);
+		go.SetActive(true);
+		return march;
+	}
+
+	static WELVANIXAnimation Animation(string name)
+	{
+		WELVANIXAnimation animation = ScriptableObject.CreateInstance<WELVANIXAnimation>();
+		animation.name = name;
+		animation.anim = new AnimationClip { name = name };
+		return animation;
+	}
+
+	// The level's canvas and menu bar (built by SceneController.Start) and the save icon.
+	static MenuBar Menu(SceneController sc)
+	{
+		sc.uiCanvas = Ui<UiCanvas>("UiCanvas");
+		sc.uiCanvas.abilitiesHolder = Ui<RectTransform>("Abilities");
+		sc.uiCanvas.blackBorderTop = Ui<RectTransform>("BlackBorderTop").gameObject;
+		sc.uiCanvas.blackBorderBottom = Ui<RectTransform>("BlackBorderBottom").gameObject;
+		sc.uiCanvas.codeHolder = Ui<RectTransform>("CodeHolder");
+		sc.uiCanvas.menuCloser = Ui<Ui_MenuCloser>("MenuCloser");
+		sc.uiCanvas.menuCloser.gameObject.AddComponent<Button>();
+		GameObject menuGo = new GameObject("MenuBar");
+		menuGo.SetActive(false);
+		MenuBar menu = menuGo.AddComponent<MenuBar>();
+		menuGo.AddComponent<GlassesLogic>();
+		menu.settingsButton = Ui<Button>("Settings");
+		menu.matrixButton = Ui<Button>("Matrix");
+		menu.eSectionButton = Ui<Button>("ESection");
+		menu.eventLogButton = Ui<Button>("EventLog");
+		menu.mapButton = Ui<Button>("Map");
+		menu.worldMapButton = Ui<Button>("WorldMap");
+		menu.grenadeButton = Ui<Button>("Grenade");
+		menu.glassesButton = Ui<Button>("Glasses");
+		menu.topImage = Ui<RectTransform>("Top").gameObject;
+		menu.ferritCounter = Ui<RectTransform>("FerritCounter").gameObject;
+		menuGo.SetActive(true);
+		sc.uiMenu = menu;
+		sc.uiSaveIcon = Ui<SaveIcon>("SaveIcon");
+		sc.uiSaveIcon.icon = sc.uiSaveIcon.gameObject.AddComponent<Image>();
+		return menu;
+	}
+
+	static T Ui<T>(string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<RectTransform>();
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
+	}
+
+	static GameObject Child(Transform parent, string name, Vector3 position)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		go.transform.position = position;
+		return go;
+	}
+}
