@@ -1562,7 +1562,7 @@ public class AppProgressionManager
         DeleteProgressForProfile(profile);
         FileBasedPrefs.DeleteKey(Keys.DisplayName(profile));
 
-        if (FileBasedPrefs.GetString(Keys.LatestProfile, string.Empty) == profile)
+        if (FileBasedPrefs.GetInt(Keys.LatestProfile, -1) + PROFILE == profile)
         {
             FileBasedPrefs.DeleteKey(Keys.LatestProfile);
         }

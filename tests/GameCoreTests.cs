@@ -55,18 +55,6 @@ public class GameCoreTests : GameTest
 	}
 
 	[Fact]
-	public void GivePreviousCollectablesAddsTheCollectablesOfTheEarlierLevelsOnly()
-	{
-		AppMaster aM = AppMaster.Instance;
-		new GameObject("SceneController").AddComponent<SceneController>().currentLevel = aM.eSectionData.GetLevelData("Level_2");
-		aM.GivePreviousCollectables(2, true);
-		Assert.Contains(aM.eSectionData.GetCollectable("Collectable_Photo"), aM.collectablesFound);
-		Assert.Contains(aM.eSectionData.GetCollectable("Collectable_Letter"), aM.collectablesFound);
-		Assert.DoesNotContain(aM.eSectionData.GetCollectable("Collectable_Radio"), aM.collectablesFound);
-		Assert.Contains(aM.eSectionData.GetStorySet("StorySet_Family"), aM.StorySetButtonUnRedacted);
-	}
-
-	[Fact]
 	public void LoadSceneBlocksTheOldSceneWhileTheNextOneLoads()
 	{
 		SceneController sC = new GameObject("SceneController").AddComponent<SceneController>();

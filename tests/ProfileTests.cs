@@ -326,6 +326,7 @@ public class ProfileTests : GameTest
 		PlayerLoop.Frame();
 
 		Assert.False(AppProgressionManager.HasProfileWithIndex(1));
+		Assert.False(FileBasedPrefs.HasKey("lastProfile"));
 		Assert.True(AppProgressionManager.HasProfileWithIndex(0));
 		Assert.Equal(0, AppMaster.Instance.MaxLevelReached);
 		Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
