@@ -40,8 +40,8 @@ public class GrenadeLogic : MonoBehaviour {
 
             if (throwPrefab != null)
             {
-                // States other than WALK, PLANE_FLY and PLANE_STEER ignore the request.
-                if (tCon.TState == TStateType.WALK)
+                // States other than STANDING, PLANE_FLY and PLANE_STEER ignore the request.
+                if (tCon.TState == TStateType.STANDING)
                 {
                     tCon.GoToThrowState(Instantiate(throwPrefab), Camera.main.transform.forward);
                     sC.uiMenu.CloseMenu();

@@ -91,6 +91,7 @@ namespace UnityEngine
 			Coroutines.Reset();
 			Time.Reset();
 			Input.Reset();
+			GUI.s_ClickUsedFrame = -1;
 			SceneManagement.SceneManager.Reset();
 			Application.ResetEvents();
 			PlayerPrefs.Reload();

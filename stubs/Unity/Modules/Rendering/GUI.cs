@@ -209,15 +209,20 @@ namespace UnityEngine
 		public static int depth { get; set; }
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
+		internal static int s_ClickUsedFrame = -1;
+
 		// The mouse-up of a click inside the button: the input's position (y from the bottom) in GUI space (y from the top,
-		// through GUI.matrix).
+		// through GUI.matrix). The first button that takes the click uses it up, as the event is used in Unity.
 		private static bool Pressed(Rect position)
 		{
-			if (!enabled || !Input.GetMouseButtonUp(0))
+			if (!enabled || !Input.GetMouseButtonUp(0) || s_ClickUsedFrame == Time.frameCount)
 				return false;
 			Vector3 mouse = Input.mousePosition;
 			Vector3 point = matrix.inverse.MultiplyPoint3x4(new Vector3(mouse.x, Screen.height - mouse.y, 0f));
-			return position.Contains(new Vector2(point.x, point.y));
+			if (!position.Contains(new Vector2(point.x, point.y)))
+				return false;
+			s_ClickUsedFrame = Time.frameCount;
+			return true;
 		}
 
 		public static void Label(Rect position, string text)
