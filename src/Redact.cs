@@ -585,7 +585,8 @@ public class Redact : MonoBehaviour {
 	{
 		canUnRedact = true;
 
-		foreach (Image i in redactImgs)
+		// A copy is walked, since the swipe-start bar is replaced in the list.
+		foreach (Image i in new List<Image>(redactImgs))
 		{
 			if (!i.gameObject.GetComponent<RedactSwipe>())
 			{

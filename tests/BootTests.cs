@@ -8,18 +8,6 @@ using Xunit;
 // J1: the first scene boots the game: the saved version, then the last profile's scene or 0_50_Space.
 public class BootTests : GameTest
 {
-	public BootTests()
-	{
-		AppProgressionManager.CurrentProfileIndex = 0;
-	}
-
-	public override void Dispose()
-	{
-		Application.platform = RuntimePlatform.WindowsPlayer;
-		PermissionPlease.Answer = false;
-		base.Dispose();
-	}
-
 	// A new run of the game: a fresh player loop and fresh statics, the saves left on disk.
 	void NewSession()
 	{

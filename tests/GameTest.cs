@@ -13,6 +13,8 @@ public abstract class GameTest : IDisposable
 	{
 		PlayerLoop.Reset();
 		Application.platform = RuntimePlatform.WindowsPlayer;
+		Plugins.Android.PermissionPlease.PermissionPlease.Answer = false;
+		AppProgressionManager.CurrentProfileIndex = 0;
 		SceneManager.buildScenes = ReadSceneNames.Instance.realSceneNames.ToArray();
 		dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dataPath);

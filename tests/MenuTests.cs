@@ -14,12 +14,6 @@ public class MenuTests : GameTest
 	SceneController sc;
 	MenuBar bar;
 
-	public MenuTests()
-	{
-		AppProgressionManager.CurrentProfileIndex = 0;
-		SceneManager.buildScenes = ReadSceneNames.Instance.realSceneNames.ToArray();
-	}
-
 	static GameObject Ui(string name, Transform parent, params Type[] components)
 	{
 		GameObject go = new GameObject(name, typeof(RectTransform));

@@ -440,7 +440,6 @@ public class PlayerTests : GameTest
 	[Fact]
 	public void GrantedAbilitiesShowTheirButtonsAreSavedAndAreUsed()
 	{
-		AppProgressionManager.CurrentProfileIndex = 0;
 		SceneController sc = Scene();
 		TController tc = Player(sc);
 		Canvas(sc);

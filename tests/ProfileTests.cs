@@ -11,18 +11,6 @@ using Xunit;
 // J2 create, J3 choose and resume, J4 delete a profile, J13 share the profile's secret.
 public class ProfileTests : GameTest
 {
-	public ProfileTests()
-	{
-		AppProgressionManager.CurrentProfileIndex = 0;
-		SceneManager.buildScenes = ReadSceneNames.Instance.realSceneNames.ToArray();
-	}
-
-	public override void Dispose()
-	{
-		Application.platform = RuntimePlatform.WindowsPlayer;
-		base.Dispose();
-	}
-
 	// A scene as it holds the profile views: a camera, the SceneController with its UI canvas (pop-ups) and the
 	// menu bar that SceneController.Start builds.
 	SceneController OpenScene(string sceneName, int level)

@@ -14,7 +14,6 @@ public class SettingsTests : GameTest
 
 	public override void Dispose()
 	{
-		Application.platform = RuntimePlatform.WindowsPlayer;
 		Screen.SetResolution(1920, 1080, true);
 		Cursor.lockState = CursorLockMode.None;
 		base.Dispose();
