@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static SceneObjects;
 
 // J50: the PlayMaker actions, one test per kind of §J50's table, each running several actions of its kind in a
 // level FSM built as the editor would, and asserting what each did and that the FSM moved on. The actions of the
@@ -51,96 +52,6 @@ public class ActionTests : GameTest
 		return new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = new FsmGameObject { Value = go } };
 	}
 
-	static SceneController Scene()
-	{
-		new GameObject("AppMaster").AddComponent<AppMaster>();
-		return new GameObject("SceneController").AddComponent<SceneController>();
-	}
-
-	static Camera MainCamera()
-	{
-		GameObject cam = new GameObject("Main Camera");
-		cam.tag = "MainCamera";
-		return cam.AddComponent<Camera>();
-	}
-
-	// T as its prefab holds it (only what TController reads) and the camera rig that follows it, both at the origin.
-	static TController Player(SceneController sc)
-	{
-		GameObject t = new GameObject("T");
-		t.SetActive(false);
-		t.AddComponent<Rigidbody>();
-		TController tc = t.AddComponent<TController>();
-		tc.tSettings = t.AddComponent<TControllerSettings>();
-		tc.mySkinnedMeshRenderer = Child(t, "Body").AddComponent<SkinnedMeshRenderer>();
-		tc.mySkinnedMeshRenderer.sharedMesh = new Mesh { vertices = new Vector3[] { Vector3.zero, Vector3.up } };
-		tc.foldMesh = new Mesh { vertices = new Vector3[] { Vector3.zero, Vector3.zero } };
-		GameObject folded = Child(t, "Folded");
-		tc.foldedMeshFilter = folded.AddComponent<MeshFilter>();
-		tc.foldedMeshRenderer = folded.AddComponent<MeshRenderer>();
-		GameObject animator = Child(t, "Animator");
-		animator.AddComponent<Animation>();
-		tc.tAnimator = animator.AddComponent<TAnimator>();
-		tc.shreadController = t.AddComponent<ShreadController>();
-		tc.shreadController.shreads = new Transform[0];
-		tc.facialElementsTransform = Child(t, "Face").transform;
-		tc.standingTouchCollider = t.AddComponent<BoxCollider>();
-		tc.standingTouchCollider.center = new Vector3(0f, 0.6f, 0f);
-		tc.standingTouchCollider.size = new Vector3(0.6f, 1.2f, 0.2f);
-		tc.rollingTouchCollider = Child(t, "Roll").AddComponent<SphereCollider>();
-		tc.glasses = Child(t, "Glasses");
-		tc.glasses.AddComponent<MeshRenderer>();
-		sc.tController = tc;
-
-		GameObject rig = new GameObject("Cam Rig");
-		rig.SetActive(false);
-		CamControlParented cam = rig.AddComponent<CamControlParented>();
-		cam.camSettings = rig.AddComponent<CamControlParentedSettings>();
-		cam.camTransMaxDistance = Child(rig, "camTransMaxDistance").transform;
-		GameObject actual = Child(cam.camTransMaxDistance.gameObject, "camTransActual");
-		actual.tag = "MainCamera";
-		cam.camTransActual = actual.transform;
-		cam.cam = actual.AddComponent<Camera>();
-		sc.camControl = cam;
-
-		rig.SetActive(true);
-		t.SetActive(true);
-		return tc;
-	}
-
-	// The level's menu bar with the glasses and grenade abilities, and the overlay the glasses show.
-	static MenuBar Menu(SceneController sc)
-	{
-		sc.uiCanvas = Ui<UiCanvas>("UiCanvas");
-		sc.uiCanvas.abilitiesHolder = Ui<RectTransform>("Abilities");
-		sc.uiCanvas.blackBorderTop = Ui<RectTransform>("BlackBorderTop").gameObject;
-		sc.uiCanvas.blackBorderBottom = Ui<RectTransform>("BlackBorderBottom").gameObject;
-		sc.uiCanvas.codeHolder = Ui<RectTransform>("CodeHolder");
-		sc.uiCanvas.menuCloser = Ui<Ui_MenuCloser>("MenuCloser");
-		GameObject menuGo = new GameObject("MenuBar");
-		menuGo.SetActive(false);
-		MenuBar menu = menuGo.AddComponent<MenuBar>();
-		menuGo.AddComponent<GlassesLogic>();
-		menu.settingsButton = Ui<Button>("Settings");
-		menu.matrixButton = Ui<Button>("Matrix");
-		menu.eSectionButton = Ui<Button>("ESection");
-		menu.eventLogButton = Ui<Button>("EventLog");
-		menu.mapButton = Ui<Button>("Map");
-		menu.worldMapButton = Ui<Button>("WorldMap");
-		menu.grenadeButton = Ui<Button>("Grenade");
-		menu.glassesButton = Ui<Button>("Glasses");
-		menu.topImage = Ui<RectTransform>("Top").gameObject;
-		menu.ferritCounter = Ui<RectTransform>("FerritCounter").gameObject;
-		menuGo.SetActive(true);
-		sc.uiMenu = menu;
-		sc.uiSaveIcon = Ui<SaveIcon>("SaveIcon");
-		sc.uiSaveIcon.icon = sc.uiSaveIcon.gameObject.AddComponent<Image>();
-		sc.uiOverlay = Ui<Overlay>("Overlay");
-		sc.uiOverlay.rectScreenScale = Ui<RectTransform>("ScreenScale");
-		sc.uiOverlay.Glasses = Ui<RectTransform>("Glasses Overlay").gameObject;
-		return menu;
-	}
-
 	// The menu bar of a level with the canvas holders its views open in, started as the scene starts it.
 	static MenuBar MenuWithViews(SceneController sc, int level)
 	{
@@ -149,17 +60,9 @@ public class ActionTests : GameTest
 		sc.uiCanvas.subMenuHolder = Ui<RectTransform>("SubMenus");
 		sc.uiCanvas.mapHolder = Ui<RectTransform>("MapHolder");
 		sc.uiCanvas.collectableHolder = Ui<RectTransform>("CollectableHolder");
-		sc.uiCanvas.menuCloser.gameObject.AddComponent<Button>();
 		sc.CollectibleObjects = new GameObject("Collectibles").AddComponent<CollectibleManager>();
 		PlayerLoop.Frame();
 		return menu;
-	}
-
-	static T Ui<T>(string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.AddComponent<RectTransform>();
-		return go.GetComponent<T>() ?? go.AddComponent<T>();
 	}
 
 	// A character of the level: an interactive character with its dialogue FSM, fields set before it wakes.
@@ -222,13 +125,6 @@ public class ActionTests : GameTest
 		WELVANIXAnimation anim = Asset<WELVANIXAnimation>(name);
 		anim.anim = new AnimationClip { name = name, length = length };
 		return anim;
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
 	}
 
 	// Scene / save / platform: the platform and object checks branch, the level data is set, a level loads by name and the last profile loads its saved scene.

@@ -6,6 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static SceneObjects;
 
 // The minigames (J33-J43): each started as its level starts it, played as a player plays it, ending in its result.
 public class MinigameTests : GameTest
@@ -471,51 +472,16 @@ public class MinigameTests : GameTest
 		Assert.False(plane.activeSelf);
 	}
 
-	// T as its prefab holds it (what TController and the plane states read), with the moon plane model, and its camera rig.
+	// T with its camera rig, and the control modes the plane and march states read, with the moon plane model.
 	static TController Player(SceneController sc)
 	{
-		GameObject t = new GameObject("T");
-		t.SetActive(false);
-		t.tag = "Player";
-		t.AddComponent<Rigidbody>();
-		TController tc = t.AddComponent<TController>();
-		tc.tSettings = t.AddComponent<TControllerSettings>();
-		tc.mySkinnedMeshRenderer = Child(t.transform, "Body", Vector3.zero).AddComponent<SkinnedMeshRenderer>();
-		tc.mySkinnedMeshRenderer.sharedMesh = new Mesh { vertices = new Vector3[] { Vector3.zero, Vector3.up } };
-		tc.foldMesh = new Mesh { vertices = new Vector3[] { Vector3.zero, Vector3.zero } };
-		GameObject folded = Child(t.transform, "Folded", Vector3.zero);
-		tc.foldedMeshFilter = folded.AddComponent<MeshFilter>();
-		tc.foldedMeshRenderer = folded.AddComponent<MeshRenderer>();
-		GameObject animator = Child(t.transform, "Animator", Vector3.zero);
-		animator.AddComponent<Animation>();
-		tc.tAnimator = animator.AddComponent<TAnimator>();
-		tc.shreadController = t.AddComponent<ShreadController>();
-		tc.shreadController.shreads = new Transform[0];
-		tc.facialElementsTransform = Child(t.transform, "Face", Vector3.zero).transform;
-		tc.standingTouchCollider = t.AddComponent<BoxCollider>();
-		tc.rollingTouchCollider = Child(t.transform, "Roll", Vector3.zero).AddComponent<SphereCollider>();
-		tc.glasses = Child(t.transform, "Glasses", Vector3.zero);
-		tc.glasses.AddComponent<MeshRenderer>();
-		sc.tController = tc;
-
-		GameObject rig = new GameObject("Cam Rig");
-		rig.SetActive(false);
-		CamControlParented cam = rig.AddComponent<CamControlParented>();
-		cam.camSettings = rig.AddComponent<CamControlParentedSettings>();
-		cam.camTransMaxDistance = Child(rig.transform, "camTransMaxDistance", Vector3.zero).transform;
-		GameObject actual = Child(cam.camTransMaxDistance, "camTransActual", Vector3.zero);
-		actual.tag = "MainCamera";
-		cam.camTransActual = actual.transform;
-		cam.cam = actual.AddComponent<Camera>();
-		sc.camControl = cam;
-
-		tc.TNormal = new TController.TControlMode { controllerSettings = tc.tSettings, cameraSettings = cam.camSettings };
-		tc.TAsAirplaneMode = new TController.TControlMode { altModelPrefab = Resources.Load<GameObject>("TAirplane_Moon"), controllerSettings = tc.tSettings, cameraSettings = cam.camSettings };
+		TController tc = SceneObjects.Player(sc);
+		CamControlParentedSettings camSettings = sc.camControl.camSettings;
+		tc.TNormal = new TController.TControlMode { controllerSettings = tc.tSettings, cameraSettings = camSettings };
+		tc.TAsAirplaneMode = new TController.TControlMode { altModelPrefab = Resources.Load<GameObject>("TAirplane_Moon"), controllerSettings = tc.tSettings, cameraSettings = camSettings };
 		tc.TAsAirplaneModeFast = new TController.TControlMode();
 		tc.TMarchingMode = new TController.TControlMode();
 		tc.TMarchingLeadMode = new TController.TControlMode();
-		rig.SetActive(true);
-		t.SetActive(true);
 		return tc;
 	}
 
@@ -622,44 +588,6 @@ public class MinigameTests : GameTest
 		animation.name = name;
 		animation.anim = new AnimationClip { name = name };
 		return animation;
-	}
-
-	// The level's canvas and menu bar (built by SceneController.Start) and the save icon.
-	static MenuBar Menu(SceneController sc)
-	{
-		sc.uiCanvas = Ui<UiCanvas>("UiCanvas");
-		sc.uiCanvas.abilitiesHolder = Ui<RectTransform>("Abilities");
-		sc.uiCanvas.blackBorderTop = Ui<RectTransform>("BlackBorderTop").gameObject;
-		sc.uiCanvas.blackBorderBottom = Ui<RectTransform>("BlackBorderBottom").gameObject;
-		sc.uiCanvas.codeHolder = Ui<RectTransform>("CodeHolder");
-		sc.uiCanvas.menuCloser = Ui<Ui_MenuCloser>("MenuCloser");
-		sc.uiCanvas.menuCloser.gameObject.AddComponent<Button>();
-		GameObject menuGo = new GameObject("MenuBar");
-		menuGo.SetActive(false);
-		MenuBar menu = menuGo.AddComponent<MenuBar>();
-		menuGo.AddComponent<GlassesLogic>();
-		menu.settingsButton = Ui<Button>("Settings");
-		menu.matrixButton = Ui<Button>("Matrix");
-		menu.eSectionButton = Ui<Button>("ESection");
-		menu.eventLogButton = Ui<Button>("EventLog");
-		menu.mapButton = Ui<Button>("Map");
-		menu.worldMapButton = Ui<Button>("WorldMap");
-		menu.grenadeButton = Ui<Button>("Grenade");
-		menu.glassesButton = Ui<Button>("Glasses");
-		menu.topImage = Ui<RectTransform>("Top").gameObject;
-		menu.ferritCounter = Ui<RectTransform>("FerritCounter").gameObject;
-		menuGo.SetActive(true);
-		sc.uiMenu = menu;
-		sc.uiSaveIcon = Ui<SaveIcon>("SaveIcon");
-		sc.uiSaveIcon.icon = sc.uiSaveIcon.gameObject.AddComponent<Image>();
-		return menu;
-	}
-
-	static T Ui<T>(string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.AddComponent<RectTransform>();
-		return go.GetComponent<T>() ?? go.AddComponent<T>();
 	}
 
 	static GameObject Child(Transform parent, string name, Vector3 position)

@@ -4,70 +4,12 @@ using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static SceneObjects;
 
 // The player's jobs (J23-J26, J32, J44): T and its control states, the camera, characters and their dialogue,
 // interaction, abilities and level phases, with the level objects a scene holds and the input a player gives.
 public class PlayerTests : GameTest
 {
-	// The level scene's hub objects: AppMaster and the SceneController.
-	static SceneController Scene()
-	{
-		new GameObject("AppMaster").AddComponent<AppMaster>();
-		return new GameObject("SceneController").AddComponent<SceneController>();
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
-	}
-
-	// T as its prefab holds it (only what TController reads) and the camera rig that follows it, both at the origin.
-	static TController Player(SceneController sc)
-	{
-		GameObject t = new GameObject("T");
-		t.SetActive(false);
-		t.AddComponent<Rigidbody>();
-		TController tc = t.AddComponent<TController>();
-		tc.tSettings = t.AddComponent<TControllerSettings>();
-		tc.mySkinnedMeshRenderer = Child(t, "Body").AddComponent<SkinnedMeshRenderer>();
-		tc.mySkinnedMeshRenderer.sharedMesh = new Mesh { vertices = new Vector3[] { Vector3.zero, Vector3.up } };
-		tc.foldMesh = new Mesh { vertices = new Vector3[] { Vector3.zero, Vector3.zero } };
-		GameObject folded = Child(t, "Folded");
-		tc.foldedMeshFilter = folded.AddComponent<MeshFilter>();
-		tc.foldedMeshRenderer = folded.AddComponent<MeshRenderer>();
-		GameObject animator = Child(t, "Animator");
-		animator.AddComponent<Animation>();
-		tc.tAnimator = animator.AddComponent<TAnimator>();
-		tc.shreadController = t.AddComponent<ShreadController>();
-		tc.shreadController.shreads = new Transform[0];
-		tc.facialElementsTransform = Child(t, "Face").transform;
-		tc.standingTouchCollider = t.AddComponent<BoxCollider>();
-		tc.standingTouchCollider.center = new Vector3(0f, 0.6f, 0f);
-		tc.standingTouchCollider.size = new Vector3(0.6f, 1.2f, 0.2f);
-		tc.rollingTouchCollider = Child(t, "Roll").AddComponent<SphereCollider>();
-		tc.glasses = Child(t, "Glasses");
-		tc.glasses.AddComponent<MeshRenderer>();
-		sc.tController = tc;
-
-		GameObject rig = new GameObject("Cam Rig");
-		rig.SetActive(false);
-		CamControlParented cam = rig.AddComponent<CamControlParented>();
-		cam.camSettings = rig.AddComponent<CamControlParentedSettings>();
-		cam.camTransMaxDistance = Child(rig, "camTransMaxDistance").transform;
-		GameObject actual = Child(cam.camTransMaxDistance.gameObject, "camTransActual");
-		actual.tag = "MainCamera";
-		cam.camTransActual = actual.transform;
-		cam.cam = actual.AddComponent<Camera>();
-		sc.camControl = cam;
-
-		rig.SetActive(true);
-		t.SetActive(true);
-		return tc;
-	}
-
-
 	// A scene object whose component reads its fields in Awake: built inactive, filled, then activated.
 	static T Placed<T>(string name, System.Action<T> fields) where T : Component
 	{
@@ -197,13 +139,6 @@ public class PlayerTests : GameTest
 		sc.uiOverlay.rectScreenScale = Ui<RectTransform>("ScreenScale");
 		sc.uiOverlay.Glasses = Ui<RectTransform>("Glasses Overlay").gameObject;
 		return menu;
-	}
-
-	static T Ui<T>(string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.AddComponent<RectTransform>();
-		return go.GetComponent<T>() ?? go.AddComponent<T>();
 	}
 
 	static void Give(ProgressAction_GiveStuff.STUFF stuff)
