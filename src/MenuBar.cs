@@ -110,6 +110,7 @@ public class MenuBar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
 	public GameObject mapCacheObj;
 	public GameObject storySetCacheObj;
 	public GameObject collectableCacheObj;
+	GameObject collectableCachePrefab;	// the standard or the vertical view, whichever collectableCacheObj was made from
 	public GameObject enterCodeCacheObj;
 	public GameObject worldMapCacheObj;
 
@@ -574,8 +575,9 @@ public class MenuBar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
 			return settingsCacheObj;
 		}
 		if (viewInst == aM.settings.uiCollectable || viewInst == aM.settings.uiCollectableVertical) {
-			if (collectableCacheObj == null) {
+			if (collectableCacheObj == null || collectableCachePrefab != viewInst) {
 				collectableCacheObj = Instantiate<GameObject>(viewInst);
+				collectableCachePrefab = viewInst;
 			}
 			return collectableCacheObj;
 		}

@@ -14,9 +14,6 @@ public class ParticleSpeed : MonoBehaviour
     void Start ()
     {
         particles = GetComponentsInChildren<ParticleSystem>();
-        // The coroutine's first step runs before the loop below, so that step lerps from the
-        // default speed of 5.
-        StartCoroutine(Slowdown());
 
         for (int i = 0; i < particles.Length; i++)
         {
@@ -24,6 +21,9 @@ public class ParticleSpeed : MonoBehaviour
             // no systems this loop does not run and the default of 5 stays.
             startSpeed = particles[0].startSpeed;
         }
+
+        // Started after the start speed is read, as its first step already changes the speed.
+        StartCoroutine(Slowdown());
     }
 
     IEnumerator Slowdown()

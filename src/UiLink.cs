@@ -17,6 +17,13 @@ public class UiLink : MonoBehaviour {
 		AppSettings aS = aM.settings;
 		string mLanguage = aM.Language;
 
+		// The collectable view is reused, so the boxes of the last collectable are removed first.
+		foreach (GameObject old in linkObjects)
+		{
+			Destroy (old);
+		}
+		linkObjects.Clear ();
+
 		foreach (LinkInfo l in links)
 		{
 			if (database.GetData(l.linkID, mLanguage) != string.Empty)

@@ -185,10 +185,10 @@ public class UiView_Collectable : UiView
 				headerDescription.color = aS.normalColor;
 				headerDescription.text = database.GetData (ca.descriptionID, aM.Language);
 				textExpand.localTrivialHeight = ca.localTrivialHeight;
-				// long description
+				// long description; built for every collectable, so a reused view drops the last one's links
+				uiLink.BuildUiLink (ca.links, headerDescription.transform.parent, database);
 				if ((ca.links.Length > 0))
 				{
-					uiLink.BuildUiLink (ca.links, headerDescription.transform.parent, database);
 					textExpand.uiLink = uiLink;
 				}
 

@@ -498,4 +498,163 @@ public class AudioVideoTests : GameTest
 			Debug.isDebugBuild = false;
 		}
 	}
+
+	static Material Lit(GameObject go)
+	{
+		MeshRenderer renderer = go.AddComponent<MeshRenderer>();
+		renderer.material = new Material(Shader.Find("Standard"));
+		return renderer.material;
+	}
+
+	// J47: a saturation fade runs from the material's present values to the new ones over its time and a set jumps;
+	// the saturation animation bounces down and up with contrast alike; colours and texture offsets follow the clock,
+	// scrolling offsets wrapping below 1.
+	[Fact]
+	public void ShaderEffectsFadeBounceAndScrollTheMaterialValues()
+	{
+		Scene();
+		GameObject wall = new GameObject("Wall");
+		Material wallMat = Lit(wall);
+		wallMat.SetFloat("_Sat", 1f);
+		wallMat.SetFloat("_Con", 1f);
+		ChangeSaturationShader fade = wall.AddComponent<ChangeSaturationShader>();
+		Material pulse = new Material(Shader.Find("Standard"));
+		pulse.SetFloat("_Sat", 0.5f);
+		new GameObject("Pulse").AddComponent<SaturationAnimation>().TargetMateriel = pulse;
+		GameObject sign = new GameObject("Sign");
+		Material signMat = Lit(sign);
+		ColorChanger colours = sign.AddComponent<ColorChanger>();
+		colours.color1 = new Color32(255, 0, 0, 255);
+		colours.color2 = new Color32(0, 0, 255, 255);
+		GameObject river = new GameObject("River");
+		Material riverMat = Lit(river);
+		river.AddComponent<MatOffsetScrolling>().xScroll = 2.5f;
+		PlayerLoop.Frame();
+
+		fade.FadeToNewValues(0f, 2f, 1f);
+		PlayerLoop.Frames(15);
+		Assert.Equal(0.25f, pulse.GetFloat("_Sat"), 1);
+		PlayerLoop.Frames(15);
+		Assert.Equal(0.5f, wallMat.GetFloat("_Sat"), 1);
+		Assert.Equal(1.5f, wallMat.GetFloat("_Con"), 1);
+		PlayerLoop.Frames(45);
+		Assert.Equal(0f, wallMat.GetFloat("_Sat"));
+		Assert.Equal(2f, wallMat.GetFloat("_Con"));
+		Assert.InRange(pulse.GetFloat("_Sat"), 0.6f, 0.8f);	// turned at 0 and on its way up
+		Assert.Equal(pulse.GetFloat("_Sat"), pulse.GetFloat("_Con"));
+		fade.SetNewValues(0.8f, 1.2f);
+		PlayerLoop.Frame();
+		Assert.Equal(0.8f, wallMat.GetFloat("_Sat"), 3);
+		Assert.Equal(1.2f, wallMat.GetFloat("_Con"), 3);
+
+		float t = Time.time;
+		Assert.Equal(Color.Lerp(Color.red, Color.blue, Mathf.Sin(t * 4f * Mathf.PI) * 0.5f + 0.5f), signMat.color);
+		Assert.Equal(t, signMat.mainTextureOffset.x, 4);
+		Assert.True(t * 2.5f > 1f);
+		Assert.Equal((t * 2.5f) % 1f, riverMat.mainTextureOffset.x, 4);
+	}
+
+	// J47: a camera colour object sets the main camera's background while enabled; the rain fader fades its renderers and
+	// particles by T's place in the range, less where the excluder reaches; the effect fader stops emitting at zero.
+	[Fact]
+	public void CameraColourAndRainFadersFollowTheirRanges()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		Camera cam = sc.camControl.cam;
+		cam.backgroundColor = Color.gray;
+		ChangeCameraColor night = new GameObject("Night").AddComponent<ChangeCameraColor>();
+		Assert.Equal(Color.black, cam.backgroundColor);
+		night.enabled = false;
+		Assert.Equal(Color.gray, cam.backgroundColor);
+
+		GameObject rain = new GameObject("Rain");
+		rain.SetActive(false);
+		RainFader fader = rain.AddComponent<RainFader>();
+		fader.range = rain.AddComponent<RangeDefinition>();
+		fader.particles = rain.AddComponent<ParticleSystem>();
+		GameObject drops = new GameObject("Drops");
+		Material dropMat = Lit(drops);
+		fader.renders = new[] { drops.GetComponent<MeshRenderer>() };
+		fader.farColor = new Color(1f, 1f, 1f, 0f);
+		fader.closeColor = new Color(0f, 0f, 1f, 1f);
+		rain.SetActive(true);
+		tc.transform.position = new Vector3(0f, 0f, 11.5f);	// half way between 20 and 3
+		PlayerLoop.Frames(2);
+		Assert.Equal(0.5f, dropMat.GetFloat("_Alpha"), 2);
+		Assert.Equal(new Color(0.5f, 0.5f, 1f, 0.5f), fader.particles.startColor);
+		GameObject shelter = new GameObject("Shelter");
+		shelter.transform.position = new Vector3(0f, 0f, -4.25f);
+		fader.rangeExcluder = shelter.AddComponent<RangeDefinition>();
+		PlayerLoop.Frame();
+		Assert.Equal(0.25f, dropMat.GetFloat("_Alpha"), 2);	// 0.5 less the shelter's 0.25 at 15.75
+
+		RainEffectFader effect = new GameObject("Splashes").AddComponent<RainEffectFader>();
+		effect.system = effect.gameObject.AddComponent<ParticleSystem>();
+		effect.farColor = Color.white;
+		effect.closeColor = Color.black;
+		effect.DoUpdate(0.25f);
+		Assert.True(effect.system.emission.enabled);
+		Assert.Equal(Color.Lerp(Color.white, Color.black, 0.25f), effect.system.startColor);
+		effect.DoUpdate(0f);
+		Assert.False(effect.system.emission.enabled);
+	}
+
+	// J47: particle effects: a stop-emission object cuts its systems' rate after four seconds; a speed object slows its
+	// systems' speed and emission over its duration.
+	[Fact]
+	public void ParticleEffectsStopAndSlowTheirSystemsOverTime()
+	{
+		Scene();
+		GameObject smoke = new GameObject("Smoke");
+		smoke.SetActive(false);
+		ParticleSystem puff = Child(smoke, "Puff").AddComponent<ParticleSystem>();
+		smoke.AddComponent<StopEmission>();
+		GameObject sparks = new GameObject("Sparks");
+		sparks.SetActive(false);
+		ParticleSystem spark = Child(sparks, "Spark").AddComponent<ParticleSystem>();
+		spark.startSpeed = 6f;
+		sparks.AddComponent<ParticleSpeed>().slowdownDuration = 4f;
+		smoke.SetActive(true);
+		sparks.SetActive(true);
+		PlayerLoop.Frames(120);
+		Assert.Equal(10f, puff.emission.rate.constant);
+		Assert.Equal(4f, spark.startSpeed, 1);	// half way from 6 to 2
+		Assert.Equal(1.2f, spark.emission.rate.constant, 1);	// half way from 2 to 0.4
+		PlayerLoop.Frames(125);
+		Assert.Equal(0f, puff.emission.rate.constant);
+		Assert.Equal(2f, spark.startSpeed, 1);
+	}
+
+	// J47: T running into water plays a water clip and moves the one shared splash to T, at most once a second.
+	[Fact]
+	public void WaterPlaysASplashAtTAtMostOnceASecond()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		TAudioSettings settings = tc.gameObject.AddComponent<TAudioSettings>();
+		settings.waterCollisionClips = new List<AudioClip> { Clip("Splash", 0.5f) };
+		tc.gameObject.SetActive(false);
+		tc.gameObject.AddComponent<TAudioController>().audioSettings = settings;
+		tc.gameObject.SetActive(true);
+		GameObject lake = new GameObject("Lake");
+		WaterEffectController water = lake.AddComponent<WaterEffectController>();
+		PlayerLoop.Frames(70);
+		ScheduledAudioPolyPlayer poly = tc.GetComponentInChildren<ScheduledAudioPolyPlayer>();
+		tc.transform.position = new Vector3(3f, 0f, 4f);
+
+		lake.SendMessage("OnTriggerEnter", tc.standingTouchCollider);
+		PlayerLoop.Frames(5);
+		Assert.Contains(poly.gameObject.GetComponents<AudioSource>(), a => a.clip != null && a.clip.name == "Splash" && a.isPlaying);
+		GameObject splash = GameObject.Find("WaterSplash(Clone)");
+		Assert.True(splash.activeSelf);
+		Assert.Equal(tc.transform.position, splash.transform.position);
+		PlayerLoop.Frames(40);
+		splash.SetActive(false);
+		lake.SendMessage("OnTriggerEnter", tc.standingTouchCollider);
+		Assert.False(splash.activeSelf);	// within the second
+		PlayerLoop.Frames(20);
+		lake.SendMessage("OnTriggerEnter", tc.standingTouchCollider);
+		Assert.True(splash.activeSelf);
+	}
 }

@@ -416,4 +416,383 @@ public class CollectableTests : GameTest
 		Assert.Equal(2, redact.redactsSwiped);
 		Assert.Equal("Open", fsm.Fsm.ActiveState.Name);
 	}
+
+	// Opens a collectable from the menu bar as a tap on it does, closing the one open before.
+	UiView_Collectable Open(string name)
+	{
+		if (menu.collectableView != null) {
+			((UiView_Collectable)menu.collectableView).CloseButtonButton.onClick.Invoke();
+			PlayerLoop.Frames(40);
+		}
+		menu.OpenCollectable(Col(name));
+		PlayerLoop.Frames(40);
+		return (UiView_Collectable)menu.collectableView;
+	}
+
+	// Turns the radio's wheel by the given degrees with a drag around its centre, in 10 degree steps.
+	static void TurnWheel(RadioWheel wheel, float degrees)
+	{
+		Vector2 center = wheel.transform.position;
+		System.Func<float, PointerEventData> at = a => new PointerEventData(EventSystem.current) {
+			position = center + 100f * new Vector2(Mathf.Cos(a * Mathf.Deg2Rad), Mathf.Sin(a * Mathf.Deg2Rad)) };
+		wheel.OnBeginDrag(at(0f));
+		for (float a = 10f; a <= degrees + 0.01f; a += 10f) {
+			wheel.OnDrag(at(a));
+		}
+		wheel.OnEndDrag(at(degrees));
+	}
+
+	// J28: the radio stays silent and locked until its level is passed or the hints were shown; then it plays the channel
+	// of its frequency, and turning the wheel tunes down to the target channel, lights the light and tells the level.
+	[Fact]
+	public void RadioCollectableUnlocksWithTheHintsAndTunesToItsChannel()
+	{
+		Scene(1, "EN");
+		aM.AddCollectableWithName("Collectable_Radio", false);
+		UiView_Collectable view = Open("Collectable_Radio");
+		Ui_Radio radio = view.uiRadio;
+		Assert.Same(view.inspectHolder, radio.transform.parent);
+		Assert.False(view.image.enabled);
+		Assert.False(radio.radioWheel.enabled);
+		Assert.Equal("20 MHz", radio.freqText.text);
+		Assert.False(radio.GetComponent<AudioSource>().isPlaying);
+
+		PlayMakerFSM level = new GameObject("Level FSM").AddComponent<PlayMakerFSM>();
+		level.Fsm.AddState("Hints", new WELVANIX_Ui_EncryptionHint { showHints = new FsmBool { Value = true } }).AddTransition("FINISHED", "Open");
+		level.Fsm.AddState("Open").AddTransition("OPENED", "Listen");
+		level.Fsm.AddState("Listen", new WELVANIX_Ui_RadioRotated { eventToSend = "TURNED" }).AddTransition("FINISHED", "Wait");
+		level.Fsm.AddState("Wait").AddTransition("TURNED", "Turned");
+		level.Fsm.AddState("Turned");
+		PlayerLoop.Frames(2);
+		radio = Open("Collectable_Radio").uiRadio;
+		level.SendEvent("OPENED");
+		AudioSource sound = radio.GetComponent<AudioSource>();
+		Assert.True(radio.radioWheel.enabled);
+		Assert.True(radio.newEffect.activeSelf);
+		Assert.Equal("Radio_Music", sound.clip.name);
+		Assert.False(radio.correctLight.activeSelf);
+
+		TurnWheel(radio.radioWheel, 70f);
+		Assert.Equal("13.0 MHz", radio.freqText.text);
+		Assert.Equal("Radio_Numbers", sound.clip.name);
+		Assert.True(radio.correctLight.activeSelf);
+		Assert.False(radio.newEffect.activeSelf);
+		Assert.Equal("Turned", level.Fsm.ActiveState.Name);
+		TurnWheel(radio.radioWheel, 170f);	// below the band it stops at 0 on the static
+		Assert.Equal("0.0 MHz", radio.freqText.text);
+		Assert.Equal("Radio_Static", sound.clip.name);
+		Assert.Equal(0.5f, sound.volume);
+		Assert.False(radio.correctLight.activeSelf);
+	}
+
+	// J28: an encrypted item's hint shows only at the level reached, with all nine matrix finds of its level and the
+	// hints switched on; its text stays hidden until the decrypt button is pressed.
+	[Fact]
+	public void EncryptionHintShowsForACompleteMatrixAtTheLevelReachedAndRevealsOnPress()
+	{
+		Scene(1, "EN");
+		Collectable medal = Col("Collectable_Medal");
+		medal.encrypted = true;
+		medal.encryptionHintID = "Collectable_Medal_Hint";
+		try {
+			List<Collectable> nine = aM.eSectionData.levelDataList[1].matrixElements;
+			foreach (Collectable c in nine.Skip(1)) {
+				aM.AddCollectableWithName(c.name, false);
+			}
+			sC.ShowEncryptionHints = true;
+			Assert.False(Open("Collectable_Letter").encryptionObject.activeSelf);	// not encrypted
+			aM.AddCollectableWithName("Collectable_Medal", false);
+			sC.ShowEncryptionHints = false;
+			Assert.False(Open("Collectable_Medal").encryptionObject.activeSelf);	// hints off
+			Assert.Equal(Color.white, menu.collectableView.GetComponent<UiView_Collectable>().locationQuadrant.color);
+
+			sC.ShowEncryptionHints = true;
+			UiView_Collectable view = Open("Collectable_Medal");
+			Assert.True(view.encryptionObject.activeSelf);
+			Assert.Equal("Decrypt", view.encryptionButtonText.text);
+			Assert.False(view.encryptionText.gameObject.activeSelf);
+			view.encryptionButton.onClick.Invoke();
+			Assert.True(view.encryptionText.gameObject.activeSelf);
+			Assert.Equal("Look at the ribbon", view.encryptionText.text);
+			Assert.False(view.encryptionButtonText.gameObject.activeSelf);
+			Assert.False(view.encryptionButton.interactable);
+
+			aM.MaxLevelReached = 2;	// past its level the hint is no longer offered
+			Assert.False(Open("Collectable_Medal").encryptionObject.activeSelf);
+		} finally {
+			medal.encrypted = false;
+			medal.encryptionHintID = string.Empty;
+		}
+	}
+
+	// J28: each link with an address in the language gets a hidden box under the description, named by its text or by the
+	// address; a tap opens the address. A language without the address gets none; a collage tilts its pieces.
+	[Fact]
+	public void CollectableLinksAndCollageAreBuiltIntoTheView()
+	{
+		Scene(1, "EN");
+		Collectable photo = Col("Collectable_Photo");
+		GameObject collage = new GameObject("Collage");
+		CollageView collageView = collage.AddComponent<CollageView>();
+		collageView.pieces = new[] { Ui("Piece1", collage.transform), Ui("Piece2", collage.transform) };
+		photo.links = new[] {
+			new LinkInfo { linkID = "Collectable_Photo_Link", textID = "Collectable_Photo_LinkText" },
+			new LinkInfo { linkID = "Collectable_Photo_Link", textID = "" } };
+		photo.collageView = collage;
+		List<string> logs = new List<string>();
+		Application.logMessageReceived += (message, stack, type) => logs.Add(message);
+		try {
+			aM.AddCollectableWithName("Collectable_Photo", false);
+			UiView_Collectable view = Open("Collectable_Photo");
+			UiLinkBox[] boxes = view.headerDescription.transform.parent.GetComponentsInChildren<UiLinkBox>(true);
+			Assert.Equal(new[] { "Read more", "http://www.game.example/en/photo" }, boxes.Select(b => b.text.text).ToArray());
+			Assert.All(boxes, b => Assert.False(b.gameObject.activeSelf));
+			boxes[0].button.onClick.Invoke();
+			Assert.Contains("Application.OpenURL: http://www.game.example/en/photo", logs);
+			CollageView shown = view.inspectHolder.GetComponentInChildren<CollageView>();
+			Assert.True(view.inspectHolder.gameObject.activeSelf);
+			Assert.All(shown.pieces, p => Assert.InRange(Mathf.DeltaAngle(0f, p.localEulerAngles.z), -2f, 2f));
+			Assert.Contains(shown.pieces, p => p.localEulerAngles.z != 0f);
+
+			aM.Language = "IT";
+			view = Open("Collectable_Photo");
+			Assert.Empty(view.headerDescription.transform.parent.GetComponentsInChildren<UiLinkBox>(true));
+		} finally {
+			photo.links = new LinkInfo[0];
+			photo.collageView = null;
+		}
+	}
+
+	// J28: an item that asks for a vertical image opens in the vertical view, unless it is a movie: a movie opens in the
+	// standard view, fitted to its aspect, and plays.
+	[Fact]
+	public void VerticalItemsOpenTheVerticalViewButMoviesKeepTheStandardOne()
+	{
+		Scene(1, "EN");
+		Collectable photo = Col("Collectable_Photo"), film = Col("Collectable_Film");
+		photo.verticalImage = true;
+		film.verticalImage = true;
+		try {
+			aM.AddCollectableWithName("Collectable_Photo", false);
+			aM.AddCollectableWithName("Collectable_Film", false);
+			Assert.StartsWith("UiView_CollectableVertical", Open("Collectable_Photo").name);
+			UiView_Collectable view = Open("Collectable_Film");
+			Assert.StartsWith("UiView_Collectable(", view.name);
+			Assert.True(view.movieHolder.activeSelf);
+			Assert.Equal(new Vector2(800f, 450f), view.movieRect.rect.size);
+			Assert.True(view.videoPlayerManager.videoPlayer.isPlaying || view.videoPlayerManager.videoPlayer.url.EndsWith("Movies/Collectable_Film.mp4"));
+		} finally {
+			photo.verticalImage = false;
+			film.verticalImage = false;
+		}
+	}
+
+	// J29: a completed set with a movie reward: the button plays the movie with the menu buttons hidden and the other
+	// sound off; a puppet cast missing the language is replaced by the message; at the movie's end all comes back.
+	[Fact]
+	public void MovieRewardPlaysWithTheMenuHiddenAndShowsTheMissingTranslationMessage()
+	{
+		Scene(1, "EN");
+		StorySet space = Set("StorySet_Space");
+		aM.StorySetButtonUnRedacted.Add(space);
+		GameObject cast = new GameObject("Puppets");
+		cast.AddComponent<MoviePuppet>().MissingTranslations = true;
+		space.puppetAnimationForMovie = cast;
+		try {
+			aM.AddCollectableWithName("Collectable_Film", false);
+			aM.AddCollectableWithName("Collectable_MoonMap", false);
+			menu.OpenESection(space);
+			PlayerLoop.Frames(60);
+			UiView_StorySet view = (UiView_StorySet)menu.storySetView;
+			Assert.Equal("Watch movie", view.playRewardButtonText.text);
+			RectTransform matrixButton = menu.matrixButton.GetComponent<RectTransform>();
+			float shownY = matrixButton.anchoredPosition.y;
+			view.playRewardButton.onClick.Invoke();
+			PlayerLoop.Frames(30);
+			Assert.True(view.videoPlayerManager.videoPlayer.isPlaying);
+			Assert.EndsWith("Movies/StorySet_Space.mp4", view.videoPlayerManager.videoPlayer.url);
+			Assert.Contains(space, aM.StorySetCompletedMovieHasBeenSeen);
+			Assert.True(matrixButton.anchoredPosition.y > shownY);	// slid up out of sight
+			Assert.True(aM.AudioControllerInstance.CurrentMusicVolumeFaded < 0.6f);	// fading to silence
+			Assert.True(view.missingTranslationMessage.activeSelf);
+			Assert.False(view.movieHolder.GetComponentInChildren<MoviePuppet>(true).gameObject.activeSelf);
+
+			PlayerLoop.Frames(60);
+			Assert.False(view.movieHolder.activeSelf);
+			PlayerLoop.Frames(100);
+			Assert.Equal(shownY, matrixButton.anchoredPosition.y, 1);
+			Assert.True(aM.AudioControllerInstance.CurrentMusicVolumeFaded > 0.3f);
+		} finally {
+			space.puppetAnimationForMovie = null;
+		}
+	}
+
+	// J29: a completed set without reward only unredacts; with an audio reward the button starts the reward's FSM prefab
+	// under the audio holder with the other sound off, a second press stops it and a third plays the same one again.
+	[Fact]
+	public void NoRewardOnlyUnredactsAndAnAudioRewardTogglesItsFsmPrefab()
+	{
+		Scene(1, "EN");
+		StorySet army = Set("StorySet_Army");
+		aM.AddCollectableWithName("Collectable_Medal", false);
+		aM.AddCollectableWithName("Collectable_Radio", false);
+		aM.AddCollectableWithName("Collectable_LuesSabre", false);
+		aM.StorySetButtonUnRedacted.Add(army);
+		menu.OpenESection(army);
+		PlayerLoop.Frames(60);
+		Assert.Contains(army, aM.StorySetCompletedHasBeenSeen);
+		Assert.False(((UiView_StorySet)menu.storySetView).playRewardButton.gameObject.activeSelf);
+
+		army.completionType = StorySetCompletionType.AUDIO;
+		try {
+			menu.OpenESection(army);
+			PlayerLoop.Frames(60);
+			UiView_StorySet view = (UiView_StorySet)menu.storySetView;
+			Assert.True(view.playRewardButton.gameObject.activeSelf);
+			Assert.Equal("Play audio", view.playRewardButtonText.text);
+			PlayMakerFSM template = new GameObject("ArmyReward").AddComponent<PlayMakerFSM>();
+			template.Fsm.AddState("Idle").AddTransition("ACTIVE", "Playing");
+			template.Fsm.AddState("Playing");
+			army.rewardAudioPrefab = template.gameObject;
+			view.playRewardButton.onClick.Invoke();
+			PlayerLoop.Frames(60);
+			PlayMakerFSM reward = view.audioHolder.GetComponentInChildren<PlayMakerFSM>();
+			Assert.True(reward.gameObject.activeInHierarchy);
+			Assert.Contains(army, aM.StorySetCompletedMovieHasBeenSeen);
+			Assert.Equal(0f, aM.AudioControllerInstance.CurrentMusicVolumeFaded, 3);
+
+			view.playRewardButton.onClick.Invoke();
+			PlayerLoop.Frames(60);
+			Assert.False(reward.gameObject.activeSelf);
+			Assert.False(view.audioHolder.activeSelf);
+			Assert.True(aM.AudioControllerInstance.CurrentMusicVolumeFaded > 0.3f);
+			view.playRewardButton.onClick.Invoke();
+			PlayerLoop.Frames(2);
+			Assert.Same(reward, view.audioHolder.GetComponentInChildren<PlayMakerFSM>());
+			Assert.Equal("Playing", reward.Fsm.ActiveState.Name);
+		} finally {
+			army.completionType = StorySetCompletionType.NONE;
+			army.rewardAudioPrefab = null;
+		}
+	}
+
+	// J29: at level 0 the total set is hidden until the story allows unredacting it.
+	[Fact]
+	public void TotalSetIsHiddenAtLevelZeroUntilTheStoryAllowsIt()
+	{
+		Scene(0, "EN");
+		aM.AddCollectableWithName("Collectable_Photo", false);
+		menu.eSectionButton.onClick.Invoke();
+		PlayerLoop.Frames(40);
+		Assert.DoesNotContain("Everything", StoryButtons(menu.eSectionView).Select(b => b.titleField.text));
+		menu.eSectionButton.onClick.Invoke();
+		PlayerLoop.Frames(40);
+
+		PlayMakerFSM fsm = new GameObject("Level FSM").AddComponent<PlayMakerFSM>();
+		fsm.Fsm.AddState("Allow", new WELVANIX_CanUnredactTotalStorySet()).AddTransition("FINISHED", "Done");
+		fsm.Fsm.AddState("Done");
+		PlayerLoop.Frames(2);
+		menu.eSectionButton.onClick.Invoke();
+		PlayerLoop.Frames(40);
+		Assert.Equal("Done", fsm.Fsm.ActiveState.Name);
+		Assert.Contains("Everything", StoryButtons(menu.eSectionView).Select(b => b.titleField.text));
+	}
+
+	static void Swipe(RedactHitBox hitBox)
+	{
+		float width = hitBox.transform.parent.GetComponent<RectTransform>().rect.width;
+		hitBox.OnBeginDrag(Drag(0, 0));
+		hitBox.OnDrag(Drag(width * 0.9f, 0));
+		PlayerLoop.Frame();
+		hitBox.OnEndDrag(Drag(0, 0));
+		PlayerLoop.Frames(30);
+	}
+
+	RectTransform WrappedText(string name, RectTransform parent)
+	{
+		RectTransform rect = Ui(name, parent);
+		rect.gameObject.SetActive(false);
+		rect.sizeDelta = new Vector2(200, 200);
+		Text text = rect.gameObject.AddComponent<Text>();
+		text.fontSize = 20;
+		text.text = "Agent Lotte met the Red Owl behind the old radio station at night";
+		return rect;
+	}
+
+	// J31: RedactAll lays one bar per rendered line; swipable bars send the FSM event when all are swiped; for the
+	// credits the bars have no hit box and sit beside the text, outside the layout.
+	[Fact]
+	public void RedactAllCoversEachLineAndCreditsBarsStayOutOfLayout()
+	{
+		Scene(1, "EN");
+		PlayMakerFSM fsm = new GameObject("Door").AddComponent<PlayMakerFSM>();
+		fsm.Fsm.AddState("Locked").AddTransition("NEXT", "Open");
+		fsm.Fsm.AddState("Open");
+		RectTransform sign = WrappedText("Sign", sC.uiCanvas.transform as RectTransform);
+		RedactAll redact = sign.gameObject.AddComponent<RedactAll>();
+		redact.unRedactAlways = true;
+		redact.pMFSM = fsm;
+		RectTransform credits = Ui("Credits", sC.uiCanvas.transform);
+		RectTransform names = WrappedText("Names", credits);
+		RedactAll creditRedact = names.gameObject.AddComponent<RedactAll>();
+		creditRedact.useForCredits = true;
+		sign.gameObject.SetActive(true);
+		names.gameObject.SetActive(true);
+		PlayerLoop.Frames(3);
+		int lines = sign.GetComponent<Text>().cachedTextGenerator.lines.Count;
+		Assert.True(lines > 1);
+		Assert.Equal(lines, redact.numberOfRedacts);
+		Assert.Equal(lines, creditRedact.numberOfRedacts);
+		Image[] creditBars = credits.GetComponentsInChildren<Image>().Where(i => i.transform.parent == credits).ToArray();
+		Assert.Equal(lines, creditBars.Length);
+		Assert.All(creditBars, b => Assert.True(b.GetComponent<LayoutElement>().ignoreLayout));
+		Assert.Empty(credits.GetComponentsInChildren<RedactHitBox>());
+
+		RedactHitBox[] hitBoxes = sign.GetComponentsInChildren<RedactHitBox>();
+		Assert.Equal(lines, hitBoxes.Length);
+		foreach (RedactHitBox hitBox in hitBoxes.Skip(1)) {
+			Swipe(hitBox);
+		}
+		Assert.Equal("Locked", fsm.Fsm.ActiveState.Name);
+		Swipe(hitBoxes[0]);
+		Assert.Equal("Open", fsm.Fsm.ActiveState.Name);
+	}
+
+	// J31: an image's tiled bars each swipe away; with sendEventAfterFirstSwipe the first swipe already sends the event,
+	// and the last sends it again, once.
+	[Fact]
+	public void RedactImageSwipeSignalsAfterTheFirstAndTheLastOfItsTiledBars()
+	{
+		Scene(1, "EN");
+		PlayMakerFSM fsm = new GameObject("Poster FSM").AddComponent<PlayMakerFSM>();
+		fsm.Fsm.AddState("Locked").AddTransition("NEXT", "Half");
+		fsm.Fsm.AddState("Half").AddTransition("NEXT", "Done");
+		fsm.Fsm.AddState("Done").AddTransition("NEXT", "Again");
+		fsm.Fsm.AddState("Again");
+		RectTransform poster = Ui("Poster", sC.uiCanvas.transform);
+		poster.gameObject.SetActive(false);
+		poster.gameObject.AddComponent<Image>();	// the picture itself is not a bar
+		RedactImageSwipe swipe = poster.gameObject.AddComponent<RedactImageSwipe>();
+		swipe.redactImages = new List<Image>();
+		swipe.playMakerFSM = fsm;
+		swipe.sendEventAfterFirstSwipe = true;
+		List<RedactHitBox> hitBoxes = new List<RedactHitBox>();
+		for (int i = 0; i < 3; i++) {
+			RectTransform bar = Ui("Bar" + i, poster);
+			bar.sizeDelta = new Vector2(120, 20);
+			bar.gameObject.AddComponent<Image>().type = Image.Type.Tiled;
+			hitBoxes.Add(Ui("HitBox", bar).gameObject.AddComponent<RedactHitBox>());
+		}
+		poster.gameObject.SetActive(true);
+		PlayerLoop.Frames(2);
+		Assert.Equal(3, swipe.redactImages.Count);
+
+		Swipe(hitBoxes[0]);
+		Assert.Equal("Half", fsm.Fsm.ActiveState.Name);
+		Assert.False(hitBoxes[0].transform.parent.gameObject.activeSelf);
+		Swipe(hitBoxes[1]);
+		Assert.Equal("Half", fsm.Fsm.ActiveState.Name);
+		Swipe(hitBoxes[2]);
+		Assert.Equal("Done", fsm.Fsm.ActiveState.Name);
+	}
 }

@@ -22,6 +22,7 @@ public abstract class GameTest : IDisposable
 		FileBasedPrefs.SaveDataPath = dataPath;
 		// Each test is a fresh start of the game: AppMaster may be created again.
 		typeof(AppMaster).GetField("appMasterFoundOnce", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		typeof(MarchMove.MarchingStep).GetField("currentIsLeftStep", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 	}
 
 	public virtual void Dispose()

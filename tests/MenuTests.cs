@@ -486,4 +486,140 @@ public class MenuTests : GameTest
 		Assert.StartsWith("<size=22><b>n:  </b></size><color=#333333>Run the course</color>", logText.text);
 		Assert.Contains("<b>G:  </b></size><color=#333333>Far sight of the moon", logText.text);
 	}
+
+	[Fact]
+	public void NewMarkersAreSetByTheirActionAndClearedOnlyByOpeningTheirOwnView()
+	{
+		Scene(0);
+		PlayMakerFSM pm = new GameObject("Story").AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Log", new WELVANIX_Ui_UseNewEffect { newEffectCandidate = WELVANIX_Ui_UseNewEffect.NewEffectCandidate.EVENTLOG },
+			new WELVANIX_Ui_UseNewEffect { newEffectCandidate = WELVANIX_Ui_UseNewEffect.NewEffectCandidate.WORLDMAP }).AddTransition("SEEN", "Seen");
+		pm.Fsm.AddState("Seen", new WELVANIX_Ui_UseNewEffect { newEffectCandidate = WELVANIX_Ui_UseNewEffect.NewEffectCandidate.WORLDMAP, active = false });
+		PlayerLoop.Frame();
+		Assert.True(bar.newInEventLog[0].activeSelf);
+		Assert.True(bar.newInWorldMap[0].activeSelf);
+
+		bar.eventLogButton.onClick.Invoke();
+		Roll();
+		Assert.False(bar.newInEventLog[0].activeSelf);
+		Assert.True(bar.newInWorldMap[0].activeSelf);
+
+		pm.SendEvent("SEEN");
+		Assert.False(bar.newInWorldMap[0].activeSelf);
+	}
+
+	[Fact]
+	public void AnimatedHideSlidesTheButtonsAboveTheBarButKeepsThemActiveWhileInstantHideSwitchesThemOff()
+	{
+		Scene(0);
+		RectTransform log = bar.eventLogButton.GetComponent<RectTransform>();
+		RectTransform world = bar.worldMapButton.GetComponent<RectTransform>();
+		Vector2 logAnchor = log.anchoredPosition;
+		Assert.False(bar.worldMapButton.gameObject.activeSelf);
+
+		bar.HideAllMenu(true, false);
+		PlayerLoop.Frames(100);
+		Assert.True(bar.eventLogButton.gameObject.activeSelf);
+		Assert.Equal(logAnchor.y + 60f + 40f, log.anchoredPosition.y, 2);
+
+		bar.HideAllMenu(false, false);
+		PlayerLoop.Frames(50);
+		Assert.Equal(logAnchor, log.anchoredPosition);
+
+		// the world map button, not given yet, comes in from above; an instant hide switches the log off
+		bar.ShowMenuButton(MenuButtonType.WORLDMAP);
+		Assert.True(bar.worldMapButton.gameObject.activeSelf);
+		PlayerLoop.Frames(50);
+		Assert.Equal(world.anchoredPosition, bar.GetMenuButtonAnchor(bar.worldMapButton));
+		bar.ShowMenuButton(MenuButtonType.EVENTLOG, false, true);
+		Assert.False(bar.eventLogButton.gameObject.activeSelf);
+		Assert.Equal(logAnchor.y + 60f, log.anchoredPosition.y);
+		bar.HideMenuButton(MenuButtonType.WORLDMAP);
+		PlayerLoop.Frames(100);
+		Assert.True(bar.worldMapButton.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void LevelMapTilesLieOverTheSceneGridAndALandedGrenadeIsMarked()
+	{
+		GameObject trigger = new GameObject("QuadrantTrigger", typeof(MeshRenderer), typeof(QuadrantSceneTrigger));
+		QuadrantScene quadrants = new GameObject("Quadrants").AddComponent<QuadrantScene>();
+		quadrants.quadrantTriggerObject = trigger;
+		quadrants.xQuadrants = 3;
+		quadrants.yQuadrants = 2;
+		quadrants.CreateQuadrants();
+		Transform post = new GameObject("Post1").transform;
+		post.position = new Vector3(15f, 0f, 25f);
+		quadrants.postPositions = new System.Collections.Generic.List<Transform> { post };
+		quadrants.dadsPostPositions = new System.Collections.Generic.List<Transform>();
+		Scene(1);
+		bar.GrenadeLogic.GrenadeLand(new Vector3(30f, 2f, 10f), new GameObject("Smoke"));
+
+		bar.mapButton.onClick.Invoke();
+		Roll();
+		QuadrantUi ui = bar.mapView.mapLevelView.quadrantUi;
+		Transform marker = null;
+		foreach (Transform child in ui.quadrantHolder)
+			if (child.name.StartsWith("MapGrenadeMarker"))
+				marker = child;
+		Assert.NotNull(marker);
+		Assert.Equal(new Vector3(30f, 10f, 0f), marker.localPosition);
+
+		// the editor lays the map's tiles over the scene's grid, at half scale and shifted
+		ui.quadrantObject = Ui("Tile", ui.transform, typeof(Image));
+		ui.postImage = Sprite.Create(new Texture2D(2, 2), new Rect(0f, 0f, 2f, 2f), Vector2.zero);
+		ui.quadrantScale = 0.5f;
+		ui.xUiOffset = -100f;
+		ui.yUiOffset = 10f;
+		ui.CreateQuadrants();
+		ui.CreateQuadrants();
+		System.Collections.Generic.List<Transform> tiles = new System.Collections.Generic.List<Transform>();
+		foreach (Transform child in ui.quadrantHolder)
+			if (child.name.StartsWith("QuadrantUIObject"))
+				tiles.Add(child);
+		Assert.Equal(6, tiles.Count);
+		foreach (QuadrantSceneTrigger box in quadrants.quadrantMapTriggers) {
+			Transform tile = tiles.Find(t => t.name == "QuadrantUIObject " + box.quadrantName);
+			Assert.Equal(new Vector3(box.transform.position.x * 0.5f - 100f, box.transform.position.z * 0.5f + 10f, 0f), tile.localPosition);
+			Assert.Equal(new Vector2(10f, 10f), tile.GetComponent<RectTransform>().sizeDelta);
+		}
+		Transform postMarker = ui.quadrantHolder.Find("Post1");
+		Assert.Equal(new Vector3(15f * 0.5f - 100f, 25f * 0.5f + 10f, 0f), postMarker.localPosition);
+	}
+
+	// The editor's part of the event log prefab: its dialog's "Hint" state speaks the hint.
+	static void HintDialog()
+	{
+		PlayMakerFSM hints = AppMaster.Instance.settings.uiEventLog.GetComponentInChildren<UiDialog>().playMakerFSM;
+		if (hints.Fsm.GetState("Hint") == null) {
+			hints.Fsm.AddState("Idle");
+			hints.Fsm.AddState("Hint", new WELVANIX_Character_PuppetState_Set { textSheet = AppSettings.TextReferenceType.MENU })
+				.AddTransition("PuppetState_Finnished", "Idle");
+			hints.Fsm.AddGlobalTransition("ACTIVE", "Hint");
+		}
+	}
+
+	[Fact]
+	public void EventLogOfALevelWithoutTextsHidesTheirRowsAndAMissionWithoutHintsItsButton()
+	{
+		Scene(2);
+		HintDialog();
+		foreach (string mission in new string[] { "Mission_1_Posts", "Mission_1_Run" }) {
+			ProgressActiob_SetCurrentMission set = ScriptableObject.CreateInstance<ProgressActiob_SetCurrentMission>();
+			set.missionID = mission;
+			set.Perform();
+		}
+
+		bar.eventLogButton.onClick.Invoke();
+		Roll();
+		UiView_EventLog log = bar.eventLogView;
+		Assert.False(log.mainMissionText.transform.parent.gameObject.activeSelf);
+		Assert.False(log.mottoText.transform.parent.gameObject.activeSelf);
+		Assert.False(log.mottoTitle.transform.parent.gameObject.activeSelf);
+		Assert.False(log.completedMissionsListTrans.gameObject.activeSelf);
+		EventLogMission[] open = log.partMissionsListTrans.GetComponentsInChildren<EventLogMission>();
+		Assert.Equal(new string[] { "Run the course", "Find the posts" }, Array.ConvertAll(open, m => m.missionText.text));
+		Assert.False(open[0].hintButtons[0].gameObject.activeSelf);
+		Assert.True(open[1].hintButtons[0].gameObject.activeSelf);
+	}
 }

@@ -590,6 +590,315 @@ public class MinigameTests : GameTest
 		return animation;
 	}
 
+	// J33: a crate switched off ignores the blast; a reset stands it up at once without its event and arms it again.
+	[Fact]
+	public void GrenadeTippingAResetCrateStandsUpWithoutItsEventAndTipsAgain()
+	{
+		Scene();
+		GrenadeTippingObject box = new GameObject("Crate").AddComponent<GrenadeTippingObject>();
+		box.rotateTo = 80f;
+		box.eventToSend = "TIPPED";
+		PlayMakerFSM pm = Fsm("Crate FSM", new WELVANIX_Tipping_Active { tippingObjects = new[] { box }, active = false }, "FINISHED");
+		pm.Fsm.AddGlobalTransition("RESET", "Reset");
+		pm.Fsm.AddState("Reset", new WELVANIX_Tipping_Reset { tippingObjects = new[] { box }, animate = false }).AddTransition("FINISHED", "Standing");
+		pm.Fsm.AddState("Standing").AddTransition("TIPPED", "Tipped");
+		pm.Fsm.AddState("Tipped");
+		box.fsm = pm;
+		PlayerLoop.Frame();
+
+		box.Tipping();
+		PlayerLoop.Frames(100);
+		Assert.Equal(0f, box.transform.localEulerAngles.x, 1);
+		Assert.Empty(AppMaster.Instance.GrenadeTippingObjectNames);
+
+		box.ForceTipping(false);
+		pm.SendEvent("RESET");
+		PlayerLoop.Frames(100);
+		Assert.Equal("Standing", pm.Fsm.ActiveState.Name);
+		Assert.Equal(0f, Mathf.DeltaAngle(0f, box.transform.localEulerAngles.x), 1);
+
+		box.Tipping();
+		PlayerLoop.Frames(100);
+		Assert.Equal("Tipped", pm.Fsm.ActiveState.Name);
+		Assert.Equal(80f, box.transform.localEulerAngles.x, 1);
+		Assert.Equal(new[] { Level + "|Crate" }, new List<string>(AppMaster.Instance.GrenadeTippingObjectNames));
+	}
+
+	// The map's clipping card (J20's view), opened as UiView_Map.BuildMap puts it in.
+	static UiView_ClippingCard ClippingCard(MenuBar menu)
+	{
+		UiView_ClippingCard card = Object.Instantiate(AppMaster.Instance.settings.uiClippingCard).GetComponent<UiView_ClippingCard>();
+		card.BuildView(true);
+		menu.mapView.clippingCardView = card;
+		return card;
+	}
+
+	// The player drags the hole puncher over the card onto the given hole and lets go.
+	static void DropPuncherOn(UiView_ClippingCard card, int hole)
+	{
+		ClippingCardItem item = card.grid.transform.GetChild(hole - 1).GetComponent<ClippingCardItem>();
+		PointerEventData drag = new PointerEventData(EventSystem.current) { dragging = true, position = new Vector2(400f, 300f) };
+		card.holePunch.OnBeginDrag(drag);
+		card.holePunch.OnDrag(drag);
+		item.OnPointerEnter(drag);
+		card.holePunch.OnEndDrag(drag);
+		PlayerLoop.Frames(60);
+	}
+
+	// The orienteering map of the level: the open map, its posts found, and the course's clipping game.
+	static MenuBar OrienteeringMap(SceneController sc, out ClippingGameData clipping)
+	{
+		MenuBar menu = Menu(sc);
+		menu.mapView = new GameObject("UiView_Map").AddComponent<UiView_Map>();
+		menu.quadrantScene = new GameObject("Quadrants").AddComponent<QuadrantScene>();
+		clipping = new GameObject("ClippingGame").AddComponent<ClippingGameData>();
+		clipping.OrienteeringPosts = new List<InteractiveObject_Post>();
+		sc.MiniGameProgression.Add(clipping);
+		return menu;
+	}
+
+	static PlayMakerFSM PunchCardFsm()
+	{
+		return Fsm("Post FSM", new WELVANIX_MiniGameView_Start {
+			gameTypeToPlay = WELVANIX_MiniGameView_Start.MiniGameType.CLIPPING_CARD,
+			secondsToWaitWhenDone = 0.5f,
+			completedEvent = "PUNCHED"
+		}, "PUNCHED");
+	}
+
+	// J35: the puncher dropped on a hole that is not next (hole 2 while hole 1 is due) punches nothing and saves nothing.
+	[Fact]
+	public void ClippingCardPunchingAHoleOutOfOrderPunchesNothing()
+	{
+		SceneController sc = Scene();
+		MenuBar menu = OrienteeringMap(sc, out ClippingGameData clipping);
+		UiView_ClippingCard card = ClippingCard(menu);
+		PlayMakerFSM pm = PunchCardFsm();
+		PlayerLoop.Frame();
+
+		DropPuncherOn(card, 2);
+
+		Assert.Equal("Run", pm.Fsm.ActiveState.Name);
+		Assert.Equal(0, menu.quadrantScene.PostsFound);
+		Assert.False(card.grid.transform.GetChild(1).GetComponent<ClippingCardItem>().punchedImage.gameObject.activeSelf);
+		Assert.True(card.grid.transform.GetChild(0).GetComponent<ClippingCardItem>().nextUpToPunch);
+		Assert.False(FileBasedPrefs.HasKey("0Profile_" + Level + "_minigameClippingGame"));
+	}
+
+	// J35: the course timed by its clock from start to stop; the card of the finished course has all twelve holes
+	// punched, none due, and shows the end as a clock time from 17:45.
+	[Fact]
+	public void ClippingCardOfAFinishedCourseShowsAllHolesPunchedAndTheEndClockTime()
+	{
+		SceneController sc = Scene();
+		MenuBar menu = OrienteeringMap(sc, out ClippingGameData clipping);
+		PlayMakerFSM course = Fsm("Course FSM", new WELVANIX_OrienteeringStart { ClippingData = clipping }, "FINISHED");
+		course.Fsm.AddGlobalTransition("LAST POST", "Stop");
+		course.Fsm.AddState("Stop", new WELVANIX_OrienteeringStop { ClippingData = clipping });
+		PlayerLoop.Frames(89 * 60);
+		menu.quadrantScene.PostsFound = 12;
+		course.SendEvent("LAST POST");
+		PlayerLoop.Frames(120);
+		Assert.InRange(clipping.time, 89, 91);
+		Assert.Equal((float)clipping.time, FileBasedPrefs.GetFloat("0Profile_orienteeringCompletionTime"));
+
+		UiView_ClippingCard card = ClippingCard(menu);
+		PlayMakerFSM pm = PunchCardFsm();
+		PlayerLoop.Frame();
+		DropPuncherOn(card, 12);
+
+		Assert.Equal("17:46", card.endTimeText.text);
+		Assert.Equal(12, menu.quadrantScene.PostsFound);
+		Assert.Equal("Run", pm.Fsm.ActiveState.Name);
+		foreach (ClippingCardItem item in card.grid.GetComponentsInChildren<ClippingCardItem>()) {
+			Assert.True(item.punchedImage.gameObject.activeSelf);
+			Assert.False(item.nextUpToPunch);
+		}
+	}
+
+	// The door's FSM: opens the keypad made from the given prefab and starts its game; a wrong code leads to Wrong,
+	// the right one to Opened.
+	static PlayMakerFSM KeypadDoor(GameObject prefab)
+	{
+		PlayMakerFSM pm = new GameObject("Door FSM").AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Open", new WELVANIX_Ui_OpenMenu {
+			openMenu = WELVANIX_Ui_OpenMenu.MenuTypes.ENTERCODE, enterCodePrefab = prefab, enterCodeOpenMatrix = false
+		}).AddTransition("FINISHED", "Code");
+		pm.Fsm.AddState("Code", new WELVANIX_MiniGameView_Start {
+			gameTypeToPlay = WELVANIX_MiniGameView_Start.MiniGameType.ENTERCODE,
+			secondsToWaitWhenDone = 0.5f,
+			completedEvent = "OPENED",
+			wrongEvent = "WRONG"
+		}).AddTransition("WRONG", "Wrong").AddTransition("OPENED", "Opened");
+		pm.Fsm.AddState("Wrong");
+		pm.Fsm.AddState("Opened");
+		return pm;
+	}
+
+	// J36: an ENIGMA keypad (a level's own prefab: the keypad with another type and target) shows the cipher of each
+	// key pressed, the key itself in clear, and its hint gives the keys that make the target.
+	[Fact]
+	public void EnterCodeEnigmaShowsTheCipherOfEachKeyAndItsHintGivesTheKeysToPress()
+	{
+		MenuBar menu = Menu(Scene());
+		GameObject prefab = Object.Instantiate(Resources.Load<GameObject>("UiView_EnterCode"));
+		prefab.SetActive(false);
+		prefab.GetComponent<UiView_EnterCode>().codeType = UiView_EnterCode.CodeType.ENIGMA;
+		prefab.GetComponent<UiView_EnterCode>().targetCode = "DPQN";
+		PlayMakerFSM pm = KeypadDoor(prefab);
+		PlayerLoop.Frames(2);
+		UiView_EnterCode code = menu.enterCodeView;
+		Assert.Equal("CODE", code.GetHint());
+
+		foreach (string key in new[] { "c", "o", "d" })
+			code.AddToCode(key);
+		Assert.Equal("DPQ-", code.showCodeText.text);
+		Assert.Equal("D", code.enigmaText.text);
+		code.RemoveFromCode();
+		Assert.Equal("DP--", code.showCodeText.text);
+		Assert.Equal(string.Empty, code.enigmaText.text);
+
+		code.AddToCode("D");
+		code.AddToCode("E");
+		code.CheckCode();
+		PlayerLoop.Frames(40);
+		Assert.Equal("Opened", pm.Fsm.ActiveState.Name);
+	}
+
+	// J36 hints: at the keypad's check, a right beginning ("12--" of 1234) passes the hint test that ignores the empty
+	// places and fails the one that does not, and two keys are not more than three; a wrong beginning fails both.
+	[Fact]
+	public void EnterCodeHintsJudgeTheBeginningTypedSoFar()
+	{
+		MenuBar menu = Menu(Scene());
+		PlayMakerFSM door = KeypadDoor(Resources.Load<GameObject>("UiView_EnterCode"));
+		PlayMakerFSM lenient = HintFsm("Lenient hint FSM", true);
+		PlayMakerFSM strict = HintFsm("Strict hint FSM", false);
+		strict.Fsm.AddState("Length", new WELVANIX_CheckEnteredLength {
+			lengthToCheck = 3, trueEvent = FsmEvent.GetFsmEvent("LONG"), falseEvent = FsmEvent.GetFsmEvent("SHORT")
+		}).AddTransition("SHORT", "Short").AddTransition("LONG", "Long");
+		strict.Fsm.AddState("Short");
+		strict.Fsm.AddState("Long");
+		strict.Fsm.GetState("Not yet").AddTransition("NEXT", "Length");
+		PlayerLoop.Frames(2);
+		UiView_EnterCode code = menu.enterCodeView;
+
+		code.AddToCode("1");
+		code.AddToCode("3");
+		code.CheckCode();
+		Assert.Equal("Wrong", door.Fsm.ActiveState.Name);
+		Assert.Equal("Not yet", lenient.Fsm.ActiveState.Name);
+		Assert.Equal("Not yet", strict.Fsm.ActiveState.Name);
+
+		lenient.SendEvent("AGAIN");
+		strict.SendEvent("AGAIN");
+		code.RemoveFromCode();
+		code.AddToCode("2");
+		code.CheckCode();
+		Assert.Equal("Right", lenient.Fsm.ActiveState.Name);
+		Assert.Equal("Not yet", strict.Fsm.ActiveState.Name);
+		strict.SendEvent("NEXT");
+		Assert.Equal("Short", strict.Fsm.ActiveState.Name);
+	}
+
+	// A hint FSM that tests the code typed at each check, again after AGAIN.
+	static PlayMakerFSM HintFsm(string name, bool ignoreEmpty)
+	{
+		PlayMakerFSM pm = new GameObject(name).AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Check", new WELVANIX_CheckCodeOnCompleteTest {
+			trueEvent = FsmEvent.GetFsmEvent("RIGHT"), falseEvent = FsmEvent.GetFsmEvent("NOT YET"), ignoreEmpty = ignoreEmpty
+		}).AddTransition("RIGHT", "Right").AddTransition("NOT YET", "Not yet");
+		pm.Fsm.AddState("Right");
+		pm.Fsm.AddState("Not yet").AddTransition("AGAIN", "Check");
+		return pm;
+	}
+
+	// J41: a jump of the wheel past the target into the static below it never lights the lamp nor sends the target's
+	// event; turned further, the tuner stops at 0 MHz.
+	[Fact]
+	public void RadioTunedToAWrongChannelKeepsTheLampOff()
+	{
+		MenuBar menu = Menu(Scene());
+		UiView_Collectable view = new GameObject("UiView_Collectable").AddComponent<UiView_Collectable>();
+		menu.collectableView = view;
+		view.uiRadio = Object.Instantiate(AppMaster.Instance.eSectionData.GetCollectable("Collectable_Radio").radio).GetComponent<Ui_Radio>();
+		view.uiRadio.BuildRadio(true);
+		Ui_Radio radio = view.uiRadio;
+		radio.fsm.Fsm.AddState("Listen").AddTransition("TUNED", "Tuned");
+		radio.fsm.Fsm.AddState("Tuned");
+		PlayerLoop.Frames(2);
+
+		PointerEventData drag = new PointerEventData(EventSystem.current);
+		foreach (float degrees in new[] { 0f, 95f, 175f, 255f }) {
+			float angle = degrees * Mathf.Deg2Rad;
+			drag.position = new Vector2(-100f * Mathf.Cos(angle), -100f * Mathf.Sin(angle));
+			if (degrees == 0f)
+				radio.radioWheel.OnBeginDrag(drag);
+			else
+				radio.radioWheel.OnDrag(drag);
+			PlayerLoop.Frame();
+			Assert.False(radio.correctLight.activeSelf);
+			if (degrees == 95f)
+				Assert.Equal("10.5 MHz", radio.freqText.text);
+		}
+		radio.radioWheel.OnEndDrag(drag);
+
+		Assert.Equal("0.0 MHz", radio.freqText.text);
+		Assert.Equal("Listen", radio.fsm.Fsm.ActiveState.Name);
+	}
+
+	// J38: in the follow round three mistakes fail, but two right presses in a row clear the count: miss, miss, hit,
+	// hit, miss, miss still marches; the next miss fails.
+	[Fact]
+	public void MarchTwoRightPressesInARowClearTheMistakes()
+	{
+		SceneController sc = Scene();
+		Menu(sc);
+		TController tc = Player(sc);
+		MarchMove march = March(out Transform[] path);
+		PlayMakerFSM pm = Fsm("March FSM", new WELVANIX_March_GameStart { MarchGame = march, Path = new[] { Child(null, "FarAway", new Vector3(0f, 0f, 200f)).transform } }, "FINISHED");
+		MarchTrigger trigger = Child(march.transform, "FollowTrigger", Vector3.zero).AddComponent<MarchTrigger>();
+		trigger.MarchMove = march;
+		PlayerLoop.Frames(3);
+		tc.EnterStandingState(false);
+		trigger.SendMessage("OnTriggerStay", tc.rollingTouchCollider);
+		MarchGameInput input = march.MarchInput;
+		for (int i = 0; i < 60 * 20 && input.CurrentState != MarchGameInput.MARCH_STATE.MARCH_FOLLOW; i++)
+			PlayerLoop.Frame();
+		Assert.Equal(MarchGameInput.MARCH_STATE.MARCH_FOLLOW, input.CurrentState);
+
+		// Two hits first, so that a beat of the count-in judged after it ends is cleared too.
+		foreach (bool press in new[] { true, true, false, false, true, true, false, false })
+			Beat(input, press);
+		Beat(input, false);	// shows once the last miss is judged
+		Assert.Equal(MarchGameInput.MARCH_STATE.MARCH_FOLLOW, input.CurrentState);
+		Assert.NotEqual("Fail", march.fSM.Fsm.ActiveState.Name);
+
+		PlayerLoop.Frames(60);
+		Assert.Equal("Fail", march.fSM.Fsm.ActiveState.Name);
+	}
+
+	// The next beat of the follow round: waits for its prompt (left or right) to show, and presses its key or lets it pass.
+	static void Beat(MarchGameInput input, bool press)
+	{
+		for (int i = 0; i < 120 && (Shown(input.LeftButton) || Shown(input.RightButton)); i++)
+			PlayerLoop.Frame();
+		for (int i = 0; i < 120 && !Shown(input.LeftButton) && !Shown(input.RightButton); i++)
+			PlayerLoop.Frame();
+		Assert.True(Shown(input.LeftButton) || Shown(input.RightButton));
+		if (press) {
+			KeyCode key = Shown(input.LeftButton) ? KeyCode.LeftArrow : KeyCode.RightArrow;
+			Input.SetKey(key, true);
+			PlayerLoop.Frame();
+			Input.SetKey(key, false);
+		}
+	}
+
+	static bool Shown(TimerButton button)
+	{
+		return button.PushEffect.gameObject.activeSelf;
+	}
+
 	static GameObject Child(Transform parent, string name, Vector3 position)
 	{
 		GameObject go = new GameObject(name);

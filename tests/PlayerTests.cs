@@ -421,4 +421,532 @@ public class PlayerTests : GameTest
 		PlayerLoop.Frames(40);
 		Assert.Equal(TStateType.THROWING, tc.TState);
 	}
+
+	// T's sound (paper rustle on folding and soft scrap collisions), as its prefab holds it.
+	static TAudioController TAudio()
+	{
+		return Placed<TAudioController>("T Audio", a => {
+			a.audioSettings = a.gameObject.AddComponent<TAudioSettings>();
+			List<AudioClip> rustle = new List<AudioClip> { AudioClip.Create("Rustle", 4410, 1, 44100, false) };
+			a.audioSettings.foldClips = a.audioSettings.unfoldClips = a.audioSettings.enterFlyModeClips = a.audioSettings.collisionClipsSoft = rustle;
+		});
+	}
+
+	// The level's ground: a wide box on the terrain layer, its top at y = 0.
+	static void Ground()
+	{
+		GameObject ground = new GameObject("Ground");
+		ground.layer = (int)CustomLayers.TERRAIN;
+		ground.transform.position = new Vector3(0f, -0.5f, 0f);
+		ground.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
+	}
+
+	// T's paper scraps as its prefab holds them: a torso and two limbs under a child of T, their places on the torso
+	// registered.
+	static ShreadController Scraps(TController tc)
+	{
+		GameObject root = Child(tc.gameObject, "Shreads");
+		ShreadController shreads = root.AddComponent<ShreadController>();
+		Vector3[] places = { new Vector3(0f, 0.8f, 0f), new Vector3(-0.3f, 0.9f, 0f), new Vector3(0.3f, 0.9f, 0f) };
+		shreads.shreads = new Transform[places.Length];
+		for (int i = 0; i < places.Length; i++) {
+			GameObject scrap = Child(root, i == 0 ? "Torso" : "Limb" + i);
+			scrap.transform.localPosition = places[i];
+			scrap.AddComponent<SphereCollider>().radius = 0.1f;
+			scrap.AddComponent<MeshRenderer>();
+			scrap.SetActive(false);
+			shreads.shreads[i] = scrap.transform;
+		}
+		shreads.torsoShread = shreads.shreads[0];
+		shreads.RegisterBodyPartOffsets();
+		tc.shreadController = shreads;
+		return shreads;
+	}
+
+	// Presses where the mouse is, moves it to a world point, and releases there, a frame each.
+	static void Drag(Vector3 from, Vector3 to)
+	{
+		Camera cam = SceneController.Instance.camControl.cam;
+		Input.mousePosition = cam.WorldToScreenPoint(from);
+		Input.SetMouseButton(0, true);
+		PlayerLoop.Frame();
+		Input.mousePosition = cam.WorldToScreenPoint(to);
+		PlayerLoop.Frame();
+		Input.SetMouseButton(0, false);
+		PlayerLoop.Frame();
+	}
+
+	// J23 shredding: T bursts into scraps that fall to the ground; each limb dragged onto its place on the torso is
+	// attached, and when all are, the scraps are put away and T folds up and flies again.
+	[Fact]
+	public void ShreddedTIsGatheredBackByDraggingEachScrapToItsPlaceOnTheTorso()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		TAudio();
+		Ground();
+		ShreadController shreads = Scraps(tc);
+		PlayerLoop.Frames(30);
+
+		tc.GoToShreadMode(new ShreadData(), new Vector3(0f, 1f, 0f));
+		Assert.Equal(TStateType.SHREADED, tc.TState);
+		Assert.False(tc.mySkinnedMeshRenderer.enabled);
+		Assert.True(shreads.shreads[1].gameObject.activeSelf);
+		Assert.True(sc.InteractiveObjectManagerInstance.InteractionBlocked);
+		Transform torso = shreads.torsoShread, limb = shreads.shreads[1], other = shreads.shreads[2];
+		PlayerLoop.Frames(90);
+		// The stand-in's sphere casts find no ground, so the scraps land in one spot: spread them as the ground would.
+		limb.position = new Vector3(-1f, 0.1f, 0.5f);
+		other.position = new Vector3(1f, 0.1f, 0.5f);
+		Drag(limb.position, torso.TransformPoint(shreads.bodyPartsOffset[1]));
+		Assert.Same(torso, limb.parent);
+		Assert.Equal(TStateType.SHREADED, tc.TState);
+		Drag(other.position, torso.TransformPoint(shreads.bodyPartsOffset[2]));
+		Assert.Equal(TStateType.FLYING, tc.TState);
+		Assert.False(limb.gameObject.activeSelf);
+		Assert.Same(shreads.transform, limb.parent);
+		Assert.Same(tc.transform, shreads.transform.parent);
+		Assert.True(tc.foldedMeshRenderer.enabled);
+		Assert.False(sc.InteractiveObjectManagerInstance.InteractionBlocked);
+	}
+
+	// A buzzard's zone (a PushPlayer trigger under its PushPlayerManager) pushing along direction.
+	static PushPlayer BuzzardZone(string name, Vector3 direction)
+	{
+		PushPlayer zone = null;
+		Placed<PushPlayerManager>(name, m => {
+			zone = Child(m.gameObject, "Zone").AddComponent<PushPlayer>();
+			zone.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+			zone.direction = direction;
+		});
+		return zone;
+	}
+
+	// Presses on standing T, so it rolls.
+	static void PressOnT(TController tc)
+	{
+		PointAtT(tc);
+		Input.SetMouseButton(0, true);
+		PlayerLoop.Frames(2);
+	}
+
+	// J23 buzzard: standing T is not caught by a buzzard's zone, rolling T is: it stands facing the camera until the
+	// buzzard pushes it away along the zone's direction; a zone turned off releases a caught T to stand.
+	[Fact]
+	public void ABuzzardZoneCatchesRollingTAndPushesItAwayOrLetsItGo()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		PushPlayer zone = BuzzardZone("Buzzard", new Vector3(0f, 4f, -6f));
+		PushPlayerMusvaage buzzard = new GameObject("Buzzard Wings").AddComponent<PushPlayerMusvaage>();
+		buzzard.pushObject = zone.manager;
+		tc.EnterStandingState(false);
+		PlayerLoop.Frames(2);
+		tc.SendMessage("OnTriggerEnter", zone.MyCollider);
+		Assert.Equal(TStateType.STANDING, tc.TState);
+		buzzard.Push();
+		PlayerLoop.Frame();
+		Assert.Equal(TStateType.STANDING, tc.TState);
+
+		PressOnT(tc);
+		Assert.Equal(TStateType.ROLLING, tc.TState);
+		tc.SendMessage("OnTriggerEnter", zone.MyCollider);
+		Assert.Equal(TStateType.MUSVAAGE, tc.TState);
+		Input.SetMouseButton(0, false);
+		PlayerLoop.Frames(30);
+		Assert.Equal(TStateType.MUSVAAGE, tc.TState);
+		buzzard.Push();
+		PlayerLoop.Frame();
+		Assert.Equal(TStateType.PUSHED, tc.TState);
+		Assert.False(tc.MyRigidBody.isKinematic);
+		Assert.Equal(zone.direction, tc.MyRigidBody.velocity);
+
+		tc.EnterStandingState(false);
+		PlayerLoop.Frames(30);
+		PressOnT(tc);
+		tc.SendMessage("OnTriggerEnter", zone.MyCollider);
+		Assert.Equal(TStateType.MUSVAAGE, tc.TState);
+		zone.Deactivate();
+		Assert.Equal(TStateType.STANDING, tc.TState);
+		Input.SetMouseButton(0, false);
+	}
+
+	// T's ways of moving: its normal, airplane and marching settings, each a controller and a camera settings object.
+	static TController.TControlMode Mode(string name)
+	{
+		GameObject go = new GameObject(name);
+		return new TController.TControlMode { controllerSettings = go.AddComponent<TControllerSettings>(), cameraSettings = go.AddComponent<CamControlParentedSettings>() };
+	}
+
+	// J23 march: T turns to march with the leader's or the follower's settings and the camera no longer looks around;
+	// leaving the march stands T with its normal settings again.
+	[Fact]
+	public void MarchingUsesTheLeadOrFollowerSettingsUntilTheMarchEnds()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		tc.TNormal = new TController.TControlMode { controllerSettings = tc.tSettings, cameraSettings = sc.camControl.camSettings };
+		tc.TMarchingMode = Mode("March");
+		tc.TMarchingLeadMode = Mode("March Lead");
+		tc.EnterStandingState(false);
+		PlayerLoop.Frame();
+		Transform[] path = { new GameObject("P0").transform, new GameObject("P1").transform };
+
+		tc.GoToMarchMode(true, path);
+		Assert.Same(tc.TMarchingLeadMode.controllerSettings, tc.tSettings);
+		Assert.Same(tc.TMarchingLeadMode.cameraSettings, sc.camControl.camSettings);
+		PlayerLoop.Frames(40);
+		Assert.Equal(TStateType.MARCH, tc.TState);
+		Assert.True(tc.MyRigidBody.isKinematic);
+		Assert.True(tc.LookingLeft);
+
+		tc.ExitMarchMode();
+		Assert.Equal(TStateType.STANDING, tc.TState);
+		Assert.Same(tc.TNormal.controllerSettings, tc.tSettings);
+		Assert.Same(tc.TNormal.cameraSettings, sc.camControl.camSettings);
+		tc.GoToMarchMode(false, path);
+		Assert.Same(tc.TMarchingMode.controllerSettings, tc.tSettings);
+		PlayerLoop.Frames(40);
+		Assert.Equal(TStateType.MARCH, tc.TState);
+	}
+
+	// J23 mid-air: a press on flying T steers it; releasing after an upward swipe launches it forward along the camera
+	// within the mid-air flick speeds, and at least as high as the flick's added angle.
+	[Fact]
+	public void PressingOnFlyingTSteersItAndAnUpwardSwipeLaunchesItForward()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		PlayerLoop.Frames(30);
+		Assert.Equal(TStateType.FLYING, tc.TState);
+		Input.mousePosition = sc.camControl.cam.WorldToScreenPoint(tc.rollingTouchCollider.bounds.center);
+		Input.SetMouseButton(0, true);
+		PlayerLoop.Frame();
+		Assert.Equal(TStateType.MID_AIR_STEERING, tc.TState);
+		for (int i = 0; i < 10; i++) {
+			Input.mousePosition += new Vector3(0f, 30f, 0f);
+			PlayerLoop.Frame();
+		}
+		Assert.Equal(TStateType.MID_AIR_STEERING, tc.TState);
+		Input.SetMouseButton(0, false);
+		PlayerLoop.Frame();
+		Assert.Equal(TStateType.FLYING, tc.TState);
+		TControllerSettings s = tc.tSettings;
+		Vector3 v = tc.MyRigidBody.velocity, flat = new Vector3(v.x, 0f, v.z);
+		Vector3 camForward = Vector3.ProjectOnPlane(sc.camControl.transform.forward, Vector3.up).normalized;
+		Assert.True(Vector3.Angle(flat, camForward) < 5f, v.ToString());
+		Assert.InRange(flat.magnitude, s.minFlickSpeed_MidAir - 0.01f, s.maxFlickSpeed_MidAir + 0.01f);
+		Assert.True(v.y >= flat.magnitude * s.addedAngleForFlickMidAir - 0.01f, v.ToString());
+	}
+
+	// An updraft's trigger column, pointing up.
+	static Updraft UpdraftAt(Vector3 position)
+	{
+		return Placed<Updraft>("Updraft", u => {
+			u.transform.position = position;
+			u.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		});
+	}
+
+	// J23/J11 airplane: T entering an updraft at rest is launched up it as a paper plane (model and settings swapped,
+	// no gravity while inside); a press steers it, banking by the stored flying sensitivity with the cursor locked;
+	// the P key turns PC flying controls off (mouse axes then ignored, cursor free); leaving restores T.
+	[Fact]
+	public void AnUpdraftMakesTAPlaneThatSteersWithTheStoredFlyingSensitivity()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		tc.TNormal = new TController.TControlMode { controllerSettings = tc.tSettings, cameraSettings = sc.camControl.camSettings };
+		tc.TAsAirplaneMode = Mode("Plane");
+		tc.TAsAirplaneMode.altModelPrefab = new GameObject("Paper Plane");
+		tc.TAsAirplaneModeFast = Mode("Fast Plane");
+		Updraft updraft = UpdraftAt(Vector3.zero);
+		AppProgressionManager.SetFlyingSensitivity(6f);
+		PlayerLoop.Frames(2);
+
+		tc.MyRigidBody.velocity = Vector3.zero;
+		updraft.SendMessage("OnTriggerEnter", tc.rollingTouchCollider);
+		Assert.Equal(TStateType.PLANE_FLY, tc.TState);
+		Assert.Equal(new Vector3(0f, 5f, 0f), tc.MyRigidBody.velocity);
+		Assert.True(tc.TAirPlane.activeSelf);
+		Assert.Same(tc.TAsAirplaneMode.controllerSettings, tc.tSettings);
+		updraft.SendMessage("OnTriggerStay", tc.rollingTouchCollider);
+		PlayerLoop.Frame();
+		Assert.Equal(0f, tc.GravityScale);
+		updraft.SendMessage("OnTriggerExit", tc.rollingTouchCollider);
+		PlayerLoop.Frame();
+		Assert.Equal(1f, tc.GravityScale);
+
+		Input.SetMouseButton(0, true);
+		PlayerLoop.Frame();
+		Assert.Equal(TStateType.PLANE_STEER, tc.TState);
+		Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+		Input.SetAxis("Mouse X", 1f);
+		float bank = Mathf.DeltaAngle(0f, tc.transform.eulerAngles.z);
+		PlayerLoop.Frame();
+		float turn = Mathf.DeltaAngle(0f, tc.transform.eulerAngles.z) - bank;
+		// Banked by the axis times the sensitivity, scaled to a 4:3 width of the screen height, for one frame.
+		Assert.Equal(-6f * 150f / (Screen.height * 4f / 3f) * 125f / 60f, turn, 1);
+		Input.SetMouseButton(0, false);
+		PlayerLoop.Frame();
+		Assert.Equal(TStateType.PLANE_FLY, tc.TState);
+		Assert.Equal(CursorLockMode.None, Cursor.lockState);
+
+		Input.SetKey(KeyCode.P, true);
+		PlayerLoop.Frame();
+		Input.SetKey(KeyCode.P, false);
+		Assert.False(tc.PcFlyingControls);
+		Input.SetMouseButton(0, true);
+		PlayerLoop.Frame();
+		bank = Mathf.DeltaAngle(0f, tc.transform.eulerAngles.z);
+		PlayerLoop.Frame();
+		Assert.Equal(TStateType.PLANE_STEER, tc.TState);
+		Assert.Equal(CursorLockMode.None, Cursor.lockState);
+		Assert.Equal(bank, Mathf.DeltaAngle(0f, tc.transform.eulerAngles.z), 1);
+		Input.SetMouseButton(0, false);
+		Input.SetAxis("Mouse X", 0f);
+
+		PlayMakerFSM pm = new GameObject("Landing FSM").AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Land", new WELVANIX_AirplaneMode_Exit());
+		PlayerLoop.Frame();
+		Assert.Equal(TStateType.FLYING, tc.TState);
+		Assert.False(tc.TAirPlane.activeSelf);
+		Assert.Same(tc.TNormal.controllerSettings, tc.tSettings);
+	}
+
+	// J23 emergency teleporter (on T): T below the level's lower bound, or falling for over 10 s, is put back at the
+	// last fixed position, or, with free position saving, at the nearest return point.
+	[Fact]
+	public void TOutOfTheLevelOrFallingForeverIsTeleportedBack()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		sc.LastFixedPosition = new Vector3(0f, 2f, 0f);
+		Transform near = new GameObject("Return Near").transform, far = new GameObject("Return Far").transform;
+		near.position = new Vector3(40f, 1f, 0f);
+		far.position = new Vector3(-40f, 1f, 0f);
+		EmergencyTeleporter teleporter = tc.gameObject.AddComponent<EmergencyTeleporter>();
+		teleporter.LowerBound = -50f;
+		teleporter.ReturnTeleportPoints = new List<Transform> { far, near };
+		PlayerLoop.Frame();
+
+		tc.transform.position = new Vector3(30f, -60f, 0f);
+		PlayerLoop.Frame();
+		Assert.Equal(sc.LastFixedPosition, tc.transform.position);
+		Assert.Equal(TStateType.FLYING, tc.TState);
+
+		sc.FreePositionSave = true;
+		tc.transform.position = new Vector3(30f, -60f, 0f);
+		PlayerLoop.Frame();
+		Assert.Equal(near.position, tc.transform.position);
+
+		tc.transform.position = new Vector3(-30f, 10f, 0f);
+		PlayerLoop.Frames(595);
+		Assert.Equal(new Vector3(-30f, 10f, 0f), tc.transform.position);
+		PlayerLoop.Frames(10);
+		Assert.Equal(far.position, tc.transform.position);
+	}
+
+	// J24 cull distances: a camera's per-layer cull distances are the app settings' ones, with its own overrides on top.
+	[Fact]
+	public void ACameraCullsLayersAtTheAppDistancesOrItsOverrides()
+	{
+		Scene();
+		PlayerLoop.Frame();
+		int propsLayer = (int)CustomLayers.SMALL_PROPS;
+		Camera cam = Placed<Camera>("Level Camera", c => {
+			CameraCullDistance cull = c.gameObject.AddComponent<CameraCullDistance>();
+			cull.overrideValues = true;
+			cull.cameraCullDistances = new List<CameraCullDistances> { new CameraCullDistances { theLayer = JsonUtility.FromJson<SingleUnityLayer>("{\"m_LayerIndex\":" + propsLayer + "}"), distance = 35f } };
+		});
+		PlayerLoop.Frame();
+		float[] expected = new float[32];
+		foreach (CameraCullDistances d in AppMaster.Instance.settings.cameraCullDistances)
+			expected[d.theLayer.LayerIndex] = d.distance;
+		expected[propsLayer] = 35f;
+		Assert.Equal(expected, cam.layerCullDistances);
+	}
+
+	// J24 wide-screen bars: the camera rig's borders come as an overlay camera above every other that draws them with
+	// the app's bar material; removed, they go away after their outro, unless they are asked for again first.
+	[Fact]
+	public void WideScreenBarsComeAsAnOverlayCameraAndLeaveAfterTheirOutro()
+	{
+		SceneController sc = Scene();
+		Player(sc);
+		PlayerLoop.Frame();
+		List<string> errors = new List<string>();
+		Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) errors.Add(message); };
+		sc.camControl.AddBorders();
+		WideScreenBarDrawer bars = Object.FindObjectOfType<WideScreenBarDrawer>();
+		Camera overlay = bars.GetComponent<Camera>();
+		Assert.Equal(10f, overlay.depth);
+		Assert.Equal(0, overlay.cullingMask);
+		Assert.Equal(CameraClearFlags.Nothing, overlay.clearFlags);
+		PlayerLoop.Frames(70);
+		Assert.Empty(errors);
+
+		sc.camControl.RemoveBorders();
+		PlayerLoop.Frames(30);
+		sc.camControl.AddBorders();
+		PlayerLoop.Frames(60);
+		Assert.True(bars != null);
+		sc.camControl.RemoveBorders();
+		PlayerLoop.Frames(55);
+		Assert.True(bars != null);
+		PlayerLoop.Frames(10);
+		Assert.True(bars == null);
+	}
+
+	// J24 screen fade: a fade started while another runs replaces it, and the replaced fade's caller goes on at once;
+	// the new one calls back after its pause and time.
+	[Fact]
+	public void ANewScreenFadeReplacesARunningOneAndLetsItsCallerGoOn()
+	{
+		Scene();
+		Camera cam = MainCamera();
+		Placed<CameraShaderManager>("Camera Shaders", m => m.cam = cam);
+		PlayerLoop.Frame();
+		ScreenFade fade = cam.GetComponent<ScreenFade>();
+		ScreenFadeSettings times = fade.Settings;
+		bool outDone = false, inDone = false;
+		fade.FadeOut(false, () => outDone = true);
+		PlayerLoop.Frames(30);
+		Assert.False(outDone);
+		fade.FadeIn(false, () => inDone = true);
+		Assert.True(outDone);
+		int frames = Mathf.RoundToInt((times.fadeInPause + times.fadeInTime) * 60f);
+		PlayerLoop.Frames(frames - 5);
+		Assert.False(inDone);
+		PlayerLoop.Frames(10);
+		Assert.True(inDone);
+	}
+
+	// Releases the left button over a point of the IMGUI screen (y from the top), as a click on an OnGUI button.
+	static void ClickGui(float x, float y)
+	{
+		Input.mousePosition = new Vector3(x, Screen.height - y, 0f);
+		Input.SetMouseButton(0, true);
+		PlayerLoop.Frame();
+		Input.SetMouseButton(0, false);
+		PlayerLoop.Frame();
+	}
+
+	// A level FSM that plays a puppet scene (skippable or not) until it is skipped.
+	static PlayMakerFSM PuppetScene(string name, bool skippable)
+	{
+		PlayMakerFSM pm = new GameObject(name).AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Enter", new WELVANIX_PuppetMode_Enter { enableSkip = skippable, showBars = false }).AddTransition("FINISHED", "Play");
+		pm.Fsm.AddState("Play").AddTransition("SKIP_CUT_SCENE", "Skipped");
+		pm.Fsm.AddState("Skipped", new WELVANIX_PuppetMode_Exit());
+		return pm;
+	}
+
+	// J25 skip: while a skippable puppet scene plays (T standing, held still), the skip button sends its FSM
+	// "SKIP_CUT_SCENE", which ends the scene and frees T; a scene that can't be skipped shows no button.
+	[Fact]
+	public void TheSkipButtonEndsOnlyASkippablePuppetScene()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		SceneObjects.Menu(sc);
+		new GameObject("Skip Cut Scene").AddComponent<SkipCutScene>();
+		PlayMakerFSM scene = PuppetScene("Intro", true);
+		PlayerLoop.Frames(2);
+		Assert.Equal("Play", scene.Fsm.ActiveState.Name);
+		Assert.Equal(TStateType.STANDING, tc.TState);
+		Assert.False(tc.TIsMoveable);
+
+		ClickGui(294f, 66f);
+		Assert.Equal("Skipped", scene.Fsm.ActiveState.Name);
+		Assert.True(tc.TIsMoveable);
+		Assert.Null(sc.PuppetMasterInstance.ActiveSkipableCutOrPuppetSceneFsm);
+
+		PlayMakerFSM talk = PuppetScene("Talk", false);
+		PlayerLoop.Frames(2);
+		Assert.Equal("Play", talk.Fsm.ActiveState.Name);
+		ClickGui(294f, 66f);
+		Assert.Equal("Play", talk.Fsm.ActiveState.Name);
+		Assert.False(tc.TIsMoveable);
+	}
+
+	// An expression with no artwork in its five parts.
+	static FacialExpression Expression(string name)
+	{
+		FacialExpression e = ScriptableObject.CreateInstance<FacialExpression>();
+		e.name = name;
+		e.eyeL = new PlacedFacialElement();
+		e.eyeR = new PlacedFacialElement();
+		e.eyeBrowL = new PlacedFacialElement();
+		e.eyeBrowR = new PlacedFacialElement();
+		e.mouth = new PlacedFacialElement();
+		return e;
+	}
+
+	// J25 faces: a sequence plays a group of expressions for its step's time, cut short, then its next expression,
+	// then calls back and lets the face blink again; a new expression cuts a running sequence off, calling its caller
+	// back once.
+	[Fact]
+	public void AFaceSequencePlaysItsGroupForTheStepTimeAndCallsBackOnce()
+	{
+		SceneController sc = Scene();
+		Player(sc);
+		FacialExpression neutral = Expression("Neutral"), smile = Expression("Smile"), grin = Expression("Grin"), sad = Expression("Sad");
+		CharacterFace face = Character("Mom", new Vector3(0f, 0f, 3f), null).GetComponentInChildren<CharacterFace>();
+		SequentialFacialElementGroup laugh = ScriptableObject.CreateInstance<SequentialFacialElementGroup>();
+		laugh.expressions = new List<FacialExpression> { smile, grin };
+		laugh.timeInEachPhase = 10f;
+		FacialElementSequence story = ScriptableObject.CreateInstance<FacialElementSequence>();
+		story.elements = new List<TimedSequentialFacialElement> {
+			new TimedSequentialFacialElement { sequentialElement = laugh, duration = 1f },
+			new TimedSequentialFacialElement { sequentialElement = sad, duration = 0.5f },
+		};
+		PlayerLoop.Frame();
+		int done = 0;
+		face.PlaySequence(story, false, () => done++, true);
+		PlayerLoop.Frames(50);
+		Assert.Same(smile, face.CurrentExpression);
+		Assert.True(face.blinkIsPrevented);
+		PlayerLoop.Frames(20);
+		Assert.Same(sad, face.CurrentExpression);
+		Assert.Equal(0, done);
+		PlayerLoop.Frames(30);
+		Assert.Equal(1, done);
+		Assert.False(face.blinkIsPrevented);
+
+		face.PlaySequence(story, true, () => done++, false);
+		PlayerLoop.Frames(10);
+		face.SetExpressionExternally(neutral, false);
+		Assert.Equal(2, done);
+		Assert.Same(neutral, face.CurrentExpression);
+		PlayerLoop.Frames(120);
+		Assert.Equal(2, done);
+		Assert.Same(neutral, face.CurrentExpression);
+	}
+
+	// J23 turbulence: only a plane is shaken; after its calm gap a gust blows the plane along the wind arrow.
+	[Fact]
+	public void TurbulenceBlowsOnlyAPlaneAlongTheWindAfterItsCalmGap()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		tc.TNormal = new TController.TControlMode { controllerSettings = tc.tSettings, cameraSettings = sc.camControl.camSettings };
+		tc.TAsAirplaneMode = Mode("Plane");
+		tc.TAsAirplaneMode.altModelPrefab = new GameObject("Paper Plane");
+		Placed<Turbulence>("Turbulence", t => {
+			t.windArrow = Child(t.gameObject, "Wind Arrow").transform;
+			t.windArrow.rotation = Quaternion.LookRotation(Vector3.right);
+			t.windSounds = new AudioClip[] { AudioClip.Create("Gust", 4410, 1, 44100, false) };
+			t.lowInterval = t.highInterval = 0.5f;
+		});
+		tc.transform.position = new Vector3(0f, 60f, 0f);
+		PlayerLoop.Frames(60);
+		Assert.Equal(0f, tc.MyRigidBody.velocity.x);
+
+		tc.GotoAirplaneMode(new Vector3(0f, 0f, 10f));
+		PlayerLoop.Frames(20);
+		Assert.Equal(0f, tc.MyRigidBody.velocity.x, 3);
+		PlayerLoop.Frames(20);
+		Assert.True(tc.MyRigidBody.velocity.x > 0.5f, tc.MyRigidBody.velocity.ToString());
+	}
 }

@@ -336,4 +336,60 @@ public class ProfileTests : GameTest
 		Assert.Equal("Done", pm.Fsm.ActiveState.Name);
 		Assert.Contains("Analytics event: Player Secret | Type = Profile | Profile = Bo | Secret = spiders", log);
 	}
+
+	[Fact]
+	public void SettingsRefusesANewProfileWhileAllNinetyNineSlotsAreTaken()
+	{
+		Application.platform = RuntimePlatform.Android;
+		for (int i = 0; i < AppProgressionManager.MAX_PROFILE_COUNT; i++)
+			FileBasedPrefs.SetString(i + "Profile_displayName", "Player " + i);
+		FileBasedPrefs.ManualySave();
+		Assert.Equal(-1, AppProgressionManager.GetFirstFreeProfileIndex());
+		SceneController sc = OpenScene("10_0_ArmySportsTraining", 1);
+		sc.uiMenu.OpenSettings(MenuViewType.PROFILES);
+		PlayerLoop.Frames(40);
+		UiView_Settings settings = sc.uiMenu.settingsView;
+
+		settings.newProfileButton.onClick.Invoke();
+		PlayerLoop.Frame();
+		Assert.Equal("There is no room for more profiles", sc.uiCanvas.popupHanderText.messageText.text);
+		Assert.True(sc.uiCanvas.popupHanderText.messageText.gameObject.activeSelf);
+		Assert.False(sc.IsShowingPopUp());
+
+		// one slot freed in the middle: the button asks again, and that slot is the one to fill
+		AppProgressionManager.DeleteProfile(40);
+		settings.newProfileButton.onClick.Invoke();
+		Assert.True(sc.IsShowingPopUp());
+		Assert.Equal("Start a new profile?", sc.uiCanvas.popupHandler.messageText.text);
+		Assert.Equal(40, AppProgressionManager.GetFirstFreeProfileIndex());
+	}
+
+	[Fact]
+	public void InDanishTheProfileCardsShowDanishLabelsAndDates()
+	{
+		SaveProfileIn("10_0_ArmySportsTraining", 1, "Anna", "moths", new DateTime(2024, 3, 3));
+		OpenScene("0_50_Space", 0);
+		AppMaster.Instance.Language = "DK";
+		ProfileItem item = Items(BuildChooser())[0];
+
+		Assert.Equal("Navn", item.nameLabel.text);
+		Assert.EndsWith("Sidst spillet: 3 mar. 2024", item.timeLabel.text);
+		Assert.StartsWith("Efterretninger: 0/", item.progressLabel.text);
+	}
+
+	[Fact]
+	public void DeletingAllProgressRemovesEveryProfileAndSignature()
+	{
+		SaveProfileIn("10_0_ArmySportsTraining", 1, "Anna", "moths", new DateTime(2024, 3, 1));
+		SaveProfileIn("20_0_Intelligence", 2, "Bo", "spiders", new DateTime(2024, 3, 3));
+
+		AppProgressionManager.DeleteAllProgress();
+		FileBasedPrefs.SaveDataPath = dataPath; // read the prefs file again
+
+		Assert.False(File.Exists(AppProgressionManager.ProfileSignaturePath(0)));
+		Assert.False(File.Exists(AppProgressionManager.ProfileSignaturePath(1)));
+		Assert.False(AppProgressionManager.HasSavedProfile());
+		Assert.False(FileBasedPrefs.HasKey("1Profile_secret"));
+		Assert.Equal(0, AppProgressionManager.GetFirstFreeProfileIndex());
+	}
 }

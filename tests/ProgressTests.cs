@@ -337,4 +337,94 @@ public class ProgressTests : GameTest
 		mission.missionID = id;
 		return mission;
 	}
+
+	ClippingGameData clipping;
+
+	// The army level with what the glasses and the orienteering need besides: the menu bar with the glasses, T, the
+	// map's posts found, and the course's clipping game with its posts 2 and 3.
+	void BuildOrienteeringLevelOnLoad()
+	{
+		BuildLevelOnLoad(Army);
+		SceneManager.sceneLoaded += (scene, mode) => {
+			if (scene.name != Army)
+				return;
+			SceneObjects.Menu(level.sc).quadrantScene = new GameObject("Quadrants").AddComponent<QuadrantScene>();
+			SceneObjects.Player(level.sc);
+			clipping = new GameObject("ClippingGame").AddComponent<ClippingGameData>();
+			clipping.OrienteeringPosts = new List<InteractiveObject_Post>();
+			for (int i = 2; i <= 3; i++) {
+				InteractiveObject_Post post = Inactive("Post" + i, clipping.gameObject).AddComponent<InteractiveObject_Post>();
+				post.OrienteeringIndex = i;
+				clipping.OrienteeringPosts.Add(post);
+			}
+			level.sc.MiniGameProgression.Add(clipping);
+		};
+	}
+
+	// A fresh start of profile 3: the save file stays, everything else is gone, and the profile is loaded into its level.
+	void LoadProfileAfterAFreshStart()
+	{
+		PlayerLoop.Reset();
+		FileBasedPrefs.SaveDataPath = dataPath;
+		AppProgressionManager.CurrentProfileIndex = 3;
+		StartAppMaster();
+		BuildOrienteeringLevelOnLoad();
+		AppProgressionManager.InitializeGameLoad();
+		PlayerLoop.Frames(10);
+	}
+
+	[Fact]
+	public void TheGlassesOnAndTheOrienteeringStateAreBackAfterAFreshStart()
+	{
+		StartAppMaster();
+		BuildOrienteeringLevelOnLoad();
+		SceneManager.LoadScene(Army);
+		PlayerLoop.Frames(3);
+		AppProgressionManager.CreateNewProfile(3, "Anna");
+		AppMaster.Instance.HasGlasses = true;
+		level.sc.uiMenu.glassesButton.onClick.Invoke();
+		level.sc.uiMenu.quadrantScene.PostsFound = 2;	// two holes punched on the card, 40 s on the course
+		clipping.time = 40;
+		RunFsm(Reach(level.intro));
+		Assert.Equal(",glasses,", FileBasedPrefs.GetString("3Profile_abilities"));
+		Assert.Equal("True", FileBasedPrefs.GetString("3Profile_glassesOn"));
+		Assert.Equal("2,40", FileBasedPrefs.GetString("3Profile_" + Army + "_minigameClippingGame"));
+
+		LoadProfileAfterAFreshStart();
+
+		Assert.True(AppMaster.Instance.HasGlasses);
+		Assert.True(level.sc.uiMenu.glassesButton.gameObject.activeSelf);
+		Assert.True(level.sc.uiMenu.GlassesLogic.GlassesOn);
+		Assert.True(level.sc.tController.glasses.activeSelf);
+		Assert.Equal(2, level.sc.uiMenu.quadrantScene.PostsFound);
+		Assert.False(clipping.OrienteeringPosts[0].isActive);
+		Assert.True(clipping.OrienteeringPosts[1].isActive);
+		// The course clock goes on from the time saved.
+		Assert.InRange(clipping.time, 40, 42);
+		int resumed = clipping.time;
+		PlayerLoop.Frames(150);
+		Assert.True(clipping.time >= resumed + 2);
+	}
+
+	// A position saved on a machine with a decimal comma ("1,5,0,-2": four parts) or spoiled ("4,x,-2") loads as the
+	// origin.
+	[Fact]
+	public void ASavedPositionThatDoesNotParseLoadsAsTheOrigin()
+	{
+		StartAppMaster();
+		BuildOrienteeringLevelOnLoad();
+		SceneManager.LoadScene(Army);
+		PlayerLoop.Frames(3);
+		AppProgressionManager.CreateNewProfile(3, "Anna");
+		RunFsm(Reach(level.intro));
+
+		foreach (string position in new[] { "1,5,0,-2", "4,x,-2" }) {
+			FileBasedPrefs.SetString("3Profile_" + Army + "_position", position);
+			FileBasedPrefs.ManualySave();
+			LoadProfileAfterAFreshStart();
+			Assert.Equal(Vector3.zero, level.sc.LastFixedPosition);
+			Assert.Equal(Vector3.zero, level.sc.tController.transform.position);
+			Assert.Equal(new[] { "Intro" }, Names(level.spm.ReachedProgression));
+		}
+	}
 }

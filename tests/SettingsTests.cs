@@ -16,6 +16,7 @@ public class SettingsTests : GameTest
 	{
 		Screen.SetResolution(1920, 1080, true);
 		Cursor.lockState = CursorLockMode.None;
+		Application.systemLanguage = SystemLanguage.English;
 		base.Dispose();
 	}
 
@@ -393,6 +394,153 @@ public class SettingsTests : GameTest
 		Assert.False(PlayerLoop.QuitRequested);
 
 		popup.positiveButton.onClick.Invoke();
+		Assert.True(PlayerLoop.QuitRequested);
+	}
+
+	// The scene's own dialogue sheet, as SceneController.dialogueTextDataBase holds it.
+	static GoogleDataSheetWithKeysHolder DialogueSheet()
+	{
+		GoogleDataSheetWithKeysHolder sheet = ScriptableObject.CreateInstance<GoogleDataSheetWithKeysHolder>();
+		sheet.SetData(new string[,] {
+			{ "", "", "", "" },
+			{ "", "key", "DK", "EN" },
+			{ "", "Coach_Hello_F", "Hej T", "Hello T" },
+		});
+		return sheet;
+	}
+
+	// A label as a prefab holds it: its text component and LocalizeText set up, then woken.
+	static LocalizeText Label(LocalizeText.TextDatabaseType database, string id, System.Action<LocalizeText> setUp = null, bool textMesh = false)
+	{
+		GameObject go = new GameObject(id);
+		go.SetActive(false);
+		if (textMesh)
+			go.AddComponent<TextMesh>();
+		else
+			go.AddComponent<Text>();
+		LocalizeText label = go.AddComponent<LocalizeText>();
+		label.textDatabaseType = database;
+		label.textID = id;
+		if (setUp != null)
+			setUp(label);
+		go.SetActive(true);
+		return label;
+	}
+
+	[Fact]
+	public void EachLabelReadsItsOwnTextDatabaseAndFollowsTheLanguageButNoneKeepsItsText()
+	{
+		SceneController sc = BuildLevelScene();
+		sc.dialogueTextDataBase = DialogueSheet();
+		Text collectable = Label(LocalizeText.TextDatabaseType.COLLECTABLES, "Collectable_Photo_Title").GetComponent<Text>();
+		Text storySet = Label(LocalizeText.TextDatabaseType.STORYSETS, "StorySet_Army_Title").GetComponent<Text>();
+		Text dialogue = Label(LocalizeText.TextDatabaseType.DIALOGUE, "Coach_Hello_F").GetComponent<Text>();
+		TextMesh sign = Label(LocalizeText.TextDatabaseType.MENU, "Menu_MapButton", null, true).GetComponent<TextMesh>();
+		Text title = Label(LocalizeText.TextDatabaseType.MENU, "Matrix_Title", l => {
+			l.textCategory = LocalizeText.TextCategory.TITLE;
+			l.useLocalColor = true;
+			l.GetComponent<Text>().color = Color.red;
+		}).GetComponent<Text>();
+		Text own = Label(LocalizeText.TextDatabaseType.NONE, "Menu_MapButton", l => l.GetComponent<Text>().text = "T").GetComponent<Text>();
+
+		Assert.Equal(new[] { "Photo", "The army", "Hello T", "Map", "T" }, new[] { collectable.text, storySet.text, dialogue.text, sign.text, own.text });
+		Assert.Equal(AppMaster.Instance.settings.titleSize, title.fontSize);
+		Assert.Same(AppMaster.Instance.settings.titleFont, title.font);
+		Assert.Equal(Color.red, title.color);
+
+		AppMaster.Instance.Language = "DK";
+
+		Assert.Equal(new[] { "Foto", "Hæren", "Hej T", "Kort", "T" }, new[] { collectable.text, storySet.text, dialogue.text, sign.text, own.text });
+	}
+
+	[Fact]
+	public void DialogueTextsComeFromTheSheetOfTheirTypeAndAMissingSceneSheetIsMarked()
+	{
+		SceneController sc = BuildLevelScene();
+		AppSettings settings = AppMaster.Instance.settings;
+		Assert.Equal("?? Coach_Hello_F", settings.GetDialogueText(AppSettings.TextReferenceType.DIALOGUE, "Coach_Hello_F"));
+
+		sc.dialogueTextDataBase = DialogueSheet();
+		Assert.Equal("Hello T", settings.GetDialogueText(AppSettings.TextReferenceType.DIALOGUE, "Coach_Hello_F"));
+		Assert.Equal("Matrix movie", settings.GetDialogueText(AppSettings.TextReferenceType.MATRIX_MOVIE, "MatrixMovie_0"));
+		Assert.Equal("Film della sezione E", settings.GetDialogueText(AppSettings.TextReferenceType.ESECTION_MOVIE, "ESectionMovie_0", "IT"));
+		Assert.Equal("Hello", settings.GetDialogueText(AppSettings.TextReferenceType.CROSS_LEVEL, "CrossLevel_Hello"));
+		Assert.Equal("Kort", settings.GetDialogueText(AppSettings.TextReferenceType.MENU, "Menu_MapButton", "DK"));
+		// a key of another sheet is not found
+		Assert.Null(settings.GetDialogueText(AppSettings.TextReferenceType.MENU, "CrossLevel_Hello"));
+	}
+
+	[Fact]
+	public void WithoutAStoredChoiceADanishSystemPlaysInDanishAndAChosenLanguageWinsAtTheNextStart()
+	{
+		Application.systemLanguage = SystemLanguage.Danish;
+		SceneController sc = BuildLevelScene();
+		Assert.Equal("DK", AppMaster.Instance.Language);
+		Assert.Equal("Indstillinger", sc.uiMenu.settingsText.text);
+		Assert.False(FileBasedPrefs.HasKey("language"));
+		UiView_Menu_Settings settings = OpenSettings(sc, MenuViewType.SETTINGS).menuSettings;
+		Assert.True(settings.buttonLanguages[0].activeGFX.activeSelf);
+
+		settings.buttonLanguages[2].button.onClick.Invoke();
+		NewStart();
+
+		Assert.Equal("IT", AppMaster.Instance.Language);
+	}
+
+	static void PressEscape()
+	{
+		Input.SetKey(KeyCode.Escape, true);
+		PlayerLoop.Frame();
+		Input.SetKey(KeyCode.Escape, false);
+		PlayerLoop.Frames(40);
+	}
+
+	[Fact]
+	public void EscapeWhileTheMenuIsLockedAsksToQuitWithTheGameStopped()
+	{
+		SceneController sc = BuildLevelScene();
+		PlayMakerFSM pm = new GameObject("Cutscene").AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Lock", new WELVANIX_Ui_EnableMenuInteraction { enableMenu = false });
+		PlayerLoop.Frame();
+		UiPopupHandler popup = sc.uiCanvas.popupHandler;
+
+		PressEscape();
+		Assert.True(sc.IsShowingPopUp());
+		Assert.Equal("Do you want to quit?", popup.messageText.text);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(sc.uiMenu.settingsView == null);
+
+		popup.negativeButton.onClick.Invoke();
+		Assert.False(sc.IsShowingPopUp());
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(PlayerLoop.QuitRequested);
+
+		PressEscape();
+		popup.positiveButton.onClick.Invoke();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(PlayerLoop.QuitRequested);
+	}
+
+	[Fact]
+	public void OnAndroidEscapeQuitsTheTitleSceneAndInALevelOpensTheSettingsBeforeQuitting()
+	{
+		Application.platform = RuntimePlatform.Android;
+		SceneManager.LoadScene("0_50_Space");
+		PlayerLoop.Frame();
+		SceneController sc = BuildLevelScene();
+		PressEscape();
+		Assert.True(PlayerLoop.QuitRequested);
+		Assert.True(sc.uiMenu.settingsView == null);
+
+		NewStart();
+		Application.platform = RuntimePlatform.Android;
+		SceneManager.LoadScene("10_0_ArmySportsTraining");
+		PlayerLoop.Frame();
+		sc = BuildLevelScene();
+		PressEscape();
+		Assert.NotNull(sc.uiMenu.settingsView);
+		Assert.False(PlayerLoop.QuitRequested);
+		PressEscape();
 		Assert.True(PlayerLoop.QuitRequested);
 	}
 }

@@ -95,6 +95,7 @@ namespace UnityEngine
 			SceneManagement.SceneManager.Reset();
 			Application.ResetEvents();
 			PlayerPrefs.Reload();
+			Resources.ForgetLoaded();
 			s_QuitRequested = false;
 			s_QuitSent = false;
 			s_FocusSent = false;

@@ -98,6 +98,11 @@ namespace UnityEngine
 			return null;
 		}
 
+		// Tests: a fresh start loads every asset again.
+		internal static void ForgetLoaded() {
+			cache.Clear();
+		}
+
 		internal static Object LoadAsset(string path) {
 			if (string.IsNullOrEmpty(path))
 				return null;

@@ -33,6 +33,7 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
+	[RequireComponent(typeof(RectTransform))]
 	public abstract class Graphic : UIBehaviour
 	{
 		[NonSerialized]
