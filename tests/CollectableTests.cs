@@ -494,35 +494,30 @@ public class CollectableTests : GameTest
 		Collectable medal = Col("Collectable_Medal");
 		medal.encrypted = true;
 		medal.encryptionHintID = "Collectable_Medal_Hint";
-		try {
-			List<Collectable> nine = aM.eSectionData.levelDataList[1].matrixElements;
-			foreach (Collectable c in nine.Skip(1)) {
-				aM.AddCollectableWithName(c.name, false);
-			}
-			sC.ShowEncryptionHints = true;
-			Assert.False(Open("Collectable_Letter").encryptionObject.activeSelf);	// not encrypted
-			aM.AddCollectableWithName("Collectable_Medal", false);
-			sC.ShowEncryptionHints = false;
-			Assert.False(Open("Collectable_Medal").encryptionObject.activeSelf);	// hints off
-			Assert.Equal(Color.white, menu.collectableView.GetComponent<UiView_Collectable>().locationQuadrant.color);
-
-			sC.ShowEncryptionHints = true;
-			UiView_Collectable view = Open("Collectable_Medal");
-			Assert.True(view.encryptionObject.activeSelf);
-			Assert.Equal("Decrypt", view.encryptionButtonText.text);
-			Assert.False(view.encryptionText.gameObject.activeSelf);
-			view.encryptionButton.onClick.Invoke();
-			Assert.True(view.encryptionText.gameObject.activeSelf);
-			Assert.Equal("Look at the ribbon", view.encryptionText.text);
-			Assert.False(view.encryptionButtonText.gameObject.activeSelf);
-			Assert.False(view.encryptionButton.interactable);
-
-			aM.MaxLevelReached = 2;	// past its level the hint is no longer offered
-			Assert.False(Open("Collectable_Medal").encryptionObject.activeSelf);
-		} finally {
-			medal.encrypted = false;
-			medal.encryptionHintID = string.Empty;
+		List<Collectable> nine = aM.eSectionData.levelDataList[1].matrixElements;
+		foreach (Collectable c in nine.Skip(1)) {
+			aM.AddCollectableWithName(c.name, false);
 		}
+		sC.ShowEncryptionHints = true;
+		Assert.False(Open("Collectable_Letter").encryptionObject.activeSelf);	// not encrypted
+		aM.AddCollectableWithName("Collectable_Medal", false);
+		sC.ShowEncryptionHints = false;
+		Assert.False(Open("Collectable_Medal").encryptionObject.activeSelf);	// hints off
+		Assert.Equal(Color.white, menu.collectableView.GetComponent<UiView_Collectable>().locationQuadrant.color);
+
+		sC.ShowEncryptionHints = true;
+		UiView_Collectable view = Open("Collectable_Medal");
+		Assert.True(view.encryptionObject.activeSelf);
+		Assert.Equal("Decrypt", view.encryptionButtonText.text);
+		Assert.False(view.encryptionText.gameObject.activeSelf);
+		view.encryptionButton.onClick.Invoke();
+		Assert.True(view.encryptionText.gameObject.activeSelf);
+		Assert.Equal("Look at the ribbon", view.encryptionText.text);
+		Assert.False(view.encryptionButtonText.gameObject.activeSelf);
+		Assert.False(view.encryptionButton.interactable);
+
+		aM.MaxLevelReached = 2;	// past its level the hint is no longer offered
+		Assert.False(Open("Collectable_Medal").encryptionObject.activeSelf);
 	}
 
 	// J28: each link with an address in the language gets a hidden box under the description, named by its text or by the
@@ -541,26 +536,21 @@ public class CollectableTests : GameTest
 		photo.collageView = collage;
 		List<string> logs = new List<string>();
 		Application.logMessageReceived += (message, stack, type) => logs.Add(message);
-		try {
-			aM.AddCollectableWithName("Collectable_Photo", false);
-			UiView_Collectable view = Open("Collectable_Photo");
-			UiLinkBox[] boxes = view.headerDescription.transform.parent.GetComponentsInChildren<UiLinkBox>(true);
-			Assert.Equal(new[] { "Read more", "http://www.game.example/en/photo" }, boxes.Select(b => b.text.text).ToArray());
-			Assert.All(boxes, b => Assert.False(b.gameObject.activeSelf));
-			boxes[0].button.onClick.Invoke();
-			Assert.Contains("Application.OpenURL: http://www.game.example/en/photo", logs);
-			CollageView shown = view.inspectHolder.GetComponentInChildren<CollageView>();
-			Assert.True(view.inspectHolder.gameObject.activeSelf);
-			Assert.All(shown.pieces, p => Assert.InRange(Mathf.DeltaAngle(0f, p.localEulerAngles.z), -2f, 2f));
-			Assert.Contains(shown.pieces, p => p.localEulerAngles.z != 0f);
+		aM.AddCollectableWithName("Collectable_Photo", false);
+		UiView_Collectable view = Open("Collectable_Photo");
+		UiLinkBox[] boxes = view.headerDescription.transform.parent.GetComponentsInChildren<UiLinkBox>(true);
+		Assert.Equal(new[] { "Read more", "http://www.game.example/en/photo" }, boxes.Select(b => b.text.text).ToArray());
+		Assert.All(boxes, b => Assert.False(b.gameObject.activeSelf));
+		boxes[0].button.onClick.Invoke();
+		Assert.Contains("Application.OpenURL: http://www.game.example/en/photo", logs);
+		CollageView shown = view.inspectHolder.GetComponentInChildren<CollageView>();
+		Assert.True(view.inspectHolder.gameObject.activeSelf);
+		Assert.All(shown.pieces, p => Assert.InRange(Mathf.DeltaAngle(0f, p.localEulerAngles.z), -2f, 2f));
+		Assert.Contains(shown.pieces, p => p.localEulerAngles.z != 0f);
 
-			aM.Language = "IT";
-			view = Open("Collectable_Photo");
-			Assert.Empty(view.headerDescription.transform.parent.GetComponentsInChildren<UiLinkBox>(true));
-		} finally {
-			photo.links = new LinkInfo[0];
-			photo.collageView = null;
-		}
+		aM.Language = "IT";
+		view = Open("Collectable_Photo");
+		Assert.Empty(view.headerDescription.transform.parent.GetComponentsInChildren<UiLinkBox>(true));
 	}
 
 	// J28: an item that asks for a vertical image opens in the vertical view, unless it is a movie: a movie opens in the
@@ -572,19 +562,14 @@ public class CollectableTests : GameTest
 		Collectable photo = Col("Collectable_Photo"), film = Col("Collectable_Film");
 		photo.verticalImage = true;
 		film.verticalImage = true;
-		try {
-			aM.AddCollectableWithName("Collectable_Photo", false);
-			aM.AddCollectableWithName("Collectable_Film", false);
-			Assert.StartsWith("UiView_CollectableVertical", Open("Collectable_Photo").name);
-			UiView_Collectable view = Open("Collectable_Film");
-			Assert.StartsWith("UiView_Collectable(", view.name);
-			Assert.True(view.movieHolder.activeSelf);
-			Assert.Equal(new Vector2(800f, 450f), view.movieRect.rect.size);
-			Assert.True(view.videoPlayerManager.videoPlayer.isPlaying || view.videoPlayerManager.videoPlayer.url.EndsWith("Movies/Collectable_Film.mp4"));
-		} finally {
-			photo.verticalImage = false;
-			film.verticalImage = false;
-		}
+		aM.AddCollectableWithName("Collectable_Photo", false);
+		aM.AddCollectableWithName("Collectable_Film", false);
+		Assert.StartsWith("UiView_CollectableVertical", Open("Collectable_Photo").name);
+		UiView_Collectable view = Open("Collectable_Film");
+		Assert.StartsWith("UiView_Collectable(", view.name);
+		Assert.True(view.movieHolder.activeSelf);
+		Assert.Equal(new Vector2(800f, 450f), view.movieRect.rect.size);
+		Assert.True(view.videoPlayerManager.videoPlayer.isPlaying || view.videoPlayerManager.videoPlayer.url.EndsWith("Movies/Collectable_Film.mp4"));
 	}
 
 	// J29: a completed set with a movie reward: the button plays the movie with the menu buttons hidden and the other
@@ -598,33 +583,29 @@ public class CollectableTests : GameTest
 		GameObject cast = new GameObject("Puppets");
 		cast.AddComponent<MoviePuppet>().MissingTranslations = true;
 		space.puppetAnimationForMovie = cast;
-		try {
-			aM.AddCollectableWithName("Collectable_Film", false);
-			aM.AddCollectableWithName("Collectable_MoonMap", false);
-			menu.OpenESection(space);
-			PlayerLoop.Frames(60);
-			UiView_StorySet view = (UiView_StorySet)menu.storySetView;
-			Assert.Equal("Watch movie", view.playRewardButtonText.text);
-			RectTransform matrixButton = menu.matrixButton.GetComponent<RectTransform>();
-			float shownY = matrixButton.anchoredPosition.y;
-			view.playRewardButton.onClick.Invoke();
-			PlayerLoop.Frames(30);
-			Assert.True(view.videoPlayerManager.videoPlayer.isPlaying);
-			Assert.EndsWith("Movies/StorySet_Space.mp4", view.videoPlayerManager.videoPlayer.url);
-			Assert.Contains(space, aM.StorySetCompletedMovieHasBeenSeen);
-			Assert.True(matrixButton.anchoredPosition.y > shownY);	// slid up out of sight
-			Assert.True(aM.AudioControllerInstance.CurrentMusicVolumeFaded < 0.6f);	// fading to silence
-			Assert.True(view.missingTranslationMessage.activeSelf);
-			Assert.False(view.movieHolder.GetComponentInChildren<MoviePuppet>(true).gameObject.activeSelf);
+		aM.AddCollectableWithName("Collectable_Film", false);
+		aM.AddCollectableWithName("Collectable_MoonMap", false);
+		menu.OpenESection(space);
+		PlayerLoop.Frames(60);
+		UiView_StorySet view = (UiView_StorySet)menu.storySetView;
+		Assert.Equal("Watch movie", view.playRewardButtonText.text);
+		RectTransform matrixButton = menu.matrixButton.GetComponent<RectTransform>();
+		float shownY = matrixButton.anchoredPosition.y;
+		view.playRewardButton.onClick.Invoke();
+		PlayerLoop.Frames(30);
+		Assert.True(view.videoPlayerManager.videoPlayer.isPlaying);
+		Assert.EndsWith("Movies/StorySet_Space.mp4", view.videoPlayerManager.videoPlayer.url);
+		Assert.Contains(space, aM.StorySetCompletedMovieHasBeenSeen);
+		Assert.True(matrixButton.anchoredPosition.y > shownY);	// slid up out of sight
+		Assert.True(aM.AudioControllerInstance.CurrentMusicVolumeFaded < 0.6f);	// fading to silence
+		Assert.True(view.missingTranslationMessage.activeSelf);
+		Assert.False(view.movieHolder.GetComponentInChildren<MoviePuppet>(true).gameObject.activeSelf);
 
-			PlayerLoop.Frames(60);
-			Assert.False(view.movieHolder.activeSelf);
-			PlayerLoop.Frames(100);
-			Assert.Equal(shownY, matrixButton.anchoredPosition.y, 1);
-			Assert.True(aM.AudioControllerInstance.CurrentMusicVolumeFaded > 0.3f);
-		} finally {
-			space.puppetAnimationForMovie = null;
-		}
+		PlayerLoop.Frames(60);
+		Assert.False(view.movieHolder.activeSelf);
+		PlayerLoop.Frames(100);
+		Assert.Equal(shownY, matrixButton.anchoredPosition.y, 1);
+		Assert.True(aM.AudioControllerInstance.CurrentMusicVolumeFaded > 0.3f);
 	}
 
 	// J29: a completed set without reward only unredacts; with an audio reward the button starts the reward's FSM prefab
@@ -644,36 +625,31 @@ public class CollectableTests : GameTest
 		Assert.False(((UiView_StorySet)menu.storySetView).playRewardButton.gameObject.activeSelf);
 
 		army.completionType = StorySetCompletionType.AUDIO;
-		try {
-			menu.OpenESection(army);
-			PlayerLoop.Frames(60);
-			UiView_StorySet view = (UiView_StorySet)menu.storySetView;
-			Assert.True(view.playRewardButton.gameObject.activeSelf);
-			Assert.Equal("Play audio", view.playRewardButtonText.text);
-			PlayMakerFSM template = new GameObject("ArmyReward").AddComponent<PlayMakerFSM>();
-			template.Fsm.AddState("Idle").AddTransition("ACTIVE", "Playing");
-			template.Fsm.AddState("Playing");
-			army.rewardAudioPrefab = template.gameObject;
-			view.playRewardButton.onClick.Invoke();
-			PlayerLoop.Frames(60);
-			PlayMakerFSM reward = view.audioHolder.GetComponentInChildren<PlayMakerFSM>();
-			Assert.True(reward.gameObject.activeInHierarchy);
-			Assert.Contains(army, aM.StorySetCompletedMovieHasBeenSeen);
-			Assert.Equal(0f, aM.AudioControllerInstance.CurrentMusicVolumeFaded, 3);
+		menu.OpenESection(army);
+		PlayerLoop.Frames(60);
+		UiView_StorySet view = (UiView_StorySet)menu.storySetView;
+		Assert.True(view.playRewardButton.gameObject.activeSelf);
+		Assert.Equal("Play audio", view.playRewardButtonText.text);
+		PlayMakerFSM template = new GameObject("ArmyReward").AddComponent<PlayMakerFSM>();
+		template.Fsm.AddState("Idle").AddTransition("ACTIVE", "Playing");
+		template.Fsm.AddState("Playing");
+		army.rewardAudioPrefab = template.gameObject;
+		view.playRewardButton.onClick.Invoke();
+		PlayerLoop.Frames(60);
+		PlayMakerFSM reward = view.audioHolder.GetComponentInChildren<PlayMakerFSM>();
+		Assert.True(reward.gameObject.activeInHierarchy);
+		Assert.Contains(army, aM.StorySetCompletedMovieHasBeenSeen);
+		Assert.Equal(0f, aM.AudioControllerInstance.CurrentMusicVolumeFaded, 3);
 
-			view.playRewardButton.onClick.Invoke();
-			PlayerLoop.Frames(60);
-			Assert.False(reward.gameObject.activeSelf);
-			Assert.False(view.audioHolder.activeSelf);
-			Assert.True(aM.AudioControllerInstance.CurrentMusicVolumeFaded > 0.3f);
-			view.playRewardButton.onClick.Invoke();
-			PlayerLoop.Frames(2);
-			Assert.Same(reward, view.audioHolder.GetComponentInChildren<PlayMakerFSM>());
-			Assert.Equal("Playing", reward.Fsm.ActiveState.Name);
-		} finally {
-			army.completionType = StorySetCompletionType.NONE;
-			army.rewardAudioPrefab = null;
-		}
+		view.playRewardButton.onClick.Invoke();
+		PlayerLoop.Frames(60);
+		Assert.False(reward.gameObject.activeSelf);
+		Assert.False(view.audioHolder.activeSelf);
+		Assert.True(aM.AudioControllerInstance.CurrentMusicVolumeFaded > 0.3f);
+		view.playRewardButton.onClick.Invoke();
+		PlayerLoop.Frames(2);
+		Assert.Same(reward, view.audioHolder.GetComponentInChildren<PlayMakerFSM>());
+		Assert.Equal("Playing", reward.Fsm.ActiveState.Name);
 	}
 
 	// J29: at level 0 the total set is hidden until the story allows unredacting it.
