@@ -11,6 +11,28 @@ public static class Program
 	{
 		// The build's scene list, in the order the game's SceneNames asset records it.
 		SceneManager.buildScenes = ReadSceneNames.Instance.realSceneNames.ToArray();
+		CreateFirstScene();
+
+		Run(60);
+		string line;
+		while (!PlayerLoop.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			KeyCode key;
+			if (!Enum.TryParse(line.Trim(), true, out key))
+			{
+				Debug.LogWarning("Not a key: " + line);
+				continue;
+			}
+			Input.SetKey(key, true);
+			Run(1);
+			Input.SetKey(key, false);
+			Run(30);
+		}
+	}
+
+	// The first scene's objects, as that scene holds them: the permission checker, which activates the scene loader.
+	public static AndroidPermissionChecker CreateFirstScene()
+	{
 		GameObject loaderObject = new GameObject("SceneLoader");
 		loaderObject.SetActive(false);
 		SceneLoader loader = loaderObject.AddComponent<SceneLoader>();
@@ -29,22 +51,7 @@ public static class Program
 		checker.message2DA = "Uden adgang kan spillet ikke gemme.";
 		checker.message1EN = "The game needs access to your files to save.";
 		checker.message2EN = "Without access the game cannot save.";
-
-		Run(60);
-		string line;
-		while (!PlayerLoop.QuitRequested && (line = Console.ReadLine()) != null)
-		{
-			KeyCode key;
-			if (!Enum.TryParse(line.Trim(), true, out key))
-			{
-				Debug.LogWarning("Not a key: " + line);
-				continue;
-			}
-			Input.SetKey(key, true);
-			Run(1);
-			Input.SetKey(key, false);
-			Run(30);
-		}
+		return checker;
 	}
 
 	static void Run(int frames)

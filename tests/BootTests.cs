@@ -17,28 +17,6 @@ public class BootTests : GameTest
 		FileBasedPrefs.SaveDataPath = dataPath;
 	}
 
-	// The first scene's objects, as start/Program.cs builds them.
-	AndroidPermissionChecker BuildFirstScene()
-	{
-		GameObject loaderObject = new GameObject("SceneLoader");
-		loaderObject.SetActive(false);
-		SceneLoader loader = loaderObject.AddComponent<SceneLoader>();
-		loader.AutoLoadFirstScene = true;
-		loader.oldSavesMessage = new GameObject("OldSavesMessage");
-		loader.loadingImage = new GameObject("LoadingImage");
-
-		AndroidPermissionChecker checker = new GameObject("AndroidPermissionChecker").AddComponent<AndroidPermissionChecker>();
-		checker.autoSceneLoader = loader;
-		checker.permissionInfoObject = new GameObject("PermissionInfo");
-		checker.mainMessage = checker.permissionInfoObject.AddComponent<Text>();
-		checker.followUpMessage = new GameObject("FollowUpMessage").AddComponent<Text>();
-		checker.permitText = new GameObject("PermitText").AddComponent<Text>();
-		checker.cancelText = new GameObject("CancelText").AddComponent<Text>();
-		checker.message1EN = "The game needs access to your files to save.";
-		checker.message2EN = "Without access the game cannot save.";
-		return checker;
-	}
-
 	// A player who reached a level and made a profile there: the game saves it with its own AppProgressionManager.
 	void SaveProfileIn(string sceneName, int level, string profileName)
 	{
@@ -53,7 +31,7 @@ public class BootTests : GameTest
 	[Fact]
 	public void BootWithoutProfileSavesVersionAndLoadsSpace()
 	{
-		BuildFirstScene();
+		Program.CreateFirstScene();
 		PlayerLoop.Frames(10);
 
 		Assert.Equal(Application.version, AppProgressionManager.GetSavedVersion());
@@ -67,7 +45,7 @@ public class BootTests : GameTest
 		SaveProfileIn("10_0_ArmySportsTraining", 1, "Bo");
 		NewSession();
 
-		BuildFirstScene();
+		Program.CreateFirstScene();
 		PlayerLoop.Frames(10);
 
 		Assert.Equal("10_0_ArmySportsTraining", SceneManager.GetActiveScene().name);
@@ -78,7 +56,7 @@ public class BootTests : GameTest
 	public void OnAndroidTheLoaderGoesOnOnlyOnceThePermissionIsGranted()
 	{
 		Application.platform = RuntimePlatform.Android;
-		AndroidPermissionChecker checker = BuildFirstScene();
+		AndroidPermissionChecker checker = Program.CreateFirstScene();
 		checker.followUpMessage.enabled = false;
 		Button permit = checker.permitText.gameObject.AddComponent<Button>();
 		permit.onClick.AddListener(checker.AskForPermission);
