@@ -23,8 +23,8 @@ public class ButtonStorySet : MonoBehaviour
 
 	// The completed mark: full while the completion is new, faded to seenAlpha once it is seen.
 	public Image completedImage;
-	public float seenAlpha = 0.5f;
-	public float fadeTime = 0.5f;
+	private const float seenAlpha = 0.5f;
+	private const float fadeTime = 0.5f;
 
 	public void Focus()
 	{

@@ -6,7 +6,7 @@ using UnityEngine;
 public class CollageView : MonoBehaviour
 {
 	public RectTransform[] pieces;
-	public float maxTilt = 2f;
+	private const float maxTilt = 2f;
 
 	/// <summary>
 	/// Gives each piece a small random tilt, so the collage looks laid by hand and differs a

@@ -28,21 +28,13 @@ public static class Interpolators
 			case Type.EaseOut:
 				return t * (2f - t);
 			case Type.SmoothStep:
-				return SmoothStep(t);
+				// 3t^2 - 2t^3: zero slope at both ends.
+				return t * t * (3f - 2f * t);
 			case Type.SmootherStep:
 				return SmootherStep(t);
 			default:
 				return t;
 		}
-	}
-
-	/// <summary>
-	/// 3t^2 - 2t^3: zero slope at both ends.
-	/// </summary>
-	public static float SmoothStep(float t)
-	{
-		t = Mathf.Clamp01(t);
-		return t * t * (3f - 2f * t);
 	}
 
 	/// <summary>

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public class StrikeThrough : MonoBehaviour
 {
 	public RectTransform line;
-	public float drawTime = 0.4f;
+	private const float drawTime = 0.4f;
 
 	/// <summary>
 	/// Called once the text is set, since the line's length is taken from it.

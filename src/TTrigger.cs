@@ -5,7 +5,6 @@ using UnityEngine;
 /// database, and the player's collidable control states call it when they touch that collider.
 /// </summary>
 public interface TTrigger {
-	bool IsActive { get; set; }
 	Collider MyCollider { get; }
 	void ActOnTEnter(TController tCon);
 	void ActOnTExit(TController tCon);

@@ -17,14 +17,14 @@ public class CurvySpline : CurvySplineBase
 	}
 
 	/// <summary>
-	/// The point at tf; each segment between two control points takes an equal share of tf.
+	/// The Catmull-Rom point at tf; each segment between two control points takes an equal share of tf.
 	/// </summary>
 	public override Vector3 Interpolate(float tf, CurvyInterpolation interpolation)
 	{
-		return Interpolate(ControlPoints(), tf, interpolation);
+		return Interpolate(ControlPoints(), tf);
 	}
 
-	static Vector3 Interpolate(List<Vector3> points, float tf, CurvyInterpolation interpolation)
+	static Vector3 Interpolate(List<Vector3> points, float tf)
 	{
 		if (points.Count == 0)
 			return Vector3.zero;
@@ -36,9 +36,7 @@ public class CurvySpline : CurvySplineBase
 		float t = f - seg;
 		Vector3 p1 = points[seg];
 		Vector3 p2 = points[seg + 1];
-		if (interpolation == CurvyInterpolation.Linear)
-			return Vector3.LerpUnclamped(p1, p2, t);
-		// Catmull-Rom; the end points stand in for the missing neighbours at the ends.
+		// The end points stand in for the missing neighbours at the ends.
 		Vector3 p0 = seg > 0 ? points[seg - 1] : p1;
 		Vector3 p3 = seg + 2 < points.Count ? points[seg + 2] : p2;
 		float t2 = t * t;
@@ -60,7 +58,7 @@ public class CurvySpline : CurvySplineBase
 		float bestDist = float.MaxValue;
 		for (int i = 0; i <= samples; i++) {
 			float tf = (float)i / samples;
-			float dist = (Interpolate(points, tf, CurvyInterpolation.CatmulRom) - p).sqrMagnitude;
+			float dist = (Interpolate(points, tf) - p).sqrMagnitude;
 			if (dist < bestDist) {
 				bestDist = dist;
 				bestTF = tf;
@@ -72,13 +70,13 @@ public class CurvySpline : CurvySplineBase
 		for (int i = 0; i < REFINE_STEPS; i++) {
 			float a = lo + (hi - lo) / 3f;
 			float b = hi - (hi - lo) / 3f;
-			if ((Interpolate(points, a, CurvyInterpolation.CatmulRom) - p).sqrMagnitude < (Interpolate(points, b, CurvyInterpolation.CatmulRom) - p).sqrMagnitude)
+			if ((Interpolate(points, a) - p).sqrMagnitude < (Interpolate(points, b) - p).sqrMagnitude)
 				hi = b;
 			else
 				lo = a;
 		}
 		float refined = (lo + hi) / 2f;
-		if ((Interpolate(points, refined, CurvyInterpolation.CatmulRom) - p).sqrMagnitude < bestDist)
+		if ((Interpolate(points, refined) - p).sqrMagnitude < bestDist)
 			return refined;
 		return bestTF;
 	}

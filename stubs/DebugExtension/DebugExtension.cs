@@ -11,7 +11,7 @@ public static class DebugExtension
 	{
 	}
 
-	public static void DebugArrow(Vector3 position, Vector3 direction, float duration = 0f, bool depthTest = true)
+	public static void DebugArrow(Vector3 position, Vector3 direction)
 	{
 	}
 }

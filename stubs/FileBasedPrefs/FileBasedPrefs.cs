@@ -61,16 +61,7 @@ public static class FileBasedPrefs
 		get {
 			string path = SaveFilePath;
 			if (data == null || loadedFrom != path) {
-				data = null;
-				if (File.Exists(path)) {
-					try {
-						data = JsonSerializer.Deserialize<SaveData>(File.ReadAllText(path), jsonOptions);
-					} catch (Exception e) {
-						Debug.LogError("FileBasedPrefs: could not read " + path + ": " + e.Message);
-					}
-				}
-				if (data == null)
-					data = new SaveData();
+				data = File.Exists(path) ? JsonSerializer.Deserialize<SaveData>(File.ReadAllText(path), jsonOptions) : new SaveData();
 				loadedFrom = path;
 			}
 			return data;
@@ -158,10 +149,7 @@ public static class FileBasedPrefs
 		SaveData d = Data;
 		try {
 			Directory.CreateDirectory(SaveDataPath);
-			string path = SaveFilePath;
-			string temp = path + ".tmp";
-			File.WriteAllText(temp, JsonSerializer.Serialize(d, jsonOptions));
-			File.Move(temp, path, true);
+			File.WriteAllText(SaveFilePath, JsonSerializer.Serialize(d, jsonOptions));
 			return true;
 		} catch (Exception e) {
 			Debug.LogError("FileBasedPrefs: could not save " + SaveFilePath + ": " + e.Message);

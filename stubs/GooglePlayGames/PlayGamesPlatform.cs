@@ -3,17 +3,12 @@ namespace GooglePlayGames
 {
 	public class PlayGamesPlatform
 	{
-		static readonly PlayGamesPlatform instance = new PlayGamesPlatform();
-
 		public static bool DebugLogEnabled { get; set; }
 
-		public static PlayGamesPlatform Instance {
-			get { return instance; }
-		}
+		public static PlayGamesPlatform Instance { get; } = new PlayGamesPlatform();
 
-		public static PlayGamesPlatform Activate()
+		public static void Activate()
 		{
-			return instance;
 		}
 
 		public bool IsAuthenticated()

@@ -1,10 +1,9 @@
 // Small working replacement for the "Permission Please" Android plug-in: the device's permission dialog answers what Answer is set to.
 using System;
-using UnityEngine;
 
 namespace Plugins.Android.PermissionPlease
 {
-	public class PermissionPlease : MonoBehaviour
+	public static class PermissionPlease
 	{
 		public enum AndroidPermission
 		{
@@ -16,12 +15,9 @@ namespace Plugins.Android.PermissionPlease
 		/// </summary>
 		public static bool Answer = false;
 
-		public static void GrantPermission(AndroidPermission permission, Action<bool> requestCallback = null, bool enableLogging = false)
+		public static void GrantPermission(AndroidPermission permission, Action<bool> requestCallback, bool enableLogging)
 		{
-			if (enableLogging)
-				Debug.Log("PermissionPlease: " + permission + " " + (Answer ? "granted" : "refused"));
-			if (requestCallback != null)
-				requestCallback(Answer);
+			requestCallback(Answer);
 		}
 	}
 }

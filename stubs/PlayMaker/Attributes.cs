@@ -19,7 +19,6 @@ namespace HutongGames.PlayMaker
 
 	public enum UIHint
 	{
-		None,
 		Variable
 	}
 
@@ -28,10 +27,7 @@ namespace HutongGames.PlayMaker
 	{
 		public ActionCategoryAttribute(ActionCategory category)
 		{
-			Category = category;
 		}
-
-		public ActionCategory Category { get; private set; }
 	}
 
 	[AttributeUsage(AttributeTargets.All)]
@@ -39,10 +35,7 @@ namespace HutongGames.PlayMaker
 	{
 		public TooltipAttribute(string text)
 		{
-			Text = text;
 		}
-
-		public string Text { get; private set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -55,10 +48,7 @@ namespace HutongGames.PlayMaker
 	{
 		public UIHintAttribute(UIHint hint)
 		{
-			Hint = hint;
 		}
-
-		public UIHint Hint { get; private set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -66,10 +56,7 @@ namespace HutongGames.PlayMaker
 	{
 		public CheckForComponentAttribute(Type type0)
 		{
-			Type0 = type0;
 		}
-
-		public Type Type0 { get; private set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -77,10 +64,7 @@ namespace HutongGames.PlayMaker
 	{
 		public NoteAttribute(string text)
 		{
-			Text = text;
 		}
-
-		public string Text { get; private set; }
 	}
 
 	// Named without the Attribute suffix, as in PlayMaker.
@@ -89,10 +73,7 @@ namespace HutongGames.PlayMaker
 	{
 		public ActionSection(string text)
 		{
-			Text = text;
 		}
-
-		public string Text { get; private set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -100,11 +81,6 @@ namespace HutongGames.PlayMaker
 	{
 		public HasFloatSliderAttribute(float minValue, float maxValue)
 		{
-			MinValue = minValue;
-			MaxValue = maxValue;
 		}
-
-		public float MinValue { get; private set; }
-		public float MaxValue { get; private set; }
 	}
 }

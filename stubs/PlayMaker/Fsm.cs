@@ -5,10 +5,9 @@
 //   pm.Fsm.AddState("Go", new SomeAction { ... }, new OtherAction()).AddTransition("FINISHED", "Done");
 //   pm.Fsm.AddState("Done");
 //   pm.Fsm.AddGlobalTransition("Open", "Go");           // optional: an event that leads there from any state
-//   pm.Fsm.StartState = "Go";                            // optional: default is the first state added
-//   pm.FsmVariables.BoolVariables = new FsmBool[] { new FsmBool { Name = "x" } };   // optional FSM variables
+//   pm.FsmVariables.IntVariables = new FsmInt[] { new FsmInt { Name = "x" } };      // optional FSM variables
 //   FsmEvent.GetFsmEvent("name") gives the event to put in an action's FsmEvent field.
-// The PlayMakerFSM's Start (first frame of PlayerLoop.Frame) binds the actions' variables and enters StartState;
+// The PlayMakerFSM's Start (first frame of PlayerLoop.Frame) binds the actions' variables and enters the first state added;
 // every later frame its Update runs OnUpdate of the unfinished actions. Actions are used as given: call Reset() on
 // one first to get its editor defaults. Variable fields left null are filled with a fresh variable, as Unity's
 // serializer would; a field with UseVariable and a Name is replaced by the FSM's variable of that name, else the
@@ -35,9 +34,6 @@ namespace HutongGames.PlayMaker
 		// Counts every state entry, so a state's action loop sees when an action made the FSM move on.
 		internal int EnterCount;
 
-		// Editor's part: the name of the state entered when the FSM starts; the first state added if not set.
-		public string StartState { get; set; }
-
 		public FsmState ActiveState { get; private set; }
 
 		public GameObject GameObject
@@ -61,10 +57,6 @@ namespace HutongGames.PlayMaker
 		{
 			FsmState state = new FsmState(this, stateName, actions ?? new FsmStateAction[0]);
 			states.Add(state);
-			if (StartState == null)
-			{
-				StartState = stateName;
-			}
 			return state;
 		}
 
@@ -147,10 +139,9 @@ namespace HutongGames.PlayMaker
 					BindVariables(action);
 				}
 			}
-			FsmState startState = StartState != null ? GetState(StartState) : null;
-			if (startState != null)
+			if (states.Count > 0)
 			{
-				SwitchState(startState);
+				SwitchState(states[0]);
 			}
 		}
 

@@ -29,21 +29,13 @@ namespace HutongGames.PlayMaker
 		// The one event of that name (what an action's FsmEvent field holds once picked in the editor).
 		public static FsmEvent GetFsmEvent(string eventName)
 		{
-			lock (events)
+			FsmEvent fsmEvent;
+			if (!events.TryGetValue(eventName, out fsmEvent))
 			{
-				FsmEvent fsmEvent;
-				if (!events.TryGetValue(eventName, out fsmEvent))
-				{
-					fsmEvent = new FsmEvent(eventName);
-					events[eventName] = fsmEvent;
-				}
-				return fsmEvent;
+				fsmEvent = new FsmEvent(eventName);
+				events[eventName] = fsmEvent;
 			}
-		}
-
-		public override string ToString()
-		{
-			return name;
+			return fsmEvent;
 		}
 	}
 }

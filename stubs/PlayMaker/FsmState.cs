@@ -1,5 +1,4 @@
 // Stand-in for PlayMaker (HutongGames.PlayMaker): FsmState, a state with its actions and its transitions (event name -> state).
-using System;
 using System.Collections.Generic;
 
 namespace HutongGames.PlayMaker
@@ -134,11 +133,6 @@ namespace HutongGames.PlayMaker
 				finishedRaised = true;
 				fsm.Event(FsmEvent.Finished);
 			}
-		}
-
-		public override string ToString()
-		{
-			return name;
 		}
 	}
 }

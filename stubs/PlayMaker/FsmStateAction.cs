@@ -1,5 +1,4 @@
 // Stand-in for PlayMaker (HutongGames.PlayMaker): FsmStateAction, the base of the game's actions.
-using System;
 using UnityEngine;
 
 namespace HutongGames.PlayMaker
@@ -8,8 +7,6 @@ namespace HutongGames.PlayMaker
 	// frame until Finish(); leaving the state calls OnExit.
 	public abstract class FsmStateAction
 	{
-		private string name;
-
 		public Fsm Fsm { get; internal set; }
 		public FsmState State { get; internal set; }
 		public bool Finished { get; internal set; }
@@ -19,11 +16,10 @@ namespace HutongGames.PlayMaker
 			get { return Fsm != null ? Fsm.GameObject : null; }
 		}
 
-		// The title given in the editor; the class name when none was.
+		// The title of the action; no title is given in the editor here, so it is the class name.
 		public string Name
 		{
-			get { return name ?? GetType().Name; }
-			set { name = value; }
+			get { return GetType().Name; }
 		}
 
 		// Set once OnEnter has been called in the state's current visit, so that OnExit goes only to entered actions.

@@ -176,7 +176,7 @@ namespace HutongGames.PlayMaker
 	}
 
 	// The variables of one FSM (PlayMakerFSM.FsmVariables) or the globals (PlayMakerGlobals.Instance.Variables).
-	// A test adds variables by setting the arrays, e.g. BoolVariables = new FsmBool[] { new FsmBool { Name = "x" } }.
+	// A test adds variables by setting the arrays, e.g. IntVariables = new FsmInt[] { new FsmInt { Name = "n" } }.
 	[Serializable]
 	public class FsmVariables
 	{
@@ -192,7 +192,6 @@ namespace HutongGames.PlayMaker
 		public FsmBool[] BoolVariables
 		{
 			get { return boolVariables; }
-			set { boolVariables = value ?? new FsmBool[0]; }
 		}
 
 		public FsmFloat[] FloatVariables
@@ -210,7 +209,6 @@ namespace HutongGames.PlayMaker
 		public FsmGameObject[] GameObjectVariables
 		{
 			get { return gameObjectVariables; }
-			set { gameObjectVariables = value ?? new FsmGameObject[0]; }
 		}
 
 		// The Get/Find lookups answer null when no variable has the name (the game's callers check for null).

@@ -1,16 +1,13 @@
 // Stand-in for PlayMaker (PlayMakerFSM): the component that runs an Fsm on the player loop.
-using System;
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using UnityEngine;
 
-// Start enters the Fsm's StartState; Update runs the active state's unfinished actions every frame (see Fsm.cs for
+// Start enters the Fsm's first state; Update runs the active state's unfinished actions every frame (see Fsm.cs for
 // building an FSM in code). FsmList holds the enabled FSMs, which BroadcastEvent reaches.
 public class PlayMakerFSM : MonoBehaviour
 {
 	private static readonly List<PlayMakerFSM> fsmList = new List<PlayMakerFSM>();
-
-	private static bool applicationIsQuitting;
 
 	private Fsm fsm;
 
@@ -26,8 +23,7 @@ public class PlayMakerFSM : MonoBehaviour
 	// True once Application.Quit has been called (the stand-in's loop then ends, as Unity's OnApplicationQuit would mark it).
 	public static bool ApplicationIsQuitting
 	{
-		get { return applicationIsQuitting || PlayerLoop.QuitRequested; }
-		set { applicationIsQuitting = value; }
+		get { return PlayerLoop.QuitRequested; }
 	}
 
 	public Fsm Fsm

@@ -1,5 +1,4 @@
-// Stand-in for PlayMaker (PlayMakerGlobals): the global variables, loaded from Resources/PlayMakerGlobals if there is one.
-using System;
+// Stand-in for PlayMaker (PlayMakerGlobals): the global variables.
 using HutongGames.PlayMaker;
 using UnityEngine;
 
@@ -16,11 +15,7 @@ public class PlayMakerGlobals : ScriptableObject
 		{
 			if (instance == null)
 			{
-				instance = Resources.Load<PlayMakerGlobals>("PlayMakerGlobals");
-				if (instance == null)
-				{
-					instance = ScriptableObject.CreateInstance<PlayMakerGlobals>();
-				}
+				instance = ScriptableObject.CreateInstance<PlayMakerGlobals>();
 			}
 			return instance;
 		}

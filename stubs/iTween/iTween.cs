@@ -36,7 +36,6 @@ public class iTween : MonoBehaviour
 	Dictionary<string, object> args;
 
 	float time = 1f;
-	float delay;
 	EaseType easeType = EaseType.easeOutExpo;
 	LoopType loopType = LoopType.none;
 	Space space = Space.Self;
@@ -45,10 +44,9 @@ public class iTween : MonoBehaviour
 	bool started;
 	bool stopped;
 	bool reverse;
-	float delayLeft;
 	float percentage;
 
-	// Values taken when the tween starts (after its delay).
+	// Values taken when the tween starts (its first Update).
 	Vector3 from;
 	Vector3 to;
 	Vector3 lastOffset;
@@ -58,8 +56,6 @@ public class iTween : MonoBehaviour
 	public static Hashtable Hash(params object[] args)
 	{
 		Hashtable hash = new Hashtable(args.Length / 2);
-		if (args.Length % 2 != 0)
-			Debug.LogError("iTween: Hash needs an even number of arguments (key, value pairs)");
 		for (int i = 0; i + 1 < args.Length; i += 2)
 			hash[args[i]] = args[i + 1];
 		return hash;
@@ -194,10 +190,7 @@ public class iTween : MonoBehaviour
 	void ReadArgs()
 	{
 		if (args.ContainsKey("time"))
-			time = ToFloat(args["time"]);
-		if (args.ContainsKey("delay"))
-			delay = ToFloat(args["delay"]);
-		delayLeft = delay;
+			time = Convert.ToSingle(args["time"]);
 		if (args.ContainsKey("easetype")) {
 			object value = args["easetype"];
 			easeType = value is EaseType ? (EaseType)value : (EaseType)Enum.Parse(typeof(EaseType), value.ToString(), true);
@@ -212,32 +205,19 @@ public class iTween : MonoBehaviour
 			space = (Space)args["space"];
 	}
 
-	static float ToFloat(object value)
+	// The Vector3 (or a Transform's position) under key, else the x, y, z keys over the given vector.
+	Vector3 VectorArg(Vector3 vector, string key = null)
 	{
-		return Convert.ToSingle(value);
-	}
-
-	// A Vector3 or Transform value under key, else the x, y, z keys over the given vector.
-	Vector3 VectorArg(string key, Vector3 vector)
-	{
-		if (args.ContainsKey(key)) {
+		if (key != null && args.ContainsKey(key)) {
 			object value = args[key];
-			if (value is Transform) {
-				Transform t = (Transform)value;
-				if (type == "rotate" || type == "look")
-					return isLocal ? t.localEulerAngles : t.eulerAngles;
-				if (type == "scale")
-					return t.localScale;
-				return isLocal ? t.localPosition : t.position;
-			}
-			return (Vector3)value;
+			return value is Transform ? ((Transform)value).position : (Vector3)value;
 		}
 		if (args.ContainsKey("x"))
-			vector.x = ToFloat(args["x"]);
+			vector.x = Convert.ToSingle(args["x"]);
 		if (args.ContainsKey("y"))
-			vector.y = ToFloat(args["y"]);
+			vector.y = Convert.ToSingle(args["y"]);
 		if (args.ContainsKey("z"))
-			vector.z = ToFloat(args["z"]);
+			vector.z = Convert.ToSingle(args["z"]);
 		return vector;
 	}
 
@@ -270,20 +250,20 @@ public class iTween : MonoBehaviour
 		case "move":
 			if (method == "to") {
 				from = Position;
-				to = VectorArg("position", from);
+				to = VectorArg(from, "position");
 			} else {
-				amount = VectorArg("amount", Vector3.zero);
+				amount = VectorArg(Vector3.zero);
 			}
 			break;
 		case "rotate":
 			if (method == "to") {
 				from = EulerAngles;
-				to = ShortestTo(from, VectorArg("rotation", from));
+				to = ShortestTo(from, VectorArg(from));
 			} else if (method == "by") {
 				// RotateBy counts whole turns.
-				amount = VectorArg("amount", Vector3.zero) * 360f;
+				amount = VectorArg(Vector3.zero, "amount") * 360f;
 			} else {
-				amount = VectorArg("amount", Vector3.zero);
+				amount = VectorArg(Vector3.zero);
 			}
 			break;
 		case "look":
@@ -292,18 +272,18 @@ public class iTween : MonoBehaviour
 			break;
 		case "scale":
 			from = transform.localScale;
-			to = VectorArg("scale", from);
+			to = VectorArg(from);
 			break;
 		case "shake":
 		case "punch":
-			amount = VectorArg("amount", Vector3.zero);
+			amount = VectorArg(Vector3.zero, "amount");
 			from = method == "scale" ? transform.localScale : Vector3.zero;
 			break;
 		}
 
 		// A speed gives the time from the distance to cover.
 		if (args.ContainsKey("speed") && method == "to") {
-			float speed = ToFloat(args["speed"]);
+			float speed = Convert.ToSingle(args["speed"]);
 			if (speed > 0f)
 				time = Vector3.Distance(from, to) / speed;
 		}
@@ -320,9 +300,7 @@ public class iTween : MonoBehaviour
 	// The euler angles that face looktarget; with an "axis" only that axis turns.
 	Vector3 LookAngles(Vector3 current)
 	{
-		object value = args.ContainsKey("looktarget") ? args["looktarget"] : null;
-		Vector3 point = value is Transform ? ((Transform)value).position : value is Vector3 ? (Vector3)value : transform.position;
-		Vector3 dir = point - transform.position;
+		Vector3 dir = (Vector3)args["looktarget"] - transform.position;
 		Vector3 angles = current;
 		if (dir.sqrMagnitude > 0f) {
 			angles.x = -Mathf.Atan2(dir.y, Mathf.Sqrt(dir.x * dir.x + dir.z * dir.z)) * Mathf.Rad2Deg;
@@ -348,14 +326,8 @@ public class iTween : MonoBehaviour
 	{
 		if (stopped)
 			return;
-		if (!started) {
-			if (delayLeft > 0f) {
-				delayLeft -= Time.deltaTime;
-				if (delayLeft > 0f)
-					return;
-			}
+		if (!started)
 			TweenStart();
-		}
 
 		float step = time <= 0f ? 1f : Time.deltaTime / time;
 		percentage += reverse ? -step : step;
@@ -467,11 +439,6 @@ public class iTween : MonoBehaviour
 		stopped = true;
 		running.Remove(this);
 		Destroy(this);
-	}
-
-	void OnDestroy()
-	{
-		running.Remove(this);
 	}
 	#endregion
 

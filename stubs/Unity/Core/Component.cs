@@ -1,7 +1,7 @@
 // Stand-in for Unity (UnityEngine): Component, Behaviour and MonoBehaviour (enabled, coroutines, Invoke).
 using System;
 using System.Collections;
-using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -25,18 +25,11 @@ namespace UnityEngine
 		public override string name
 		{
 			get { return (object)m_GameObject == null ? m_Name : m_GameObject.name; }
-			set {
-				if ((object)m_GameObject == null)
-					m_Name = value;
-				else
-					m_GameObject.name = value;
-			}
 		}
 
 		public string tag
 		{
 			get { return m_GameObject.tag; }
-			set { m_GameObject.tag = value; }
 		}
 
 		public bool CompareTag(string tag)
@@ -47,11 +40,6 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			return m_GameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return m_GameObject.GetComponent(type);
 		}
 
 		public T GetComponentInChildren<T>()
@@ -79,39 +67,9 @@ namespace UnityEngine
 			return m_GameObject.GetComponentInParent<T>();
 		}
 
-		public void SendMessage(string methodName)
-		{
-			m_GameObject.SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
 		public void SendMessage(string methodName, object value)
 		{
 			m_GameObject.SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			m_GameObject.SendMessage(methodName, null, options);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			m_GameObject.SendMessage(methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			m_GameObject.BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			m_GameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			m_GameObject.BroadcastMessage(methodName, parameter, options);
 		}
 
 		// whether the loop treats this component as enabled (Behaviour.enabled; always for other components)
@@ -154,11 +112,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null)
@@ -166,24 +119,15 @@ namespace UnityEngine
 			return Coroutines.Start(this, routine, null);
 		}
 
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine(methodName, null);
-		}
-
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
-			IEnumerator routine = PlayerLoop.CallForEnumerator(this, methodName, value);
+			MethodInfo m = PlayerLoop.FindMethod(GetType(), methodName);
+			IEnumerator routine = m != null && typeof(IEnumerator).IsAssignableFrom(m.ReturnType) ? PlayerLoop.Call(this, methodName, value) as IEnumerator : null;
 			if (routine == null) {
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
 			return Coroutines.Start(this, routine, methodName);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Coroutines.Stop(this, routine);
 		}
 
 		public void StopCoroutine(Coroutine routine)
@@ -203,32 +147,7 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time)
 		{
-			Coroutines.AddInvoke(this, methodName, time, -1f);
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Coroutines.AddInvoke(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke()
-		{
-			Coroutines.CancelInvoke(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			Coroutines.CancelInvoke(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return Coroutines.IsInvoking(this, null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Coroutines.IsInvoking(this, methodName);
+			Coroutines.AddInvoke(this, methodName, time);
 		}
 	}
 }

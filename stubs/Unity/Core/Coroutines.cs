@@ -47,30 +47,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		double m_End = -1;
-
-		public float waitTime { get; set; }
-
-		public WaitForSecondsRealtime(float time)
-		{
-			waitTime = time;
-		}
-
-		public override bool keepWaiting
-		{
-			get {
-				if (m_End < 0)
-					m_End = Time.s_Realtime + waitTime;
-				if (Time.s_Realtime + 1e-6 < m_End)
-					return true;
-				m_End = -1;
-				return false;
-			}
-		}
-	}
-
 	public sealed class WaitUntil : CustomYieldInstruction
 	{
 		Func<bool> m_Predicate;
@@ -86,48 +62,14 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		Func<bool> m_Predicate;
-
-		public WaitWhile(Func<bool> predicate)
-		{
-			m_Predicate = predicate;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return m_Predicate(); }
-		}
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
-		bool m_AllowSceneActivation = true;
-
 		public bool isDone { get; internal set; }
-
-		public float progress { get; internal set; }
-
-		public bool allowSceneActivation
-		{
-			get { return m_AllowSceneActivation; }
-			set { m_AllowSceneActivation = value; }
-		}
-
-		internal void Complete()
-		{
-			if (isDone)
-				return;
-			progress = 1f;
-			isDone = true;
-		}
 	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_Owner;
-		internal IEnumerator m_Root;
 		internal string m_MethodName;
 		internal Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal bool m_Done;
@@ -159,7 +101,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public double time;
-			public double repeat;
 		}
 
 		static List<Coroutine> s_All = new List<Coroutine>();
@@ -187,7 +128,6 @@ namespace UnityEngine
 				return null;
 			Coroutine co = new Coroutine();
 			co.m_Owner = owner;
-			co.m_Root = routine;
 			co.m_MethodName = methodName;
 			co.m_Stack.Push(routine);
 			s_All.Add(co);
@@ -344,14 +284,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine co in s_All.ToArray()) {
-				if (ReferenceEquals(co.m_Owner, owner) && ReferenceEquals(co.m_Root, routine))
-					Kill(co);
-			}
-		}
-
 		internal static void Stop(MonoBehaviour owner, Coroutine routine)
 		{
 			if (routine != null && ReferenceEquals(routine.m_Owner, owner))
@@ -376,28 +308,18 @@ namespace UnityEngine
 
 		// ---- Invoke ----
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
 			InvokeEntry e = new InvokeEntry();
 			e.owner = owner;
 			e.method = method;
 			e.time = Time.s_Time + Math.Max(0f, time);
-			e.repeat = repeat;
 			s_Invokes.Add(e);
 		}
 
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
+		internal static void CancelInvokes(MonoBehaviour owner)
 		{
-			s_Invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			foreach (InvokeEntry e in s_Invokes) {
-				if (ReferenceEquals(e.owner, owner) && (method == null || e.method == method))
-					return true;
-			}
-			return false;
+			s_Invokes.RemoveAll(e => ReferenceEquals(e.owner, owner));
 		}
 
 		static void RunInvokes()
@@ -411,10 +333,7 @@ namespace UnityEngine
 				}
 				if (Time.s_Time + 1e-6 < e.time)
 					continue;
-				if (e.repeat >= 0)
-					e.time += Math.Max(e.repeat, 1e-4);
-				else
-					s_Invokes.Remove(e);
+				s_Invokes.Remove(e);
 				MethodInfo m = PlayerLoop.FindMethod(e.owner.GetType(), e.method);
 				if (m == null || m.GetParameters().Length != 0) {
 					Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");

@@ -42,17 +42,7 @@ namespace UnityEngine
 			Write(LogType.Log, Text(message), "");
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Write(LogType.Log, Text(message), "");
-		}
-
 		public static void LogWarning(object message)
-		{
-			Write(LogType.Warning, Text(message), "");
-		}
-
-		public static void LogWarning(object message, Object context)
 		{
 			Write(LogType.Warning, Text(message), "");
 		}
@@ -75,11 +65,6 @@ namespace UnityEngine
 				if (line.Length > 0 && !line.Contains("System.Reflection.") && !line.Contains("InvokeStub_"))
 					Console.Out.WriteLine(line.TrimEnd('\r'));
 			}
-		}
-
-		public static void LogException(Exception exception, Object context)
-		{
-			LogException(exception);
 		}
 
 		public static void DrawLine(Vector3 start, Vector3 end)

@@ -1,7 +1,6 @@
 // Stand-in for Unity (UnityEngine): GameObject, its components, activation, tags, Find and SendMessage.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -13,10 +12,6 @@ namespace UnityEngine
 		internal bool isAsset;
 		internal int m_SceneHandle;
 		string m_Tag = "Untagged";
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name) : this(name, false)
 		{
@@ -115,7 +110,7 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true)) {
-				foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 }) {
+				foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1 }) {
 					if (req != null && !req.IsAbstract && GetComponent(req) == null)
 						AddComponent(req);
 				}
@@ -184,11 +179,6 @@ namespace UnityEngine
 			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 		}
 
-		public Component GetComponentInChildren(Type type)
-		{
-			return GetComponentInChildren(type, false);
-		}
-
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			if (!includeInactive && !activeInHierarchy)
@@ -215,11 +205,6 @@ namespace UnityEngine
 			foreach (Component c in GetComponentsInChildren(typeof(T), includeInactive))
 				list.Add((T)(object)c);
 			return list.ToArray();
-		}
-
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return GetComponentsInChildren(type, false);
 		}
 
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
@@ -282,31 +267,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool received = Broadcast(methodName, parameter);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
-		bool Broadcast(string methodName, object parameter)
-		{
-			bool received = PlayerLoop.SendMessageTo(this, methodName, parameter);
-			foreach (Transform child in m_Transform.m_Children.ToArray())
-				received |= child.m_GameObject.Broadcast(methodName, parameter);
-			return received;
-		}
-
 		// ---- find ----
 
 		public static GameObject Find(string name)
@@ -334,30 +294,6 @@ namespace UnityEngine
 					return t.gameObject;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in PlayerLoop.LiveObjects()) {
-				if (go.m_Tag == tag && go.activeInHierarchy)
-					return go;
-			}
-			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in PlayerLoop.LiveObjects()) {
-				if (go.m_Tag == tag && go.activeInHierarchy)
-					list.Add(go);
-			}
-			return list.ToArray();
 		}
 	}
 }

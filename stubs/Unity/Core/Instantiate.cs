@@ -52,12 +52,11 @@ namespace UnityEngine
 				Transform t = copy.m_Transform;
 				Transform st = srcGo.m_Transform;
 				if (setPosition) {
-					t.m_LocalScale = st.m_LocalScale;
-					Attach(t, parent);
-					t.position = position;
-					t.rotation = rotation;
+					t.m_LocalPosition = position;
+					t.m_LocalRotation = rotation;
 				} else if (parent != null && !worldSpace) {
-					Attach(t, parent);
+					t.m_Parent = parent;
+					parent.m_Children.Add(t);
 				} else {
 					t.m_LocalPosition = st.position;
 					t.m_LocalRotation = st.rotation;
@@ -86,14 +85,6 @@ namespace UnityEngine
 			Object o = original.ShallowCloneObject();
 			o.m_Name = original.m_Name + "(Clone)";
 			return o;
-		}
-
-		static void Attach(Transform t, Transform parent)
-		{
-			if (parent == null)
-				return;
-			t.m_Parent = parent;
-			parent.m_Children.Add(t);
 		}
 
 		static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
@@ -148,13 +139,12 @@ namespace UnityEngine
 			Behaviour sb = src as Behaviour;
 			if ((object)sb != null)
 				((Behaviour)dst).SetEnabledSilently(sb.enabled);
+			if (src is Transform && !(src is RectTransform))
+				return;
 			ISerializationCallbackReceiver r = src as ISerializationCallbackReceiver;
 			if (r != null)
 				r.OnBeforeSerialize();
-			Type stop = src is RectTransform ? typeof(Transform) : src is Transform ? typeof(Transform) : typeof(Component);
-			if (src is Transform && !(src is RectTransform))
-				return;
-			CopyFields(src, dst, stop, map);
+			CopyFields(src, dst, src is Transform ? typeof(Transform) : typeof(Component), map);
 			r = dst as ISerializationCallbackReceiver;
 			if (r != null)
 				r.OnAfterDeserialize();

@@ -41,7 +41,7 @@ namespace UnityEngine
 					s_FocusSent = true;
 					SendApplicationFocus(true);
 				}
-				while (Time.s_FixedTime + Time.fixedDeltaTime <= Time.s_Time + 1e-6 && Time.fixedDeltaTime > 0f) {
+				while (Time.s_FixedTime + Time.fixedDeltaTime <= Time.s_Time + 1e-6) {
 					Time.s_FixedTime += Time.fixedDeltaTime;
 					Time.s_InFixed = true;
 					try {
@@ -94,7 +94,6 @@ namespace UnityEngine
 			GUI.s_ClickUsedFrame = -1;
 			SceneManagement.SceneManager.Reset();
 			Application.ResetEvents();
-			PlayerPrefs.Reload();
 			Resources.ForgetLoaded();
 			s_QuitRequested = false;
 			s_QuitSent = false;
@@ -108,15 +107,6 @@ namespace UnityEngine
 			foreach (Component c in s_Components.ToArray()) {
 				if (!c.m_Destroyed && c.m_Awoken)
 					Call(c, "OnApplicationFocus", hasFocus);
-			}
-		}
-
-		// Sends OnApplicationPause(paused) to every live component.
-		public static void SendApplicationPause(bool paused)
-		{
-			foreach (Component c in s_Components.ToArray()) {
-				if (!c.m_Destroyed && c.m_Awoken)
-					Call(c, "OnApplicationPause", paused);
 			}
 		}
 
@@ -287,11 +277,8 @@ namespace UnityEngine
 		static void Broadcast(string message)
 		{
 			foreach (Component c in s_Components.ToArray()) {
-				if (c.m_Destroyed || !c.m_Started || !c.IsEnabledFlag || !c.m_GameObject.IsLive)
-					continue;
-				MethodInfo m = FindMethod(c.GetType(), message);
-				if (m != null && m.GetParameters().Length == 0)
-					Invoke(c, m, null);
+				if (!c.m_Destroyed && c.m_Started && c.IsEnabledFlag && c.m_GameObject.IsLive)
+					Message(c, message);
 			}
 		}
 
@@ -394,7 +381,7 @@ namespace UnityEngine
 			MonoBehaviour mb = c as MonoBehaviour;
 			if ((object)mb != null) {
 				Coroutines.StopAll(mb);
-				Coroutines.CancelInvoke(mb, null);
+				Coroutines.CancelInvokes(mb);
 			}
 			c.m_Destroyed = true;
 			if ((object)c.m_GameObject != null)
@@ -427,7 +414,7 @@ namespace UnityEngine
 					MonoBehaviour mb = c as MonoBehaviour;
 					if ((object)mb != null) {
 						Coroutines.StopAll(mb);
-						Coroutines.CancelInvoke(mb, null);
+						Coroutines.CancelInvokes(mb);
 					}
 					c.m_Destroyed = true;
 					s_Components.Remove(c);
@@ -530,21 +517,6 @@ namespace UnityEngine
 				Call(c, methodName, value);
 			}
 			return received;
-		}
-
-		internal static IEnumerator CallForEnumerator(MonoBehaviour mb, string methodName, object value)
-		{
-			MethodInfo m = FindMethod(mb.GetType(), methodName);
-			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-				return null;
-			ParameterInfo[] ps = m.GetParameters();
-			object[] args = ps.Length == 0 ? null : new object[] { value != null ? value : DefaultOf(ps[0].ParameterType) };
-			try {
-				return (IEnumerator)m.Invoke(mb, args);
-			} catch (TargetInvocationException e) {
-				Debug.LogException(e.InnerException != null ? e.InnerException : e);
-			}
-			return null;
 		}
 	}
 }

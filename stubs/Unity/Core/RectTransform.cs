@@ -1,5 +1,4 @@
-// Stand-in for Unity (UnityEngine): RectTransform, a Transform with anchors, pivot and size (stored values, no layout).
-using System;
+// Stand-in for Unity (UnityEngine): RectTransform, a Transform with pivot and size, anchored at its parent's centre (stored values, no layout).
 
 namespace UnityEngine
 {
@@ -11,34 +10,14 @@ namespace UnityEngine
 			Vertical = 1
 		}
 
-		Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
-		Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
 		Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 		Vector2 m_SizeDelta = new Vector2(100f, 100f);
-
-		internal RectTransform()
-		{
-		}
-
-		Vector2 ParentSize()
-		{
-			RectTransform p = m_Parent as RectTransform;
-			if (p == null)
-				return Vector2.zero;
-			Rect r = p.rect;
-			return new Vector2(r.width, r.height);
-		}
 
 		// The point of the parent's rect (in the parent's local space) that anchoredPosition is measured from.
 		Vector2 AnchorReference()
 		{
 			RectTransform p = m_Parent as RectTransform;
-			if (p == null)
-				return Vector2.zero;
-			Rect r = p.rect;
-			float ax = m_AnchorMin.x + (m_AnchorMax.x - m_AnchorMin.x) * m_Pivot.x;
-			float ay = m_AnchorMin.y + (m_AnchorMax.y - m_AnchorMin.y) * m_Pivot.y;
-			return new Vector2(r.x + r.width * ax, r.y + r.height * ay);
+			return p == null ? Vector2.zero : p.rect.center;
 		}
 
 		public Vector2 anchoredPosition
@@ -50,26 +29,6 @@ namespace UnityEngine
 			set {
 				Vector2 a = AnchorReference();
 				localPosition = new Vector3(value.x + a.x, value.y + a.y, m_LocalPosition.z);
-			}
-		}
-
-		public Vector2 anchorMin
-		{
-			get { return m_AnchorMin; }
-			set {
-				Vector2 a = anchoredPosition;
-				m_AnchorMin = value;
-				anchoredPosition = a;
-			}
-		}
-
-		public Vector2 anchorMax
-		{
-			get { return m_AnchorMax; }
-			set {
-				Vector2 a = anchoredPosition;
-				m_AnchorMax = value;
-				anchoredPosition = a;
 			}
 		}
 
@@ -91,12 +50,7 @@ namespace UnityEngine
 
 		public Rect rect
 		{
-			get {
-				Vector2 ps = ParentSize();
-				float w = m_SizeDelta.x + ps.x * (m_AnchorMax.x - m_AnchorMin.x);
-				float h = m_SizeDelta.y + ps.y * (m_AnchorMax.y - m_AnchorMin.y);
-				return new Rect(-m_Pivot.x * w, -m_Pivot.y * h, w, h);
-			}
+			get { return new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y); }
 		}
 
 		public Vector2 offsetMin
@@ -131,11 +85,10 @@ namespace UnityEngine
 
 		public void SetSizeWithCurrentAnchors(Axis axis, float size)
 		{
-			Vector2 ps = ParentSize();
 			if (axis == Axis.Horizontal)
-				m_SizeDelta = new Vector2(size - ps.x * (m_AnchorMax.x - m_AnchorMin.x), m_SizeDelta.y);
+				m_SizeDelta = new Vector2(size, m_SizeDelta.y);
 			else
-				m_SizeDelta = new Vector2(m_SizeDelta.x, size - ps.y * (m_AnchorMax.y - m_AnchorMin.y));
+				m_SizeDelta = new Vector2(m_SizeDelta.x, size);
 		}
 	}
 

@@ -7,8 +7,7 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode
 	{
-		Single = 0,
-		Additive = 1
+		Single = 0
 	}
 
 	public struct Scene
@@ -36,30 +35,6 @@ namespace UnityEngine.SceneManagement
 			}
 		}
 
-		public GameObject[] GetRootGameObjects()
-		{
-			return PlayerLoop.RootObjects(m_Handle).ToArray();
-		}
-
-		public static bool operator ==(Scene lhs, Scene rhs)
-		{
-			return lhs.m_Handle == rhs.m_Handle;
-		}
-
-		public static bool operator !=(Scene lhs, Scene rhs)
-		{
-			return lhs.m_Handle != rhs.m_Handle;
-		}
-
-		public override bool Equals(object other)
-		{
-			return other is Scene && ((Scene)other).m_Handle == m_Handle;
-		}
-
-		public override int GetHashCode()
-		{
-			return m_Handle;
-		}
 	}
 
 	public static class SceneManager
@@ -85,7 +60,6 @@ namespace UnityEngine.SceneManagement
 		{
 			public string Name;
 			public int Index;
-			public LoadSceneMode Mode;
 			public AsyncOperation Operation;
 		}
 
@@ -95,7 +69,6 @@ namespace UnityEngine.SceneManagement
 		public static string[] buildScenes = new string[0];
 
 		static Dictionary<int, SceneInfo> s_Scenes = new Dictionary<int, SceneInfo>();
-		static List<int> s_Loaded = new List<int>();
 		static List<Pending> s_Pending = new List<Pending>();
 		static int s_Active;
 		static int s_NextHandle;
@@ -110,7 +83,6 @@ namespace UnityEngine.SceneManagement
 		internal static void Reset()
 		{
 			s_Scenes.Clear();
-			s_Loaded.Clear();
 			s_Pending.Clear();
 			SceneInfo ddol = new SceneInfo();
 			ddol.FixedName = "DontDestroyOnLoad";
@@ -119,7 +91,6 @@ namespace UnityEngine.SceneManagement
 			s_NextHandle = 1;
 			s_Active = s_NextHandle++;
 			s_Scenes[s_Active] = new SceneInfo();
-			s_Loaded.Add(s_Active);
 			sceneLoaded = null;
 		}
 
@@ -166,9 +137,10 @@ namespace UnityEngine.SceneManagement
 			root.m_SceneHandle = DontDestroyHandle;
 		}
 
+		// every load is a single one: one scene is loaded at a time
 		public static int sceneCount
 		{
-			get { return s_Loaded.Count; }
+			get { return 1; }
 		}
 
 		public static Scene GetActiveScene()
@@ -179,27 +151,26 @@ namespace UnityEngine.SceneManagement
 		// The load happens at the end of the current frame (or of the next frame when called outside one).
 		public static void LoadScene(string sceneName)
 		{
-			Queue(sceneName, IndexOf(sceneName), LoadSceneMode.Single, null);
+			Queue(sceneName, IndexOf(sceneName), null);
 		}
 
 		public static void LoadScene(int sceneBuildIndex)
 		{
-			Queue(NameOf(sceneBuildIndex), sceneBuildIndex, LoadSceneMode.Single, null);
+			Queue(NameOf(sceneBuildIndex), sceneBuildIndex, null);
 		}
 
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
 			AsyncOperation op = new AsyncOperation();
-			Queue(sceneName, IndexOf(sceneName), LoadSceneMode.Single, op);
+			Queue(sceneName, IndexOf(sceneName), op);
 			return op;
 		}
 
-		static void Queue(string name, int index, LoadSceneMode mode, AsyncOperation op)
+		static void Queue(string name, int index, AsyncOperation op)
 		{
 			Pending p = new Pending();
 			p.Name = name;
 			p.Index = index;
-			p.Mode = mode;
 			p.Operation = op;
 			s_Pending.Add(p);
 		}
@@ -209,10 +180,6 @@ namespace UnityEngine.SceneManagement
 		{
 			while (s_Pending.Count > 0) {
 				Pending p = s_Pending[0];
-				if (p.Operation != null && !p.Operation.allowSceneActivation) {
-					p.Operation.progress = 0.9f;
-					return;
-				}
 				s_Pending.RemoveAt(0);
 				Load(p);
 			}
@@ -220,30 +187,21 @@ namespace UnityEngine.SceneManagement
 
 		static void Load(Pending p)
 		{
-			if (p.Mode == LoadSceneMode.Single) {
-				foreach (int h in s_Loaded.ToArray()) {
-					foreach (GameObject go in PlayerLoop.RootObjects(h))
-						PlayerLoop.DestroyNow(go);
-				}
-				s_Loaded.Clear();
-			}
+			foreach (GameObject go in PlayerLoop.RootObjects(s_Active))
+				PlayerLoop.DestroyNow(go);
 			SceneInfo info = new SceneInfo();
 			info.FixedName = p.Name;
 			info.FixedIndex = p.Index;
 			int handle = s_NextHandle++;
 			s_Scenes[handle] = info;
-			s_Loaded.Add(handle);
 			Scene scene = new Scene(handle);
 			// The console is the only display: a loaded scene (empty, as scenes are not part of the project) says so.
 			Debug.Log("Scene loaded: " + scene.name);
-			if (p.Mode == LoadSceneMode.Single) {
-				s_Active = handle;
-				Time.s_LevelLoadTime = Time.s_Time;
-			}
+			s_Active = handle;
 			if (p.Operation != null)
-				p.Operation.Complete();
+				p.Operation.isDone = true;
 			if (sceneLoaded != null)
-				sceneLoaded(scene, p.Mode);
+				sceneLoaded(scene, LoadSceneMode.Single);
 		}
 	}
 }

@@ -1,5 +1,4 @@
 // Stand-in for Unity (UnityEngine): Screen, Resolution, Cursor and QualitySettings, values the start or a test sets (desktop defaults).
-using System;
 
 namespace UnityEngine
 {
@@ -8,11 +7,6 @@ namespace UnityEngine
 		public int width { get; set; }
 		public int height { get; set; }
 		public int refreshRate { get; set; }
-
-		public override string ToString()
-		{
-			return width + " x " + height + " @ " + refreshRate + "Hz";
-		}
 	}
 
 	public static class SleepTimeout
@@ -23,30 +17,19 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		static int s_Width = 1920;
-		static int s_Height = 1080;
+		public static int width { get; set; } = 1920;
 
-		public static int width
-		{
-			get { return s_Width; }
-			set { s_Width = value; }
-		}
-
-		public static int height
-		{
-			get { return s_Height; }
-			set { s_Height = value; }
-		}
+		public static int height { get; set; } = 1080;
 
 		public static bool fullScreen { get; set; } = true;
 
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 
 		// The monitor's resolution.
-		public static Resolution currentResolution { get; set; } = Make(1920, 1080, 60);
+		public static Resolution currentResolution { get; } = Make(1920, 1080, 60);
 
 		// The resolutions the monitor offers, smallest first.
-		public static Resolution[] resolutions { get; set; } = new Resolution[] {
+		public static Resolution[] resolutions { get; } = new Resolution[] {
 			Make(1280, 720, 60), Make(1366, 768, 60), Make(1600, 900, 60), Make(1920, 1080, 60)
 		};
 
@@ -66,8 +49,8 @@ namespace UnityEngine
 
 		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
 		{
-			s_Width = width;
-			s_Height = height;
+			Screen.width = width;
+			Screen.height = height;
 			fullScreen = fullscreen;
 		}
 	}
@@ -81,7 +64,6 @@ namespace UnityEngine
 
 	public enum CursorMode
 	{
-		Auto = 0,
 		ForceSoftware = 1
 	}
 

@@ -296,19 +296,6 @@ namespace UnityEngine
 
 		// ---- movement ----
 
-		public void Translate(Vector3 translation)
-		{
-			Translate(translation, Space.Self);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			if (relativeTo == Space.World)
-				position = position + translation;
-			else
-				position = position + TransformDirection(translation);
-		}
-
 		public void Rotate(Vector3 eulers)
 		{
 			Rotate(eulers, Space.Self);
@@ -316,11 +303,7 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 eulers, Space relativeTo)
 		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self)
-				localRotation = m_LocalRotation * q;
-			else
-				rotation = q * rotation;
+			Rotate(Quaternion.Euler(eulers), relativeTo);
 		}
 
 		public void Rotate(float xAngle, float yAngle, float zAngle)
@@ -340,7 +323,11 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
 		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
+			Rotate(Quaternion.AngleAxis(angle, axis), relativeTo);
+		}
+
+		void Rotate(Quaternion q, Space relativeTo)
+		{
 			if (relativeTo == Space.Self)
 				localRotation = m_LocalRotation * q;
 			else
@@ -380,10 +367,6 @@ namespace UnityEngine
 
 	public class UnityException : Exception
 	{
-		public UnityException()
-		{
-		}
-
 		public UnityException(string message) : base(message)
 		{
 		}

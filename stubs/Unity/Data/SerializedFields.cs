@@ -9,7 +9,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	// Reads and writes the fields Unity serializes: public fields and [SerializeField] non-public fields (not static,
+	// Reads the fields Unity serializes: public fields and [SerializeField] non-public fields (not static,
 	// readonly, const or [NonSerialized]) of primitive, string, enum, Unity math struct, [Serializable] class/struct,
 	// UnityEngine.Object reference, one-dimensional array or List<T> type.
 	internal static class SerializedFields
@@ -29,8 +29,8 @@ namespace UnityEngine
 
 		// Unity's own value types written as their public fields (or properties when they keep private fields).
 		static readonly HashSet<string> mathStructs = new HashSet<string> {
-			"Vector2", "Vector3", "Vector4", "Vector2Int", "Vector3Int", "Quaternion", "Color", "Color32",
-			"Rect", "RectInt", "Bounds", "BoundsInt", "LayerMask", "Keyframe", "Matrix4x4", "AnimationCurve"
+			"Vector2", "Vector3", "Vector4", "Quaternion", "Color", "Color32",
+			"Rect", "Bounds", "LayerMask", "Keyframe", "Matrix4x4", "AnimationCurve"
 		};
 		static readonly Dictionary<string, string[]> structMembers = new Dictionary<string, string[]> {
 			{ "Rect", new[] { "x", "y", "width", "height" } },
@@ -350,88 +350,6 @@ namespace UnityEngine
 			PropertyInfo p = t.GetProperty(name, BindingFlags.Instance | BindingFlags.Public);
 			if (p != null && p.CanWrite)
 				p.SetValue(box, ReadValue(value, p.PropertyType, p.GetValue(box), ctx, depth + 1, true));
-		}
-
-		// ---- writing ------------------------------------------------------------------------------------------
-
-		internal static void WriteObject(Utf8JsonWriter w, object obj, int depth) {
-			ISerializationCallbackReceiver receiver = obj as ISerializationCallbackReceiver;
-			if (receiver != null)
-				receiver.OnBeforeSerialize();
-			w.WriteStartObject();
-			foreach (FieldInfo f in Fields(obj.GetType())) {
-				w.WritePropertyName(f.Name);
-				WriteValue(w, f.GetValue(obj), f.FieldType, depth + 1);
-			}
-			w.WriteEndObject();
-		}
-
-		static void WriteValue(Utf8JsonWriter w, object v, Type t, int depth) {
-			if (t == typeof(string)) {
-				w.WriteStringValue((string)v ?? "");
-			}
-			else if (t == typeof(bool)) {
-				w.WriteBooleanValue((bool)v);
-			}
-			else if (t.IsEnum) {
-				w.WriteNumberValue(Convert.ToInt64(v, CultureInfo.InvariantCulture));
-			}
-			else if (t == typeof(float) || t == typeof(double)) {
-				double d = Convert.ToDouble(v, CultureInfo.InvariantCulture);
-				if (double.IsNaN(d) || double.IsInfinity(d))
-					w.WriteStringValue(double.IsNaN(d) ? "NaN" : d > 0 ? "Infinity" : "-Infinity");
-				else if (t == typeof(float))
-					w.WriteNumberValue((float)v);
-				else
-					w.WriteNumberValue(d);
-			}
-			else if (t == typeof(char)) {
-				w.WriteNumberValue((int)(char)v);
-			}
-			else if (t == typeof(ulong)) {
-				w.WriteNumberValue((ulong)v);
-			}
-			else if (t.IsPrimitive) {
-				w.WriteNumberValue(Convert.ToInt64(v, CultureInfo.InvariantCulture));
-			}
-			else if (typeof(Object).IsAssignableFrom(t)) {
-				Object o = (Object)v;
-				w.WriteStartObject();
-				w.WriteNumber("instanceID", o != null ? o.GetInstanceID() : 0);
-				w.WriteEndObject();
-			}
-			else if (t.IsArray || ListElement(t) != null) {
-				Type et = t.IsArray ? t.GetElementType() : ListElement(t);
-				w.WriteStartArray();
-				if (v != null && depth <= MaxDepth)
-					foreach (object item in (IEnumerable)v)
-						WriteValue(w, item, et, depth + 1);
-				w.WriteEndArray();
-			}
-			else if (IsMathStruct(t)) {
-				if (v == null)
-					v = CreateInstance(t);
-				w.WriteStartObject();
-				foreach (string name in MathMemberNames(t)) {
-					FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-					w.WritePropertyName(name);
-					if (f != null) {
-						WriteValue(w, f.GetValue(v), f.FieldType, depth + 1);
-					}
-					else {
-						PropertyInfo p = t.GetProperty(name, BindingFlags.Instance | BindingFlags.Public);
-						WriteValue(w, p.GetValue(v), p.PropertyType, depth + 1);
-					}
-				}
-				w.WriteEndObject();
-			}
-			else if (depth > MaxDepth) {
-				w.WriteStartObject();
-				w.WriteEndObject();
-			}
-			else {
-				WriteObject(w, v ?? CreateInstance(t), depth);
-			}
 		}
 	}
 }

@@ -52,7 +52,7 @@ namespace UnityEngine
 
 		public Keyframe[] keys
 		{
-			get { return (Keyframe[])Curve.Clone(); }
+			get { return (Keyframe[])m_Curve.Clone(); }
 			set
 			{
 				List<Keyframe> list = new List<Keyframe>(value ?? new Keyframe[0]);
@@ -61,23 +61,9 @@ namespace UnityEngine
 			}
 		}
 
-		Keyframe[] Curve
-		{
-			get
-			{
-				if (m_Curve == null)
-					m_Curve = new Keyframe[0];
-				return m_Curve;
-			}
-		}
-
-		public int length { get { return Curve.Length; } }
-
-		public Keyframe this[int index] { get { return Curve[index]; } }
-
 		public float Evaluate(float time)
 		{
-			Keyframe[] k = Curve;
+			Keyframe[] k = m_Curve;
 			if (k.Length == 0)
 				return 0f;
 			if (time <= k[0].time)
@@ -107,7 +93,7 @@ namespace UnityEngine
 		// Adds a key with smooth tangents; -1 when a key already stands at that time.
 		public int AddKey(float time, float value)
 		{
-			Keyframe[] k = Curve;
+			Keyframe[] k = m_Curve;
 			int index = 0;
 			while (index < k.Length && k[index].time < time)
 				index++;
@@ -125,23 +111,7 @@ namespace UnityEngine
 				slope = (k[index].value - value) / (k[index].time - time);
 			key.inTangent = slope;
 			key.outTangent = slope;
-			return Insert(index, key);
-		}
-
-		public int AddKey(Keyframe key)
-		{
-			Keyframe[] k = Curve;
-			int index = 0;
-			while (index < k.Length && k[index].time < key.time)
-				index++;
-			if (index < k.Length && k[index].time == key.time)
-				return -1;
-			return Insert(index, key);
-		}
-
-		int Insert(int index, Keyframe key)
-		{
-			List<Keyframe> list = new List<Keyframe>(Curve);
+			List<Keyframe> list = new List<Keyframe>(k);
 			list.Insert(index, key);
 			m_Curve = list.ToArray();
 			return index;
@@ -153,13 +123,6 @@ namespace UnityEngine
 				return new AnimationCurve(new Keyframe(timeStart, valueStart));
 			float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			if (timeStart == timeEnd)
-				return new AnimationCurve(new Keyframe(timeStart, valueStart));
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
 		}
 	}
 }

@@ -48,12 +48,6 @@ namespace UnityEngine
 			return -1;
 		}
 
-		public static string LayerToName(int layer)
-		{
-			string name;
-			return layerNames.TryGetValue(layer, out name) ? name : "";
-		}
-
 		public static int GetMask(params string[] layerNames)
 		{
 			int mask = 0;

@@ -7,12 +7,6 @@ namespace UnityEngine
 	{
 		static System.Random generator = new System.Random();
 
-		// Seeds the generator, so that a run can be repeated.
-		public static void InitState(int seed)
-		{
-			generator = new System.Random(seed);
-		}
-
 		static float Next01()
 		{
 			return (float)generator.NextDouble();
@@ -57,30 +51,6 @@ namespace UnityEngine
 			get
 			{
 				return onUnitSphere * (float)Math.Pow(Next01(), 1.0 / 3.0);
-			}
-		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float angle = Next01() * 2f * Mathf.PI;
-				float r = (float)Math.Sqrt(Next01());
-				return new Vector2(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle));
-			}
-		}
-
-		public static Quaternion rotation
-		{
-			get
-			{
-				// A uniformly spread rotation (Shoemake's method).
-				double u1 = generator.NextDouble();
-				double u2 = generator.NextDouble() * 2 * Math.PI;
-				double u3 = generator.NextDouble() * 2 * Math.PI;
-				double a = Math.Sqrt(1 - u1);
-				double b = Math.Sqrt(u1);
-				return new Quaternion((float)(a * Math.Sin(u2)), (float)(a * Math.Cos(u2)), (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
 			}
 		}
 	}

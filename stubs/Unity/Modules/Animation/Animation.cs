@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine): the legacy Animation component, AnimationState and AnimationClip; states run in game time and a clip that does not loop stops at its end.
+// Stand-in for Unity (UnityEngine): the legacy Animation component, AnimationState and AnimationClip; states run in game time and stop at their clip's end.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,11 +8,7 @@ namespace UnityEngine
 	public enum WrapMode
 	{
 		Default = 0,
-		Once = 1,
-		Clamp = 1,
-		Loop = 2,
-		PingPong = 4,
-		ClampForever = 8
+		Loop = 2
 	}
 
 	public enum PlayMode
@@ -23,8 +19,7 @@ namespace UnityEngine
 
 	public enum QueueMode
 	{
-		CompleteOthers = 0,
-		PlayNow = 2
+		CompleteOthers = 0
 	}
 
 	public sealed class AnimationClip : Object
@@ -35,38 +30,29 @@ namespace UnityEngine
 
 	public sealed class AnimationState
 	{
-		internal Animation owner;
-
 		public AnimationClip clip { get; internal set; }
 		public string name { get; set; }
 		public bool enabled { get; set; }
 		public float time { get; set; }
 		public float speed { get; set; } = 1f;
-		public float weight { get; set; }
 		public int layer { get; set; }
-		public WrapMode wrapMode { get; set; }
-
-		private List<Transform> mixingTransforms = new List<Transform>();
 
 		public float length
 		{
 			get { return clip != null ? clip.length : 0f; }
 		}
 
+		// Nothing is animated, so mixing changes nothing.
 		public void AddMixingTransform(Transform mix)
 		{
-			AddMixingTransform(mix, true);
 		}
 
 		public void AddMixingTransform(Transform mix, bool recursive)
 		{
-			if (!mixingTransforms.Contains(mix))
-				mixingTransforms.Add(mix);
 		}
 
 		public void RemoveMixingTransform(Transform mix)
 		{
-			mixingTransforms.Remove(mix);
 		}
 
 		public float normalizedTime
@@ -89,8 +75,6 @@ namespace UnityEngine
 		private float lastTime = -1f;
 
 		public AnimationClip clip { get; set; }
-		public bool playAutomatically { get; set; } = true;
-		public WrapMode wrapMode { get; set; }
 
 		public AnimationState this[string name]
 		{
@@ -107,15 +91,6 @@ namespace UnityEngine
 			return states.ToArray().GetEnumerator();
 		}
 
-		public bool isPlaying
-		{
-			get
-			{
-				Advance();
-				return states.Exists(s => s.enabled);
-			}
-		}
-
 		public bool IsPlaying(string name)
 		{
 			Advance();
@@ -129,29 +104,16 @@ namespace UnityEngine
 			if (state == null)
 			{
 				state = new AnimationState();
-				state.owner = this;
 				state.name = newName;
 				states.Add(state);
 			}
 			state.clip = clip;
-			state.wrapMode = clip != null ? clip.wrapMode : WrapMode.Default;
 		}
 
 		public void RemoveClip(string clipName)
 		{
 			states.RemoveAll(s => s.name == clipName);
 			queued.RemoveAll(s => s.name == clipName);
-		}
-
-		public void RemoveClip(AnimationClip clip)
-		{
-			states.RemoveAll(s => s.clip == clip);
-			queued.RemoveAll(s => s.clip == clip);
-		}
-
-		private WrapMode EffectiveWrap(AnimationState state)
-		{
-			return state.wrapMode != WrapMode.Default ? state.wrapMode : wrapMode;
 		}
 
 		// Moves every playing state on by the game time passed since the last look.
@@ -170,12 +132,10 @@ namespace UnityEngine
 				if (!state.enabled)
 					continue;
 				state.time += deltaTime * state.speed;
-				WrapMode mode = EffectiveWrap(state);
-				if ((mode == WrapMode.Default || mode == WrapMode.Once) && (state.speed >= 0f ? state.time >= state.length : state.time <= 0f))
+				if (state.speed >= 0f ? state.time >= state.length : state.time <= 0f)
 				{
 					state.enabled = false;
 					state.time = 0f;
-					state.weight = 0f;
 					anyEnded = true;
 				}
 			}
@@ -189,7 +149,8 @@ namespace UnityEngine
 
 		private void OnEnable()
 		{
-			if (playAutomatically && clip != null && !isPlaying)
+			Advance();
+			if (clip != null && !states.Exists(s => s.enabled))
 				Play();
 		}
 
@@ -201,36 +162,20 @@ namespace UnityEngine
 		private void Start(AnimationState state)
 		{
 			state.enabled = true;
-			state.weight = 1f;
-			if (state.speed >= 0f)
-			{
-				if (state.time >= state.length && (EffectiveWrap(state) == WrapMode.Default || EffectiveWrap(state) == WrapMode.Once))
-					state.time = 0f;
-			}
+			if (state.speed >= 0f && state.time >= state.length)
+				state.time = 0f;
 		}
 
-		private AnimationState Default()
+		// The default clip's state (added on first play), or the first state.
+		public bool Play()
 		{
-			if (clip == null)
-				return states.Count > 0 ? states[0] : null;
-			AnimationState state = states.Find(s => s.clip == clip);
-			if (state == null)
+			AnimationState state = clip == null ? (states.Count > 0 ? states[0] : null) : states.Find(s => s.clip == clip);
+			if (state == null && clip != null)
 			{
 				AddClip(clip, clip.name);
 				state = states[states.Count - 1];
 			}
-			return state;
-		}
-
-		public bool Play()
-		{
-			return Play(PlayMode.StopSameLayer);
-		}
-
-		public bool Play(PlayMode mode)
-		{
-			AnimationState state = Default();
-			return state != null && Play(state.name, mode);
+			return state != null && Play(state.name, PlayMode.StopSameLayer);
 		}
 
 		public bool Play(string animation)
@@ -250,21 +195,10 @@ namespace UnityEngine
 				{
 					other.enabled = false;
 					other.time = 0f;
-					other.weight = 0f;
 				}
 			}
 			Start(state);
 			return true;
-		}
-
-		public void CrossFade(string animation)
-		{
-			CrossFade(animation, 0.3f, PlayMode.StopSameLayer);
-		}
-
-		public void CrossFade(string animation, float fadeLength)
-		{
-			CrossFade(animation, fadeLength, PlayMode.StopSameLayer);
 		}
 
 		public void CrossFade(string animation, float fadeLength, PlayMode mode)
@@ -272,18 +206,14 @@ namespace UnityEngine
 			Play(animation, mode);
 		}
 
+		// Starts at once when nothing plays, else after what plays has ended.
 		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue)
-		{
-			return PlayQueued(animation, queue);
-		}
-
-		public AnimationState PlayQueued(string animation, QueueMode queue)
 		{
 			Advance();
 			AnimationState state = states.Find(s => s.name == animation);
 			if (state == null)
 				return null;
-			if (queue == QueueMode.PlayNow || !states.Exists(s => s.enabled))
+			if (!states.Exists(s => s.enabled))
 				Play(animation);
 			else
 				queued.Add(state);
@@ -297,27 +227,8 @@ namespace UnityEngine
 			{
 				state.enabled = false;
 				state.time = 0f;
-				state.weight = 0f;
 			}
 			queued.Clear();
-		}
-
-		public void Stop(string name)
-		{
-			Advance();
-			AnimationState state = states.Find(s => s.name == name);
-			if (state != null)
-			{
-				state.enabled = false;
-				state.time = 0f;
-				state.weight = 0f;
-			}
-		}
-
-		public void Rewind()
-		{
-			foreach (AnimationState state in states)
-				state.time = 0f;
 		}
 
 		public void Rewind(string name)

@@ -39,21 +39,14 @@ namespace UnityEngine
 		}
 
 		private bool playing;
-		private bool paused;
-		private float playStart;
 
 		internal bool emissionEnabled = true;
 		internal MinMaxCurve emissionRate = new MinMaxCurve(10f);
 
-		public float duration { get; set; } = 5f;
-		public bool loop { get; set; } = true;
-		public bool playOnAwake { get; set; } = true;
 		public float startDelay { get; set; }
 		public float startSize { get; set; } = 1f;
 		public float startSpeed { get; set; } = 5f;
-		private const float startLifetime = 5f;
 		public Color startColor { get; set; } = Color.white;
-		private int particleCount;
 
 		public EmissionModule emission
 		{
@@ -65,32 +58,15 @@ namespace UnityEngine
 			}
 		}
 
-		// A system that does not loop stops once its duration and the particles' lifetime have passed.
-		private void Advance()
-		{
-			if (playing && !paused && !loop && Time.time - playStart >= duration + startLifetime)
-			{
-				playing = false;
-				particleCount = 0;
-			}
-		}
-
+		// The system loops: it plays from Play until Stop.
 		public bool isPlaying
 		{
-			get
-			{
-				Advance();
-				return playing && !paused;
-			}
+			get { return playing; }
 		}
 
 		public bool isStopped
 		{
-			get
-			{
-				Advance();
-				return !playing && !paused;
-			}
+			get { return !playing; }
 		}
 
 		private IEnumerable<ParticleSystem> Systems(bool withChildren)
@@ -100,78 +76,31 @@ namespace UnityEngine
 			return new ParticleSystem[] { this };
 		}
 
-		public void Play()
-		{
-			Play(true);
-		}
-
 		public void Play(bool withChildren)
 		{
 			foreach (ParticleSystem system in Systems(withChildren))
-			{
-				if (system.paused)
-				{
-					system.paused = false;
-					continue;
-				}
-				system.Advance();
-				if (!system.playing)
-				{
-					system.playing = true;
-					system.playStart = Time.time;
-				}
-			}
-		}
-
-		public void Stop()
-		{
-			Stop(true);
+				system.playing = true;
 		}
 
 		public void Stop(bool withChildren)
 		{
 			foreach (ParticleSystem system in Systems(withChildren))
-			{
 				system.playing = false;
-				system.paused = false;
-			}
 		}
 
-		public void Pause()
-		{
-			Pause(true);
-		}
-
-		public void Pause(bool withChildren)
-		{
-			foreach (ParticleSystem system in Systems(withChildren))
-			{
-				if (system.playing)
-					system.paused = true;
-			}
-		}
-
-		public void Clear()
-		{
-			Clear(true);
-		}
-
+		// No particle is simulated, so there are none to clear or emit.
 		public void Clear(bool withChildren)
 		{
-			foreach (ParticleSystem system in Systems(withChildren))
-				system.particleCount = 0;
 		}
 
 		public void Emit(int count)
 		{
-			particleCount += count;
 		}
 
-		// A ParticleSystem is a plain Component, which gets Awake but no OnEnable.
+		// A ParticleSystem is a plain Component, which gets Awake but no OnEnable; it plays on awake.
 		private void Awake()
 		{
-			if (playOnAwake)
-				Play(false);
+			Play(false);
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine): AudioSource, AudioClip, AudioListener, AudioSettings and the audio filters; a source plays from Play until Stop or until its clip's length (scaled by pitch) has passed in the player loop's unscaled time. Nothing is heard.
+// Stand-in for Unity (UnityEngine): AudioSource, AudioClip, AudioSettings and the audio filters; a source plays from Play until Stop or until its clip's length (scaled by pitch) has passed in the player loop's unscaled time. Nothing is heard.
 using System;
 
 namespace UnityEngine
@@ -12,16 +12,11 @@ namespace UnityEngine
 
 	public enum AudioSourceCurveType
 	{
-		CustomRolloff = 0,
-		SpatialBlend = 1,
-		ReverbZoneMix = 2,
-		Spread = 3
+		CustomRolloff = 0
 	}
 
 	public sealed class AudioClip : Object
 	{
-		private float[] data;
-
 		public int samples { get; private set; }
 		public int channels { get; private set; } = 1;
 		public int frequency { get; private set; } = 44100;
@@ -40,22 +35,6 @@ namespace UnityEngine
 			clip.frequency = frequency;
 			return clip;
 		}
-
-		public bool GetData(float[] data, int offsetSamples)
-		{
-			if (this.data == null)
-				return true;
-			Array.Copy(this.data, Math.Min(offsetSamples * channels, this.data.Length), data, 0, Math.Min(data.Length, Math.Max(0, this.data.Length - offsetSamples * channels)));
-			return true;
-		}
-
-		public bool SetData(float[] data, int offsetSamples)
-		{
-			if (this.data == null)
-				this.data = new float[samples * channels];
-			Array.Copy(data, 0, this.data, offsetSamples * channels, Math.Min(data.Length, this.data.Length - offsetSamples * channels));
-			return true;
-		}
 	}
 
 	public static class AudioSettings
@@ -65,12 +44,6 @@ namespace UnityEngine
 		{
 			get { return Time.unscaledTime; }
 		}
-	}
-
-	public sealed class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -85,17 +58,13 @@ namespace UnityEngine
 
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public float spatialBlend { get; set; }
 		public float spread { get; set; }
 		public float dopplerLevel { get; set; } = 1f;
-		public int priority { get; set; } = 128;
 		public AudioRolloffMode rolloffMode { get; set; }
 		public float minDistance { get; set; } = 1f;
 		public float maxDistance { get; set; } = 500f;
-
-		private AnimationCurve customRolloffCurve;
 
 		public AudioClip clip
 		{
@@ -182,11 +151,6 @@ namespace UnityEngine
 			PlayScheduled(Now);
 		}
 
-		public void PlayDelayed(float delay)
-		{
-			PlayScheduled(Now + Math.Max(0f, delay));
-		}
-
 		public void PlayScheduled(double time)
 		{
 			if (m_Clip == null)
@@ -195,14 +159,6 @@ namespace UnityEngine
 			paused = false;
 			position = 0f;
 			clock = Math.Max(time, Now);
-		}
-
-		public void PlayOneShot(AudioClip clip)
-		{
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
 		}
 
 		public void Stop()
@@ -218,14 +174,6 @@ namespace UnityEngine
 			paused = true;
 		}
 
-		public void UnPause()
-		{
-			if (!paused)
-				return;
-			paused = false;
-			clock = Now;
-		}
-
 		// Nothing is heard: the output is silence.
 		public void GetOutputData(float[] samples, int channel)
 		{
@@ -234,8 +182,6 @@ namespace UnityEngine
 
 		public void SetCustomCurve(AudioSourceCurveType type, AnimationCurve curve)
 		{
-			if (type == AudioSourceCurveType.CustomRolloff)
-				customRolloffCurve = curve;
 		}
 
 		private void OnEnable()

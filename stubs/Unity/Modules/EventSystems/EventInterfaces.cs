@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine.EventSystems): the event handler interfaces.
+// Stand-in for Unity (UnityEngine.EventSystems): the event handler interfaces (the game's handlers are called directly).
 namespace UnityEngine.EventSystems
 {
 	public interface IEventSystemHandler
@@ -7,46 +7,29 @@ namespace UnityEngine.EventSystems
 
 	public interface IPointerClickHandler : IEventSystemHandler
 	{
-		void OnPointerClick(PointerEventData eventData);
-	}
-
-	public interface IPointerDownHandler : IEventSystemHandler
-	{
-		void OnPointerDown(PointerEventData eventData);
-	}
-
-	public interface IPointerUpHandler : IEventSystemHandler
-	{
-		void OnPointerUp(PointerEventData eventData);
 	}
 
 	public interface IPointerEnterHandler : IEventSystemHandler
 	{
-		void OnPointerEnter(PointerEventData eventData);
 	}
 
 	public interface IPointerExitHandler : IEventSystemHandler
 	{
-		void OnPointerExit(PointerEventData eventData);
 	}
 
 	public interface IInitializePotentialDragHandler : IEventSystemHandler
 	{
-		void OnInitializePotentialDrag(PointerEventData eventData);
 	}
 
 	public interface IBeginDragHandler : IEventSystemHandler
 	{
-		void OnBeginDrag(PointerEventData eventData);
 	}
 
 	public interface IDragHandler : IEventSystemHandler
 	{
-		void OnDrag(PointerEventData eventData);
 	}
 
 	public interface IEndDragHandler : IEventSystemHandler
 	{
-		void OnEndDrag(PointerEventData eventData);
 	}
 }

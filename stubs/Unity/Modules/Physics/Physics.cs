@@ -8,14 +8,12 @@ namespace UnityEngine
 	{
 		Force = 0,
 		Impulse = 1,
-		VelocityChange = 2,
 		Acceleration = 5
 	}
 
 	public enum CollisionDetectionMode
 	{
 		Discrete = 0,
-		Continuous = 1,
 		ContinuousDynamic = 2
 	}
 
@@ -24,14 +22,8 @@ namespace UnityEngine
 	{
 		None = 0,
 		FreezePositionX = 2,
-		FreezePositionY = 4,
 		FreezePositionZ = 8,
-		FreezeRotationX = 16,
-		FreezeRotationY = 32,
-		FreezeRotationZ = 64,
-		FreezePosition = 14,
-		FreezeRotation = 112,
-		FreezeAll = 126
+		FreezeRotation = 112
 	}
 
 	public sealed class Rigidbody : Component
@@ -46,18 +38,6 @@ namespace UnityEngine
 		public float sleepThreshold { get; set; } = 0.005f;
 		public RigidbodyConstraints constraints { get; set; }
 		public CollisionDetectionMode collisionDetectionMode { get; set; }
-
-		public Vector3 position
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
-
-		public Quaternion rotation
-		{
-			get { return transform.rotation; }
-			set { transform.rotation = value; }
-		}
 
 		// No simulation runs: a force changes the velocity as one fixed step would.
 		public void AddForce(Vector3 force)
@@ -84,11 +64,6 @@ namespace UnityEngine
 					velocity += force;
 					break;
 			}
-		}
-
-		public void MovePosition(Vector3 position)
-		{
-			transform.position = position;
 		}
 
 		public void WakeUp()
@@ -187,25 +162,6 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class CapsuleCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
-
-		// Upright along the local y axis, as Unity's default direction.
-		public override Bounds bounds
-		{
-			get
-			{
-				Vector3 scale = transform.lossyScale;
-				float across = 2f * radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.z));
-				float up = Mathf.Max(height * Mathf.Abs(scale.y), across);
-				return new Bounds(transform.TransformPoint(center), new Vector3(across, up, across));
-			}
-		}
-	}
-
 	public sealed class MeshCollider : Collider
 	{
 		public Mesh sharedMesh { get; set; }
@@ -256,16 +212,6 @@ namespace UnityEngine
 			get { return m_Collider != null ? m_Collider.gameObject : null; }
 		}
 
-		public Transform transform
-		{
-			get { return m_Collider != null ? m_Collider.transform : null; }
-		}
-
-		public Rigidbody rigidbody
-		{
-			get { return m_Collider != null ? m_Collider.attachedRigidbody : null; }
-		}
-
 		public Vector3 relativeVelocity
 		{
 			get { return m_RelativeVelocity; }
@@ -293,11 +239,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return m_Collider != null ? m_Collider.transform : null; }
-		}
-
-		public Rigidbody rigidbody
-		{
-			get { return m_Collider != null ? m_Collider.attachedRigidbody : null; }
 		}
 	}
 
@@ -386,11 +327,6 @@ namespace UnityEngine
 			return hits.ToArray();
 		}
 
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return new RaycastHit[0];
-		}
-
 		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			hitInfo = new RaycastHit();
@@ -416,17 +352,6 @@ namespace UnityEngine
 		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers)
 		{
 			return false;
-		}
-
-		private static HashSet<KeyValuePair<Collider, Collider>> ignored = new HashSet<KeyValuePair<Collider, Collider>>();
-
-		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
-		{
-			KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(collider1, collider2);
-			if (ignore)
-				ignored.Add(pair);
-			else
-				ignored.Remove(pair);
 		}
 	}
 }

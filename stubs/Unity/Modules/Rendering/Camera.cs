@@ -1,15 +1,12 @@
 // Stand-in for Unity (UnityEngine): Camera, with the real perspective/orthographic projection of its transform for the screen, viewport and world conversions.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum CameraClearFlags
 	{
 		Skybox = 1,
-		Color = 2,
 		SolidColor = 2,
-		Depth = 3,
 		Nothing = 4
 	}
 
@@ -40,21 +37,6 @@ namespace UnityEngine
 						return camera;
 				}
 				return null;
-			}
-		}
-
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> cameras = new List<Camera>();
-				foreach (Camera camera in Object.FindObjectsOfType<Camera>())
-				{
-					if (camera.isActiveAndEnabled)
-						cameras.Add(camera);
-				}
-				cameras.Sort((a, b) => a.depth.CompareTo(b.depth));
-				return cameras.ToArray();
 			}
 		}
 

@@ -6,15 +6,8 @@ namespace UnityEngine
 	public enum EventType
 	{
 		MouseDown = 0,
-		MouseUp = 1,
-		MouseMove = 2,
-		MouseDrag = 3,
-		KeyDown = 4,
-		KeyUp = 5,
-		ScrollWheel = 6,
 		Repaint = 7,
-		Layout = 8,
-		Used = 12
+		Layout = 8
 	}
 
 	public sealed class Event
@@ -35,11 +28,6 @@ namespace UnityEngine
 			}
 			set { s_Current = value; }
 		}
-
-		public void Use()
-		{
-			type = EventType.Used;
-		}
 	}
 
 	[Serializable]
@@ -49,24 +37,11 @@ namespace UnityEngine
 		public int right;
 		public int top;
 		public int bottom;
-
-		public RectOffset()
-		{
-		}
-
-		public RectOffset(int left, int right, int top, int bottom)
-		{
-			this.left = left;
-			this.right = right;
-			this.top = top;
-			this.bottom = bottom;
-		}
 	}
 
 	[Serializable]
 	public class GUIStyleState
 	{
-		public Texture2D background;
 		public Color textColor = Color.black;
 	}
 
@@ -74,31 +49,8 @@ namespace UnityEngine
 	public class GUIStyle
 	{
 		public GUIStyleState normal = new GUIStyleState();
-		public GUIStyleState hover = new GUIStyleState();
-		public GUIStyleState active = new GUIStyleState();
 		public RectOffset border = new RectOffset();
-		public string name = "";
 
-		public GUIStyle()
-		{
-		}
-
-		public GUIStyle(GUIStyle other)
-		{
-			name = other.name;
-			normal = other.normal;
-			hover = other.hover;
-			active = other.active;
-			fontSize = other.fontSize;
-			alignment = other.alignment;
-			wordWrap = other.wordWrap;
-			font = other.font;
-			border = new RectOffset(other.border.left, other.border.right, other.border.top, other.border.bottom);
-			fixedWidth = other.fixedWidth;
-			fixedHeight = other.fixedHeight;
-		}
-
-		public Font font { get; set; }
 		public int fontSize { get; set; }
 		public TextAnchor alignment { get; set; }
 		public bool wordWrap { get; set; }
@@ -142,8 +94,6 @@ namespace UnityEngine
 	public sealed class GUISkin : ScriptableObject
 	{
 		public GUIStyle label = new GUIStyle();
-		public GUIStyle box = new GUIStyle();
-		public GUIStyle button = new GUIStyle();
 		public GUIStyle toggle = new GUIStyle();
 		public GUIStyle verticalScrollbar = new GUIStyle();
 		public GUIStyle verticalScrollbarThumb = new GUIStyle();
@@ -155,11 +105,6 @@ namespace UnityEngine
 	{
 		public string text = "";
 		public string tooltip = "";
-		public Texture image;
-
-		public GUIContent()
-		{
-		}
 
 		public GUIContent(string text)
 		{
@@ -170,11 +115,6 @@ namespace UnityEngine
 		{
 			this.text = text;
 			this.tooltip = tooltip;
-		}
-
-		public static GUIContent none
-		{
-			get { return new GUIContent(""); }
 		}
 	}
 
@@ -204,9 +144,7 @@ namespace UnityEngine
 
 		public static Color color { get; set; } = Color.white;
 		public static Color contentColor { get; set; } = Color.white;
-		public static Color backgroundColor { get; set; } = Color.white;
 		public static bool enabled { get; set; } = true;
-		public static int depth { get; set; }
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
 		internal static int s_ClickUsedFrame = -1;
@@ -230,10 +168,6 @@ namespace UnityEngine
 		}
 
 		public static void Label(Rect position, string text, GUIStyle style)
-		{
-		}
-
-		public static void Label(Rect position, GUIContent content, GUIStyle style)
 		{
 		}
 
@@ -261,11 +195,6 @@ namespace UnityEngine
 		}
 
 		public static bool Button(Rect position, Texture image, GUIStyle style)
-		{
-			return Pressed(position);
-		}
-
-		public static bool Button(Rect position, GUIContent content, GUIStyle style)
 		{
 			return Pressed(position);
 		}
@@ -300,10 +229,6 @@ namespace UnityEngine
 		{
 		}
 
-		public static void DragWindow()
-		{
-		}
-
 		public static void DragWindow(Rect position)
 		{
 		}
@@ -332,14 +257,6 @@ namespace UnityEngine
 		{
 		}
 
-		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options)
-		{
-		}
-
-		public static void Box(string text, params GUILayoutOption[] options)
-		{
-		}
-
 		public static void Box(Texture image, params GUILayoutOption[] options)
 		{
 		}
@@ -353,22 +270,7 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options)
-		{
-			return false;
-		}
-
-		public static bool Button(GUIContent content, params GUILayoutOption[] options)
-		{
-			return false;
-		}
-
 		public static bool Toggle(bool value, GUIContent content, params GUILayoutOption[] options)
-		{
-			return value;
-		}
-
-		public static bool Toggle(bool value, string text, params GUILayoutOption[] options)
 		{
 			return value;
 		}

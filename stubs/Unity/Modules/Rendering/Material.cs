@@ -133,16 +133,6 @@ namespace UnityEngine
 			return floats.TryGetValue(nameID, out value) ? value : 0f;
 		}
 
-		public void SetInt(string name, int value)
-		{
-			SetFloat(name, value);
-		}
-
-		public int GetInt(string name)
-		{
-			return (int)GetFloat(name);
-		}
-
 		public void SetColor(string name, Color value)
 		{
 			SetColor(Shader.PropertyToID(name), value);
@@ -151,11 +141,6 @@ namespace UnityEngine
 		public void SetColor(int nameID, Color value)
 		{
 			colors[nameID] = value;
-		}
-
-		public Color GetColor(string name)
-		{
-			return GetColor(Shader.PropertyToID(name));
 		}
 
 		public Color GetColor(int nameID)
@@ -169,19 +154,9 @@ namespace UnityEngine
 			vectors[Shader.PropertyToID(name)] = value;
 		}
 
-		public void SetTexture(string name, Texture value)
-		{
-			SetTexture(Shader.PropertyToID(name), value);
-		}
-
 		public void SetTexture(int nameID, Texture value)
 		{
 			textures[nameID] = value;
-		}
-
-		public Texture GetTexture(string name)
-		{
-			return GetTexture(Shader.PropertyToID(name));
 		}
 
 		public Texture GetTexture(int nameID)

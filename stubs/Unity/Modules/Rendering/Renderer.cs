@@ -102,24 +102,6 @@ namespace UnityEngine
 				m_Instanced = true;
 			}
 		}
-
-		public Bounds bounds
-		{
-			get
-			{
-				MeshFilter filter = GetComponent<MeshFilter>();
-				Mesh mesh = filter != null ? filter.sharedMesh : null;
-				SkinnedMeshRenderer skinned = this as SkinnedMeshRenderer;
-				if (skinned != null)
-					mesh = skinned.sharedMesh;
-				if (mesh == null)
-					return new Bounds(transform.position, Vector3.zero);
-				Bounds local = mesh.bounds;
-				Vector3 scale = transform.lossyScale;
-				Vector3 size = Vector3.Scale(local.size, new Vector3(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z)));
-				return new Bounds(transform.TransformPoint(local.center), size);
-			}
-		}
 	}
 
 	public class MeshRenderer : Renderer

@@ -17,7 +17,6 @@ namespace UnityEngine
 
 	public sealed class Light : Behaviour
 	{
-		public Color color { get; set; } = Color.white;
 		public float range { get; set; } = 10f;
 	}
 
@@ -28,7 +27,6 @@ namespace UnityEngine
 
 	public static class RenderSettings
 	{
-		public static bool fog { get; set; }
 		public static float fogStartDistance { get; set; }
 		public static float fogEndDistance { get; set; } = 300f;
 	}
@@ -36,17 +34,12 @@ namespace UnityEngine
 	public static class Gizmos
 	{
 		public static Color color { get; set; } = Color.white;
-		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
 		public static void DrawLine(Vector3 from, Vector3 to)
 		{
 		}
 
 		public static void DrawRay(Vector3 from, Vector3 direction)
-		{
-		}
-
-		public static void DrawRay(Ray r)
 		{
 		}
 

@@ -6,23 +6,13 @@ namespace UnityEngine
 {
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5
+		RGBA32 = 4
 	}
 
 	public enum FilterMode
 	{
 		Point = 0,
-		Bilinear = 1,
-		Trilinear = 2
-	}
-
-	public enum TextureWrapMode
-	{
-		Repeat = 0,
-		Clamp = 1
+		Bilinear = 1
 	}
 
 	public abstract class Texture : Object
@@ -42,21 +32,11 @@ namespace UnityEngine
 			set { m_Height = value; }
 		}
 
-		public TextureWrapMode wrapMode { get; set; }
 		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 		public float mipMapBias { get; set; }
 
 		// Pixels, rows from the bottom as in Unity.
 		internal Color[] pixels = new Color[0];
-
-		internal Color Sample(float u, float v)
-		{
-			if (m_Width <= 0 || m_Height <= 0 || pixels.Length < m_Width * m_Height)
-				return new Color(0f, 0f, 0f, 0f);
-			int x = Mathf.Clamp((int)(u * m_Width), 0, m_Width - 1);
-			int y = Mathf.Clamp((int)(v * m_Height), 0, m_Height - 1);
-			return pixels[y * m_Width + x];
-		}
 	}
 
 	public sealed class Texture2D : Texture
@@ -89,26 +69,6 @@ namespace UnityEngine
 			set { throw new Exception("Texture2D.height can not be set"); }
 		}
 
-		private int Index(int x, int y)
-		{
-			if (wrapMode == TextureWrapMode.Repeat)
-			{
-				x = ((x % m_Width) + m_Width) % m_Width;
-				y = ((y % m_Height) + m_Height) % m_Height;
-			}
-			else
-			{
-				x = Mathf.Clamp(x, 0, m_Width - 1);
-				y = Mathf.Clamp(y, 0, m_Height - 1);
-			}
-			return y * m_Width + x;
-		}
-
-		public Color GetPixel(int x, int y)
-		{
-			return pixels[Index(x, y)];
-		}
-
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x < 0 || y < 0 || x >= m_Width || y >= m_Height)
@@ -116,60 +76,9 @@ namespace UnityEngine
 			pixels[y * m_Width + x] = color;
 		}
 
-		public Color[] GetPixels()
-		{
-			return (Color[])pixels.Clone();
-		}
-
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			Color[] block = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++)
-					block[j * blockWidth + i] = pixels[(y + j) * m_Width + x + i];
-			return block;
-		}
-
 		public void SetPixels(Color[] colors)
 		{
 			Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
-		}
-
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++)
-					pixels[(y + j) * m_Width + x + i] = colors[j * blockWidth + i];
-		}
-
-		public Color32[] GetPixels32()
-		{
-			Color32[] result = new Color32[pixels.Length];
-			for (int i = 0; i < pixels.Length; i++)
-				result[i] = pixels[i];
-			return result;
-		}
-
-		public void SetPixels32(Color32[] colors)
-		{
-			for (int i = 0; i < colors.Length && i < pixels.Length; i++)
-				pixels[i] = colors[i];
-		}
-
-		public void Apply()
-		{
-		}
-
-		public void Apply(bool updateMipmaps)
-		{
-		}
-
-		public bool Resize(int width, int height)
-		{
-			m_Width = width;
-			m_Height = height;
-			pixels = new Color[width * height];
-			return true;
 		}
 
 		// Reads from the active render texture (or the blank screen) into this texture at (destX, destY).
@@ -247,54 +156,18 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		private bool created;
-
 		public static RenderTexture active { get; set; }
 
+		// The player loop makes the screen's pair that it hands to OnRenderImage.
 		public RenderTexture(int width, int height, int depth)
 		{
 			m_Width = width;
 			m_Height = height;
-			this.depth = depth;
-		}
-
-		public int depth { get; set; }
-
-		public bool Create()
-		{
-			if (pixels.Length != m_Width * m_Height)
-				pixels = new Color[m_Width * m_Height];
-			created = true;
-			return true;
-		}
-
-		public void Release()
-		{
-			created = false;
-		}
-
-		public static RenderTexture GetTemporary(int width, int height)
-		{
-			return GetTemporary(width, height, 0);
-		}
-
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
-		{
-			RenderTexture texture = new RenderTexture(width, height, depthBuffer);
-			texture.Create();
-			return texture;
-		}
-
-		public static void ReleaseTemporary(RenderTexture temp)
-		{
-			if (temp != null)
-				temp.Release();
 		}
 	}
 
 	public static class Graphics
 	{
-		// Copies the source's pixels, scaled, into the destination render texture; a material changes nothing.
 		// Nothing is drawn: a blit leaves the destination as it is.
 		public static void Blit(Texture source, RenderTexture dest)
 		{
@@ -302,12 +175,6 @@ namespace UnityEngine
 
 		public static void Blit(Texture source, RenderTexture dest, Material mat)
 		{
-			Blit(source, dest);
-		}
-
-		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
-		{
-			Blit(source, dest);
 		}
 	}
 

@@ -30,23 +30,6 @@ namespace UnityEngine
 			get { return names.Count > 0 ? Resources.Load(names[0]) : null; }
 		}
 
-		public Object LoadAsset(string name)
-		{
-			return LoadAsset(name, typeof(Object));
-		}
-
-		public Object LoadAsset(string name, Type type)
-		{
-			if (!names.Contains(name))
-				return null;
-			return Resources.Load(name, type);
-		}
-
-		public T LoadAsset<T>(string name) where T : Object
-		{
-			return LoadAsset(name, typeof(T)) as T;
-		}
-
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 			names.Clear();
@@ -76,11 +59,6 @@ namespace UnityEngine
 		public string error
 		{
 			get { return path == null ? "Cannot connect to destination host" : null; }
-		}
-
-		public byte[] bytes
-		{
-			get { return path == null ? new byte[0] : File.ReadAllBytes(path); }
 		}
 
 		public AssetBundle assetBundle

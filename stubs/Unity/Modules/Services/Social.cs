@@ -6,7 +6,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface ILocalUser
 	{
 		void Authenticate(Action<bool> callback);
-		bool authenticated { get; }
 	}
 
 	internal sealed class LocalUser : ILocalUser
@@ -16,11 +15,6 @@ namespace UnityEngine.SocialPlatforms
 			Debug.Log("Social: sign-in asked; not signed in");
 			if (callback != null)
 				callback(false);
-		}
-
-		public bool authenticated
-		{
-			get { return false; }
 		}
 	}
 }

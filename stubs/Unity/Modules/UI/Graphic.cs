@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine.UI): Graphic, MaskableGraphic and CanvasRenderer; CrossFadeAlpha/CrossFadeColor fade the CanvasRenderer over time.
+// Stand-in for Unity (UnityEngine.UI): Graphic, MaskableGraphic and CanvasRenderer; CrossFadeAlpha fades the CanvasRenderer over time.
 using System;
 using System.Collections;
 using UnityEngine.EventSystems;
@@ -42,13 +42,7 @@ namespace UnityEngine.UI
 		private Coroutine fade;
 
 		public virtual Color color { get; set; } = Color.white;
-		public virtual bool raycastTarget { get; set; } = true;
 		public virtual Material material { get; set; }
-
-		public virtual Texture mainTexture
-		{
-			get { return null; }
-		}
 
 		public RectTransform rectTransform
 		{
@@ -67,33 +61,6 @@ namespace UnityEngine.UI
 				}
 				return m_CanvasRenderer;
 			}
-		}
-
-		// Nothing is drawn, so there is nothing to rebuild.
-		public virtual void SetAllDirty()
-		{
-		}
-
-		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-		{
-			CrossFadeColor(targetColor, duration, ignoreTimeScale, useAlpha, true);
-		}
-
-		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha, bool useRGB)
-		{
-			if (!useRGB && !useAlpha)
-				return;
-			Color from = canvasRenderer.GetColor();
-			Color to = targetColor;
-			if (!useRGB)
-			{
-				to.r = from.r;
-				to.g = from.g;
-				to.b = from.b;
-			}
-			if (!useAlpha)
-				to.a = from.a;
-			StartFade(from, to, duration, ignoreTimeScale);
 		}
 
 		public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)

@@ -7,8 +7,6 @@ namespace UnityEngine.UI
 	{
 		public enum Type
 		{
-			Simple = 0,
-			Sliced = 1,
 			Tiled = 2,
 			Filled = 3
 		}
@@ -16,15 +14,11 @@ namespace UnityEngine.UI
 		public enum FillMethod
 		{
 			Horizontal = 0,
-			Vertical = 1,
-			Radial90 = 2,
-			Radial180 = 3,
 			Radial360 = 4
 		}
 
 		public enum OriginHorizontal
 		{
-			Left = 0,
 			Right = 1
 		}
 
@@ -41,25 +35,9 @@ namespace UnityEngine.UI
 			get { return m_FillAmount; }
 			set { m_FillAmount = Mathf.Clamp01(value); }
 		}
-
-		public override Texture mainTexture
-		{
-			get
-			{
-				return sprite != null ? sprite.texture : null;
-			}
-		}
 	}
 
 	public class RawImage : MaskableGraphic
 	{
-		public Texture texture { get; set; }
-
-		public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-
-		public override Texture mainTexture
-		{
-			get { return texture; }
-		}
 	}
 }

@@ -11,26 +11,15 @@ namespace UnityEngine.UI
 		public virtual float preferredHeight { get; set; } = -1f;
 	}
 
-	public abstract class LayoutGroup : UIBehaviour
+	public class HorizontalLayoutGroup : UIBehaviour
 	{
 	}
 
-	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-	{
-		public float spacing { get; set; }
-	}
-
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
-	{
-	}
-
-	public class GridLayoutGroup : LayoutGroup
+	public class GridLayoutGroup : UIBehaviour
 	{
 		public enum Constraint
 		{
-			Flexible = 0,
-			FixedColumnCount = 1,
-			FixedRowCount = 2
+			FixedColumnCount = 1
 		}
 
 		public Constraint constraint { get; set; }

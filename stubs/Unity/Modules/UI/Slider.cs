@@ -14,8 +14,7 @@ namespace UnityEngine.UI
 
 		private float m_MinValue;
 		private float m_MaxValue = 1f;
-		private bool m_WholeNumbers;
-		protected float m_Value;
+		private float m_Value;
 
 		public SliderEvent onValueChanged = new SliderEvent();
 
@@ -39,27 +38,15 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public bool wholeNumbers
+		public float value
 		{
-			get { return m_WholeNumbers; }
-			set
-			{
-				m_WholeNumbers = value;
-				Set(m_Value, false);
-			}
-		}
-
-		public virtual float value
-		{
-			get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+			get { return m_Value; }
 			set { Set(value, true); }
 		}
 
-		protected virtual void Set(float input, bool sendCallback)
+		private void Set(float input, bool sendCallback)
 		{
 			float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-			if (m_WholeNumbers)
-				newValue = Mathf.Round(newValue);
 			if (m_Value == newValue)
 				return;
 			m_Value = newValue;
@@ -75,29 +62,11 @@ namespace UnityEngine.UI
 		{
 		}
 
-		[Serializable]
-		public class SubmitEvent : UnityEvent<string>
-		{
-		}
-
-		protected string m_Text = "";
-		private int m_CharacterLimit;
+		private string m_Text = "";
 
 		public Text textComponent;
 
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
-
-		public SubmitEvent onEndEdit = new SubmitEvent();
-
-		public int characterLimit
-		{
-			get { return m_CharacterLimit; }
-			set
-			{
-				m_CharacterLimit = Math.Max(0, value);
-				text = m_Text;
-			}
-		}
 
 		public string text
 		{
@@ -105,8 +74,6 @@ namespace UnityEngine.UI
 			set
 			{
 				string v = value == null ? "" : value;
-				if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit)
-					v = v.Substring(0, m_CharacterLimit);
 				if (m_Text == v)
 					return;
 				m_Text = v;
@@ -127,10 +94,6 @@ namespace UnityEngine.UI
 		[Serializable]
 		public class OptionData
 		{
-			public OptionData()
-			{
-			}
-
 			public OptionData(string text)
 			{
 				this.text = text;
@@ -181,13 +144,6 @@ namespace UnityEngine.UI
 		public void AddOptions(List<OptionData> options)
 		{
 			m_Options.AddRange(options);
-			RefreshShownValue();
-		}
-
-		public void ClearOptions()
-		{
-			m_Options.Clear();
-			m_Value = 0;
 			RefreshShownValue();
 		}
 	}

@@ -18,13 +18,7 @@ namespace UnityEngine.UI
 		public Font font { get; set; }
 		public int fontSize { get; set; } = 14;
 
-		public TextAnchor alignment { get; set; }
-		public float lineSpacing { get; set; } = 1f;
 		public bool resizeTextForBestFit { get; set; }
-		public int resizeTextMinSize { get; set; } = 10;
-		public int resizeTextMaxSize { get; set; } = 40;
-		public HorizontalWrapMode horizontalOverflow { get; set; }
-		public VerticalWrapMode verticalOverflow { get; set; }
 
 		private Vector2 Extents
 		{
@@ -60,16 +54,8 @@ namespace UnityEngine.UI
 		{
 			TextGenerationSettings settings = new TextGenerationSettings();
 			settings.generationExtents = extents;
-			settings.font = font;
 			settings.fontSize = fontSize;
-			settings.lineSpacing = lineSpacing;
-			settings.textAnchor = alignment;
-			settings.color = color;
 			settings.resizeTextForBestFit = resizeTextForBestFit;
-			settings.resizeTextMinSize = resizeTextMinSize;
-			settings.resizeTextMaxSize = resizeTextMaxSize;
-			settings.horizontalOverflow = horizontalOverflow;
-			settings.verticalOverflow = verticalOverflow;
 			RectTransform rt = rectTransform;
 			settings.pivot = rt != null ? rt.pivot : new Vector2(0.5f, 0.5f);
 			return settings;

@@ -12,28 +12,18 @@ namespace UnityEngine.Video
 	public enum VideoRenderMode
 	{
 		CameraFarPlane = 0,
-		CameraNearPlane = 1,
-		RenderTexture = 2,
-		MaterialOverride = 3,
-		APIOnly = 4
+		RenderTexture = 2
 	}
 
 	public enum VideoTimeReference
 	{
-		Freerun = 0,
-		InternalTime = 1,
-		ExternalTime = 2
+		InternalTime = 1
 	}
 
 	public sealed class VideoClip : Object
 	{
 		public double length { get; set; } = 1.0;
 		public double frameRate { get; set; } = 30.0;
-
-		public ulong frameCount
-		{
-			get { return (ulong)(length * frameRate); }
-		}
 	}
 
 	public sealed class VideoPlayer : Behaviour
@@ -68,8 +58,6 @@ namespace UnityEngine.Video
 		public bool playOnAwake { get; set; } = true;
 		public bool waitForFirstFrame { get; set; } = true;
 		public ushort controlledAudioTrackCount { get; set; }
-
-		private AudioSource targetAudioSource;
 
 		public VideoClip clip
 		{
@@ -160,7 +148,6 @@ namespace UnityEngine.Video
 
 		public void SetTargetAudioSource(ushort trackIndex, AudioSource source)
 		{
-			targetAudioSource = source;
 		}
 
 		// Preparing finishes on the next frame, as it does in Unity after loading.
