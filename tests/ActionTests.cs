@@ -599,6 +599,10 @@ public class ActionTests : GameTest
 		pm.Fsm.AddState("Wait", new WELVANIX_Ui_MenuClosedSpecific { objectToCheck = new FsmObject { Value = medal }, finishEvent = "CLOSED" }).AddTransition("CLOSED", "Closed");
 		pm.Fsm.AddState("Closed", new WELVANIX_ShowCollectableShortcuts()).AddTransition("FINISHED", "Done");
 		pm.Fsm.AddState("Done");
+		// A second FSM waits for the same collectable to close.
+		PlayMakerFSM other = new GameObject("Other FSM").AddComponent<PlayMakerFSM>();
+		other.Fsm.AddState("Wait", new WELVANIX_Ui_MenuClosedSpecific { objectToCheck = new FsmObject { Value = medal }, finishEvent = "CLOSED" }).AddTransition("CLOSED", "Done");
+		other.Fsm.AddState("Done");
 		PlayerLoop.Frame();
 		Assert.True(menu.topImage.activeSelf);
 		Assert.Equal(0f, top.anchoredPosition.y);
@@ -613,6 +617,7 @@ public class ActionTests : GameTest
 		PlayerLoop.Frames(40);
 		Assert.Null(menu.collectableActiveObj);
 		Assert.Equal("Done", pm.Fsm.ActiveState.Name);
+		Assert.Equal("Done", other.Fsm.ActiveState.Name);
 		Assert.False(menu.HideShortcuts);
 	}
 

@@ -44,7 +44,7 @@ namespace HutongGames.PlayMaker.Actions
 	            }
 	            else
 	            {
-		            foreach (FSMBundle b in mBar.fsmSendbackStorySet[st])
+		            foreach (FSMBundle b in mBar.fsmCloseSendbackStorySet[st])
 		            {
 			            if (b.fsm == fb.fsm && b.eventToSend == fb.eventToSend)
 				            //if we have the same fsm and event in the list already, we will skip over this current frame as it will give problems with the removal of the object
@@ -64,7 +64,7 @@ namespace HutongGames.PlayMaker.Actions
 	            }
 	            else
 	            {
-		            foreach (FSMBundle b in mBar.fsmSendbackCollectable[c])
+		            foreach (FSMBundle b in mBar.fsmCloseSendbackCollectable[c])
 		            {
 			            if (b.fsm == fb.fsm && b.eventToSend == fb.eventToSend)
 				            //if we have the same fsm and event in the list already, we will skip over this current frame as it will give problems with the removal of the object
