@@ -3,7 +3,7 @@ using UnityEngine;
 public class MathUtils : MonoBehaviour 
 {
 
-	public static float ConvertBetweenRanges(float value, float inputMin, float inputMax, float outputMin, float outputMax, bool clamp = false)
+	public static float ConvertBetweenRanges(float value, float inputMin, float inputMax, float outputMin, float outputMax, bool clamp = true)
 	{
 		// Linear remap. For example, 5 in the range 0 to 10 maps to 150 in the range 100 to 200.
 		// If inputMin equals inputMax, the division is by zero.

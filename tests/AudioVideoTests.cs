@@ -657,4 +657,369 @@ public class AudioVideoTests : GameTest
 		lake.SendMessage("OnTriggerEnter", tc.standingTouchCollider);
 		Assert.True(splash.activeSelf);
 	}
+
+	static void Near(Vector3 expected, Vector3 actual)
+	{
+		Assert.True(Vector3.Distance(expected, actual) < 0.01f, "expected " + expected + ", was " + actual);
+	}
+
+	// J47: a shred blown off T swings down its fall path and lands at its end in the time it reports (the stand-in's
+	// sphere cast finds no ground, so the path ends at the origin); a leaf in motion swings from its start to its end and
+	// lies there without its motion.
+	[Fact]
+	public void LeavesSwingDownToTheEndOfTheirFall()
+	{
+		Scene();
+		GameObject shred = new GameObject("Shred");
+		shred.transform.position = new Vector3(2f, 3f, 0f);
+		FallingLeaf falling = shred.AddComponent<FallingLeaf>();
+		float landsIn = 0f;
+		falling.SetVars(new Vector3(1f, 0f, 0f), 0.5f, Vector3.down, 2f, 1f, 1.5f, t => landsIn = t);
+		Assert.Equal(0.35f + Mathf.Sqrt(13f) / 2f * 0.3f, landsIn, 4);
+		GameObject leaf = new GameObject("Leaf");
+		LeafMotion motion = leaf.AddComponent<LeafMotion>();
+		motion.SetVars(new Vector3(0f, 4f, 0f), Vector3.zero, Vector3.zero, 2f, 1f, 1.5f);	// 1.25 s
+		PlayerLoop.Frames(30);
+		Assert.True(falling.IsFalling);
+		Assert.InRange(leaf.transform.position.y, 0.5f, 3.5f);
+		PlayerLoop.Frames(50);
+		Assert.False(falling.IsFalling);
+		Near(Vector3.zero, shred.transform.position);
+		Near(Vector3.zero, leaf.transform.position);
+		Assert.Null(leaf.GetComponent<LeafMotion>());
+	}
+
+	// J47: a shadow lies on the ground under its object, fading and growing with the height; it follows the object and
+	// is switched off with no ground below or with the object disabled.
+	[Fact]
+	public void ShadowLiesOnTheGroundUnderItsObjectAndFadesWithHeight()
+	{
+		Scene();
+		new GameObject("Ground").AddComponent<BoxCollider>().size = new Vector3(10f, 1f, 10f);	// its top at 0.5
+		GameObject shadows = new GameObject("Shadows");
+		GameObject ball = new GameObject("Ball");
+		ball.SetActive(false);
+		ball.transform.position = new Vector3(0f, 6.5f, 0f);
+		ShadowPlane plane = ball.AddComponent<ShadowPlane>();
+		plane.follow = true;
+		plane.offset = 0.01f;
+		ball.SetActive(true);
+		PlayerLoop.Frame();
+		Transform shadow = shadows.transform.GetChild(0);
+		MeshRenderer renderer = shadow.GetComponent<MeshRenderer>();
+		Near(new Vector3(0f, 0.51f, 0f), shadow.position);
+		Assert.Equal(0.25f, renderer.material.GetFloat("_Alpha"), 3);	// 6.5 high: a quarter from 7
+		Assert.Equal(1.375f, shadow.localScale.x, 3);
+
+		ball.transform.position = new Vector3(2f, 3.5f, 0f);
+		PlayerLoop.Frame();
+		Near(new Vector3(2f, 0.51f, 0f), shadow.position);
+		Assert.Equal(1f, renderer.material.GetFloat("_Alpha"));
+		Assert.Equal(1f, shadow.localScale.x, 3);
+		ball.transform.position = new Vector3(20f, 3.5f, 0f);
+		PlayerLoop.Frame();
+		Assert.False(renderer.enabled);
+		ball.transform.position = new Vector3(2f, 3.5f, 0f);
+		PlayerLoop.Frame();
+		Assert.True(renderer.enabled);
+		ball.SetActive(false);
+		Assert.False(renderer.enabled);
+	}
+
+	// J47: a following line keeps its first point on its object and the others trailing, the farther ones slower; a rope
+	// keeps in play the line laid out in the editor.
+	[Fact]
+	public void LinesFollowTheirObjectAndARopeKeepsItsLayout()
+	{
+		Scene();
+		GameObject kite = new GameObject("Kite");
+		LineRenderer tail = kite.AddComponent<LineRenderer>();
+		kite.AddComponent<LineRendererFollow>();
+		GameObject rope = new GameObject("Rope");
+		rope.SetActive(false);
+		LineRendererRope layout = rope.AddComponent<LineRendererRope>();
+		layout.lineRenderer = rope.AddComponent<LineRenderer>();
+		layout.lineRenderer.SetVertexCount(2);
+		layout.lineRenderer.SetPosition(1, new Vector3(2f, 0f, 0f));
+		layout.start = Child(rope, "StartPoint");
+		layout.end = Child(rope, "EndPoint");
+		layout.extraVertex = 3;
+		rope.SetActive(true);
+		PlayerLoop.Frame();
+		Assert.Equal(5, tail.positionCount);
+
+		kite.transform.position = new Vector3(3f, 0f, 0f);
+		layout.end.transform.position = new Vector3(5f, 0f, 0f);
+		PlayerLoop.Frames(30);
+		Assert.Equal(kite.transform.position, tail.GetPosition(0));
+		Assert.True(Vector3.Distance(tail.GetPosition(1), new Vector3(3.2f, 0f, 0f)) < Vector3.Distance(tail.GetPosition(4), new Vector3(3.8f, 0f, 0f)));
+		PlayerLoop.Frames(1200);
+		Near(new Vector3(3.8f, 0f, 0f), tail.GetPosition(4));
+		Assert.Equal(2, layout.lineRenderer.positionCount);
+		Assert.Equal(new Vector3(2f, 0f, 0f), layout.lineRenderer.GetPosition(1));
+	}
+
+	// J47: a head unparented from its legs stands at the root with its own scale and goes off, on and away with them; an
+	// effect that is disabled is destroyed.
+	[Fact]
+	public void UnparentedHeadsFollowTheirBodyAndDisabledEffectsAreDestroyed()
+	{
+		Scene();
+		GameObject legs = new GameObject("Legs");
+		legs.SetActive(false);
+		legs.transform.localScale = new Vector3(2f, 2f, 2f);
+		GameObject head = Child(legs, "Head");
+		head.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+		legs.AddComponent<UnParentAndControl>().child = head;
+		GameObject puff = Child(legs, "Puff");
+		puff.AddComponent<DestroyWhenDisabled>();
+		legs.SetActive(true);
+		Assert.Null(head.transform.parent);
+		Assert.Equal(0.5f, head.transform.localScale.x);
+
+		legs.SetActive(false);
+		PlayerLoop.Frame();
+		Assert.False(head.activeSelf);
+		Assert.True(puff == null);
+		legs.SetActive(true);
+		Assert.True(head.activeSelf);
+		Object.Destroy(legs);
+		PlayerLoop.Frame();
+		Assert.True(head == null);
+	}
+
+	// J47: simple animations turn and bob their objects after their delay, one out of view keeps on a second and then
+	// stops; spin turns a degree a frame.
+	[Fact]
+	public void SimpleAnimationsTurnAndBobAndStopOutOfView()
+	{
+		Scene();
+		GameObject fan = new GameObject("Fan");
+		fan.AddComponent<MeshRenderer>();
+		SimpleAnimation turn = fan.AddComponent<SimpleAnimation>();
+		turn.randomStartDelay = false;
+		turn.startDelay = 0.5f;
+		turn.speed = 90f;
+		GameObject buoy = new GameObject("Buoy");
+		buoy.transform.position = new Vector3(0f, 1f, 0f);
+		buoy.AddComponent<MeshRenderer>();
+		SimpleAnimation bob = buoy.AddComponent<SimpleAnimation>();
+		bob.animationType = SimpleAnimation.AnimType.SineBounce;
+		bob.randomStartDelay = false;
+		bob.startDelay = 0f;
+		bob.amount = 0.5f;
+		bob.speed = 2f;
+		spin wheel = new GameObject("Wheel").AddComponent<spin>();
+		PlayerLoop.Frames(29);
+		Assert.Equal(0f, fan.transform.eulerAngles.y);
+		PlayerLoop.Frames(61);
+		Assert.InRange(fan.transform.eulerAngles.y, 87f, 90.5f);
+		Assert.Equal(90f, wheel.transform.eulerAngles.y, 2);
+		Assert.Equal(1f + 0.5f * Mathf.Sin(Time.time * 2f), buoy.transform.position.y, 4);
+
+		buoy.GetComponent<MeshRenderer>().enabled = false;
+		buoy.SendMessage("OnBecameInvisible");
+		PlayerLoop.Frames(30);
+		Assert.Equal(1f + 0.5f * Mathf.Sin(Time.time * 2f), buoy.transform.position.y, 4);
+		PlayerLoop.Frames(40);
+		float y = buoy.transform.position.y;
+		PlayerLoop.Frames(10);
+		Assert.Equal(y, buoy.transform.position.y);
+	}
+
+	// J47: an animator waits out its particle system's start delay before it is enabled; a disabling flag and a cardboard
+	// explosion keep their animators off.
+	[Fact]
+	public void AnimatorsStartAfterTheirParticlesAndStayOffWhenDisabled()
+	{
+		Scene();
+		GameObject burst = new GameObject("Burst");
+		burst.AddComponent<ParticleSystem>().startDelay = 0.5f;
+		GameObject confetti = Child(burst, "Confetti");
+		Animator late = confetti.AddComponent<Animator>();
+		late.enabled = false;
+		confetti.AddComponent<EnableAnimator>();
+		GameObject box = new GameObject("Box");
+		Animator boxAnim = box.AddComponent<Animator>();
+		CardboardExplosion explosion = box.AddComponent<CardboardExplosion>();
+		GameObject door = new GameObject("Door");
+		Animator doorAnim = door.AddComponent<Animator>();
+		DisableAnimator stop = door.AddComponent<DisableAnimator>();
+		PlayerLoop.Frames(20);
+		Assert.False(late.enabled);
+		Assert.True(boxAnim.enabled);
+		Assert.True(doorAnim.enabled);
+
+		explosion.disableAnimation = true;
+		stop.disableAnimation = true;
+		PlayerLoop.Frames(20);
+		Assert.True(late.enabled);
+		Assert.False(boxAnim.enabled);
+		Assert.False(doorAnim.enabled);
+		doorAnim.enabled = true;
+		PlayerLoop.Frame();
+		Assert.False(doorAnim.enabled);
+	}
+
+	// J47: the lightmap toggle takes the lightmaps off its graphics' renderers and the listed ones, and gives each its own
+	// back.
+	[Fact]
+	public void LightmapToggleTakesOffAndGivesBackEachRenderersLightmap()
+	{
+		Scene();
+		GameObject house = new GameObject("House");
+		LightmapToggle toggle = house.AddComponent<LightmapToggle>();
+		toggle.graphicsGameObj = Child(house, "GFX");
+		MeshRenderer wall = Child(toggle.graphicsGameObj, "Wall").AddComponent<MeshRenderer>();
+		wall.lightmapIndex = 2;
+		MeshRenderer roof = Child(toggle.graphicsGameObj, "Roof").AddComponent<MeshRenderer>();
+		roof.lightmapIndex = 5;
+		MeshRenderer tree = new GameObject("Tree").AddComponent<MeshRenderer>();
+		tree.lightmapIndex = 1;
+		toggle.specificRenderersToUnLightmap = new List<Renderer> { tree };
+		PlayerLoop.Frame();
+
+		toggle.LMToggle();
+		Assert.All(new[] { wall, roof, tree }, r => Assert.Equal(65534, r.lightmapIndex));
+		toggle.LMToggle();
+		Assert.Equal(new[] { 2, 5, 1 }, new[] { wall.lightmapIndex, roof.lightmapIndex, tree.lightmapIndex });
+	}
+
+	// J47: a mouse effect is spawned at a spawn point under its parent; lines are drawn between neighbouring points,
+	// centred, shortened at the ends and turned to the gap.
+	[Fact]
+	public void UiEffectsSpawnAtTheirPointsAndLinesJoinThePoints()
+	{
+		Scene();
+		MouseAnimationEffectSpawner spawner = Ui<MouseAnimationEffectSpawner>("Mouse");
+		spawner.effects = new[] { Ui<RectTransform>("Squeak").gameObject };
+		spawner.parent = Ui<RectTransform>("Effects");
+		spawner.spawnPoints = new[] { Ui<RectTransform>("Ear") };
+		spawner.spawnPoints[0].position = new Vector3(100f, 200f, 0f);
+		spawner.SpawnEffect();
+		Transform effect = spawner.parent.GetChild(0);
+		Assert.Equal("Squeak(Clone)", effect.name);
+		Near(new Vector3(100f, 200f, 0f), effect.position);
+
+		UiDrawLine drawer = Ui<UiDrawLine>("Route");
+		drawer.imageRectTransform = Ui<RectTransform>("Dash");
+		drawer.imageRectTransform.gameObject.SetActive(false);
+		drawer.lineWidth = 4f;
+		Vector2[] points = { new Vector2(0f, 0f), new Vector2(30f, 40f), new Vector2(30f, 100f) };
+		drawer.transforms = new RectTransform[3];
+		for (int i = 0; i < 3; i++) {
+			drawer.transforms[i] = Ui<RectTransform>("Point" + i);
+			drawer.transforms[i].SetParent(drawer.transform, false);
+			drawer.transforms[i].anchoredPosition = points[i];
+		}
+		drawer.CreateLines();
+		Assert.Equal(5, drawer.transform.childCount);
+		RectTransform first = (RectTransform)drawer.transform.GetChild(3), second = (RectTransform)drawer.transform.GetChild(4);
+		Assert.True(first.gameObject.activeSelf);
+		Assert.Equal(new Vector2(45f, 4f), first.sizeDelta);
+		Near(new Vector3(15f, 20f, 0f), first.position);
+		Assert.Equal(360f - 126.87f, first.eulerAngles.z, 1);
+		Assert.Equal(new Vector2(55f, 4f), second.sizeDelta);
+		Near(new Vector3(30f, 70f, 0f), second.position);
+		Assert.Equal(270f, second.eulerAngles.z, 1);
+	}
+
+	// J47: layout overrides cap an image's size keeping its aspect and a text's width; a description longer than its box
+	// unfolds from its expand button and folds back from its background; the scroll check lets the list scroll and shows
+	// its arrow only while the content is taller than the view, else snaps it back.
+	[Fact]
+	public void LayoutOverridesCapSizesAndTextExpandsFoldsAndScrolls()
+	{
+		Scene();
+		LayoutElementImageOverride photo = Ui<LayoutElementImageOverride>("Photo");
+		photo.GetComponent<Image>().sprite = Sprite.Create(new Texture2D(600, 300), new Rect(0f, 0f, 600f, 300f), new Vector2(0.5f, 0.5f));
+		photo.maxHeight = 200;
+		photo.ImageLayout();
+		LayoutElement photoLayout = photo.GetComponent<LayoutElement>();
+		Assert.Equal(new[] { 300f, 150f }, new[] { photoLayout.preferredWidth, photoLayout.preferredHeight });
+		LayoutElementTextOverride caption = Ui<LayoutElementTextOverride>("Caption");
+		caption.GetComponent<Text>().text = new string('x', 50);	// 350 wide at size 14
+		caption.TextLayout();
+		Assert.Equal(300f, caption.GetComponent<LayoutElement>().preferredWidth);
+
+		ScrollCheck scroll = Ui<ScrollCheck>("List");
+		scroll.scrollRect = scroll.gameObject.AddComponent<ScrollRect>();
+		RectTransform content = scroll.scrollRect.content = Ui<RectTransform>("Content");
+		content.sizeDelta = new Vector2(400f, 500f);
+		content.anchoredPosition = new Vector2(0f, 80f);
+		scroll.scrollArrowImage = new GameObject("Arrow");
+		TextExpand description = Ui<TextExpand>("Description");
+		description.GetComponent<RectTransform>().sizeDelta = new Vector2(140f, 50f);	// 20 characters a line
+		Text text = description.GetComponent<Text>();
+		text.text = new string('x', 200);
+		LayoutElement layout = description.GetComponent<LayoutElement>();
+		layout.preferredHeight = 50f;
+		description.redactControlsButtons = false;
+		description.expandButton = Ui<Button>("Expand");
+		description.backgroundButton = Ui<Button>("Background");
+		description.scrollCheck = scroll;
+		PlayerLoop.Frames(2);
+		Assert.False(scroll.scrollRect.vertical);
+		Assert.False(scroll.scrollArrowImage.activeSelf);
+		Assert.Equal(Vector2.zero, content.anchoredPosition);
+		Assert.True(description.expandButton.gameObject.activeSelf);
+		Assert.True(description.backgroundButton.interactable);
+
+		description.expandButton.onClick.Invoke();
+		content.sizeDelta = new Vector2(400f, 700f);	// the unfolded text makes the list taller
+		PlayerLoop.Frame();
+		Assert.Equal(140f, layout.preferredHeight);
+		Assert.Equal(text.preferredHeight, layout.preferredHeight);
+		Assert.False(description.expandButton.gameObject.activeSelf);
+		Assert.True(scroll.scrollRect.vertical);
+		Assert.True(scroll.scrollArrowImage.activeSelf);
+		description.backgroundButton.onClick.Invoke();
+		Assert.Equal(50f, layout.preferredHeight);
+		Assert.True(description.expandButton.gameObject.activeSelf);
+	}
+
+	// J47: the story's saturation actions hand the camera's effect to the light once Dad is gone and set a wall's shader
+	// values; the rise actions stand a fallen prop, or all those under a parent, up at once.
+	[Fact]
+	public void ProgressActionsSetSaturationAndRaisePropsAtOnce()
+	{
+		SceneController sc = Scene();
+		Player(sc);
+		SaturationImageEffect saturation = sc.camControl.cam.gameObject.AddComponent<SaturationImageEffect>();
+		saturation.dadTrans = new GameObject("Dad").transform;
+		saturation.dadTrans.position = new Vector3(0f, 0f, 7.5f);
+		saturation.lightTrans = new GameObject("Light").transform;
+		saturation.lightTrans.position = new Vector3(0f, 0f, 25f);
+		GameObject wall = new GameObject("Wall");
+		Material wallMat = Lit(wall);
+		ChangeSaturationShader shader = wall.AddComponent<ChangeSaturationShader>();
+		GameObject forest = new GameObject("Forest");
+		RisingProps[] props = { new GameObject("Tree").AddComponent<RisingProps>(), Child(forest, "Birch").AddComponent<RisingProps>(), Child(forest, "Pine").AddComponent<RisingProps>() };
+		foreach (RisingProps p in props)
+			p.active = false;	// put down at start, raised only by the story
+		PlayerLoop.Frames(90);
+		Assert.All(props, p => Assert.Equal(270f, p.transform.localEulerAngles.x, 1));
+
+		ProgressAction_Saturation light = ScriptableObject.CreateInstance<ProgressAction_Saturation>();
+		light.lightActive = true;
+		light.dadActive = false;
+		ProgressAction_SetSaturationShader grey = ScriptableObject.CreateInstance<ProgressAction_SetSaturationShader>();
+		grey.changeSaturationShader = shader;
+		grey.newSaturation = 0.2f;
+		grey.newContrast = 1.4f;
+		ProgressAction_RiseProp rise = ScriptableObject.CreateInstance<ProgressAction_RiseProp>();
+		rise.prop = props[0];
+		ProgressAction_RisePropChildren riseAll = ScriptableObject.CreateInstance<ProgressAction_RisePropChildren>();
+		riseAll.parent = forest;
+		foreach (ProgressAction action in new ProgressAction[] { light, grey, rise, riseAll })
+			action.Perform();
+		PlayerLoop.Frame();
+		Material sat = EffectMaterial(saturation);
+		Assert.Equal(1.4f, sat.GetFloat("_Bright"), 3);	// half way to the light
+		Assert.Equal(2f, sat.GetFloat("_Sat"), 3);
+		Assert.Equal(0.2f, wallMat.GetFloat("_Sat"), 3);
+		Assert.Equal(1.4f, wallMat.GetFloat("_Con"), 3);
+		PlayerLoop.Frames(60);
+		Assert.All(props, p => Assert.Equal(0f, p.transform.localEulerAngles.x, 1));
+	}
 }

@@ -949,4 +949,322 @@ public class PlayerTests : GameTest
 		PlayerLoop.Frames(20);
 		Assert.True(tc.MyRigidBody.velocity.x > 0.5f, tc.MyRigidBody.velocity.ToString());
 	}
+
+	// The direction from T to the camera rig's camera point, flat.
+	static Vector3 TowardsCamera(TController tc)
+	{
+		Vector3 d = SceneController.Instance.camControl.camTransMaxDistance.position - tc.transform.position;
+		d.y = 0f;
+		return d;
+	}
+
+	// J23 turning: standing T left looking away turns back to the camera after 1.5 s without a touch (folding for the
+	// turn); a level FSM flips it to look left or right, mirroring it at the peak of the fold; a flip to the side it
+	// already looks to stands it at once.
+	[Fact]
+	public void IdleTTurnsBackToTheCameraAndFlipsToTheSideAsked()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		tc.EnterStandingState(true);
+		PlayerLoop.Frames(20);
+		tc.transform.rotation = Quaternion.LookRotation(-TowardsCamera(tc));
+		PlayerLoop.Frames(80);
+		Assert.Equal(TStateType.TURN_TO_FACE_CAM, tc.TState);
+		PlayerLoop.Frames(4);
+		Assert.True(tc.FoldLevel > 0f);
+		PlayerLoop.Frames(40);
+		Assert.Equal(TStateType.STANDING, tc.TState);
+		Assert.Equal(0f, tc.FoldLevel);
+		Assert.True(Vector3.Angle(tc.transform.forward, TowardsCamera(tc)) < 1f);
+
+		Assert.True(tc.LookingLeft);
+
+		PlayMakerFSM pm = new GameObject("Level FSM").AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Idle").AddTransition("RIGHT", "Right");
+		pm.Fsm.AddState("Right", new WELVANIX_TController_FlipToLook { lookLeft = false, alwaysFold = false }).AddTransition("LEFT", "Left");
+		pm.Fsm.AddState("Left", new WELVANIX_TController_FlipToLook { lookLeft = true, alwaysFold = false }).AddTransition("AGAIN", "Again");
+		pm.Fsm.AddState("Again", new WELVANIX_TController_FlipToLook { lookLeft = true, alwaysFold = false });
+		PlayerLoop.Frame();
+		pm.SendEvent("RIGHT");
+		Assert.Equal(TStateType.TURN_TO_FACE_CAM, tc.TState);
+		PlayerLoop.Frames(40);
+		Assert.Equal(TStateType.STANDING, tc.TState);
+		Assert.False(tc.LookingLeft);
+		Assert.Equal(Vector3.one, tc.foldedMeshRenderer.transform.localScale);
+		pm.SendEvent("LEFT");
+		Assert.Equal(TStateType.TURN_TO_FACE_CAM, tc.TState);
+		PlayerLoop.Frames(40);
+		Assert.True(tc.LookingLeft);
+		Assert.Equal(new Vector3(1f, 1f, -1f), tc.foldedMeshRenderer.transform.localScale);
+		pm.SendEvent("AGAIN");
+		Assert.Equal(TStateType.STANDING, tc.TState);
+	}
+
+	// Runs a state machine of T's besides its own for a number of frames, as TController runs its own each Update.
+	static void Run(ControlStateMachine sm, int frames)
+	{
+		for (int i = 0; i < frames; i++) {
+			PlayerLoop.Frame();
+			sm.UpdateStateMachine(true);
+		}
+	}
+
+	// J23 TTurnToFaceCam and TNoControl (states nothing in the game enters; run on a machine of their own): the turn
+	// folds T, faces the camera at its fold's peak, unfolds and stands; no control stands T still facing the camera
+	// and ignores a press on it.
+	[Fact]
+	public void TurnToFaceCamStandsTFacingTheCameraAndNoControlIgnoresAPress()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		tc.EnterStandingState(false);
+		PlayerLoop.Frames(20);
+		tc.transform.rotation = Quaternion.LookRotation(-TowardsCamera(tc));
+		ControlStateMachine sm = new ControlStateMachine();
+		sm.SetCurrentState(new ControlState_TTurnToFaceCam(sm, tc));
+		Run(sm, 4);
+		Assert.True(tc.FoldLevel > 0f);
+		Assert.True(Vector3.Angle(tc.transform.forward, TowardsCamera(tc)) > 170f);
+		Run(sm, 40);
+		Assert.IsType<ControlState_TStanding>(sm.CurrentState);
+		Assert.Equal(0f, tc.FoldLevel);
+		Assert.True(Vector3.Angle(tc.transform.forward, TowardsCamera(tc)) < 1f);
+
+		tc.transform.rotation = Quaternion.LookRotation(-TowardsCamera(tc));
+		tc.MyRigidBody.isKinematic = false;
+		sm.SetCurrentState(new ControlState_TNoControl(sm, tc));
+		Assert.True(tc.MyRigidBody.isKinematic);
+		Assert.True(Vector3.Angle(tc.transform.forward, TowardsCamera(tc)) < 1f);
+		PointAtT(tc);
+		Input.SetMouseButton(0, true);
+		Run(sm, 10);
+		Input.SetMouseButton(0, false);
+		Assert.IsType<ControlState_TNoControl>(sm.CurrentState);
+		Assert.Equal(0f, sm.CurrentState.Blockedness);
+	}
+
+	// T as a paper plane, its normal and plane settings given.
+	static TController Plane(SceneController sc)
+	{
+		TController tc = Player(sc);
+		tc.TNormal = new TController.TControlMode { controllerSettings = tc.tSettings, cameraSettings = sc.camControl.camSettings };
+		tc.TAsAirplaneMode = Mode("Plane");
+		tc.TAsAirplaneMode.altModelPrefab = new GameObject("Paper Plane");
+		tc.transform.position = new Vector3(0f, 60f, 0f);
+		PlayerLoop.Frames(2);
+		tc.GotoAirplaneMode(new Vector3(0f, 0f, 10f));
+		PlayerLoop.Frames(5);
+		return tc;
+	}
+
+	// J23 paused plane: while the scene is blocked (a menu open) a flying plane is held still, and when it is unblocked
+	// it flies on in the same state at the speed it had.
+	[Fact]
+	public void APlaneIsPausedWhileTheSceneIsBlockedAndFliesOnAsItWas()
+	{
+		SceneController sc = Scene();
+		TController tc = Plane(sc);
+		ControlState flying = tc.CurrentControlsState;
+		BlockingObject menu = new BlockingObject("Menu");
+		sc.BlockSceneInteraction(menu);
+		Vector3 speed = tc.MyRigidBody.velocity;
+		PlayerLoop.Frame();
+		Assert.Equal(TStateType.PLANE_PAUSED, tc.TState);
+		Assert.True(tc.MyRigidBody.isKinematic);
+		PlayerLoop.Frames(30);
+		Assert.Equal(TStateType.PLANE_PAUSED, tc.TState);
+		Assert.True(tc.TAirPlane.activeSelf);
+
+		sc.RemoveSceneInteractionBlock(menu);
+		PlayerLoop.Frame();
+		Assert.Same(flying, tc.CurrentControlsState);
+		Assert.False(tc.MyRigidBody.isKinematic);
+		Assert.True(Vector3.Distance(speed, tc.MyRigidBody.velocity) < 0.5f, speed + " " + tc.MyRigidBody.velocity);
+	}
+
+	// J23 cruising: a cruising plane holds its height with no gravity; a blocked scene pauses it too, except on the moon.
+	[Fact]
+	public void ACruisingPlaneHoldsItsHeightAndIsPausedOnlyOffTheMoon()
+	{
+		SceneController sc = Scene();
+		TController tc = Plane(sc);
+		tc.MyRigidBody.velocity = new Vector3(0f, -3f, 10f);
+		tc.GotoAirplaneCruiseMode(new GameObject("Cruise Target"));
+		Assert.Equal(0f, tc.MyRigidBody.velocity.y);
+		PlayerLoop.Frames(30);
+		Assert.Equal(TStateType.PLANE_CRUISE, tc.TState);
+		Assert.Equal(0f, tc.GravityScale);
+		BlockingObject menu = new BlockingObject("Menu");
+		sc.BlockSceneInteraction(menu);
+		PlayerLoop.Frame();
+		Assert.Equal(TStateType.PLANE_PAUSED, tc.TState);
+		sc.RemoveSceneInteractionBlock(menu);
+		PlayerLoop.Frame();
+		Assert.Equal(TStateType.PLANE_CRUISE, tc.TState);
+
+		new GameObject("MoonGravity").transform.position = new Vector3(0f, -300f, 0f);
+		tc.GotoAirplaneCruiseMode(new GameObject("Moon Target"));
+		sc.BlockSceneInteraction(menu);
+		PlayerLoop.Frames(10);
+		Assert.Equal(TStateType.PLANE_CRUISE, tc.TState);
+		Assert.Equal(0f, tc.GravityScale);
+	}
+
+	// J23 landing: a landing trigger ends the plane when T's own body (a collider under T, on its rigidbody) touches it;
+	// another body, or T not flying a plane, goes on as it was.
+	[Fact]
+	public void ALandingTriggerEndsThePlaneOnlyForTsOwnBody()
+	{
+		SceneController sc = Scene();
+		LandingCollider landing = Placed<LandingCollider>("Landing", l => l.gameObject.AddComponent<BoxCollider>().isTrigger = true);
+		TController tc = Plane(sc);
+		GameObject stone = new GameObject("Stone");
+		stone.AddComponent<Rigidbody>();
+		Collider stoneCollider = Child(stone, "Shape").AddComponent<SphereCollider>();
+		landing.SendMessage("OnTriggerEnter", stoneCollider);
+		Assert.Equal(TStateType.PLANE_FLY, tc.TState);
+		Vector3 speed = tc.MyRigidBody.velocity;
+		landing.SendMessage("OnTriggerEnter", tc.rollingTouchCollider);
+		Assert.Equal(TStateType.FLYING, tc.TState);
+		Assert.False(tc.TAirPlane.activeSelf);
+		Assert.Equal(speed * 0.5f, tc.MyRigidBody.velocity);
+
+		tc.EnterStandingState(false);
+		landing.SendMessage("OnTriggerEnter", tc.rollingTouchCollider);
+		Assert.Equal(TStateType.STANDING, tc.TState);
+	}
+
+	// J23 turbulence zone: whatever enters the zone switches its turbulence and wind sound on, and leaving switches them
+	// off.
+	[Fact]
+	public void ATurbulenceZoneSwitchesItsTurbulenceAndWindOnWhileSomethingIsInside()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		GameObject wind = new GameObject("Wind Sound");
+		wind.SetActive(false);
+		Turbulence turbulence = Placed<Turbulence>("Turbulence", t => {
+			t.windArrow = Child(t.gameObject, "Wind Arrow").transform;
+			t.windSounds = new AudioClip[] { AudioClip.Create("Gust", 4410, 1, 44100, false) };
+		});
+		turbulence.gameObject.SetActive(false);
+		TurbulenceZone zone = Placed<TurbulenceZone>("Turbulence Zone", z => {
+			z.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+			z.turb = turbulence;
+			z.audioZone = wind;
+		});
+		PlayerLoop.Frame();
+		zone.SendMessage("OnTriggerEnter", tc.rollingTouchCollider);
+		Assert.True(turbulence.gameObject.activeSelf);
+		Assert.True(wind.activeSelf);
+		PlayerLoop.Frames(5);
+		zone.SendMessage("OnTriggerExit", tc.rollingTouchCollider);
+		Assert.False(turbulence.gameObject.activeSelf);
+		Assert.False(wind.activeSelf);
+	}
+
+	// J23 holding: a level FSM puts an object in T's right hand at an offset and turn (keeping its size), another on its
+	// head where it is; letting go puts it at the scene's root; letting go of what T doesn't carry changes nothing.
+	[Fact]
+	public void TTakesObjectsInHandOrOnHeadAndLetsGoOfThem()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		HoldObjectBehaviour hold = tc.gameObject.AddComponent<HoldObjectBehaviour>();
+		hold.leftHandObjTrans = Child(tc.gameObject, "Hand L").transform;
+		hold.rightHandObjTrans = Child(tc.gameObject, "Hand R").transform;
+		hold.headObjTrans = Child(tc.gameObject, "Head").transform;
+		hold.rightHandObjTrans.localScale = new Vector3(2f, 2f, 2f);
+		Transform flag = new GameObject("Flag").transform, hat = new GameObject("Hat").transform, stone = new GameObject("Stone").transform;
+		hat.position = new Vector3(1f, 2f, 3f);
+		PlayMakerFSM pm = new GameObject("Level FSM").AddComponent<PlayMakerFSM>();
+		pm.Fsm.AddState("Flag", new WELVANIX_T_PickupObject { objectToPickup = flag, parentBodypart = BodyPart.HAND_RIGHT, holderObject = new FsmGameObject { Value = tc.gameObject }, offset = new Vector3(0f, 0.1f, 0f), objectRotation = new Vector3(0f, 90f, 0f), keepScale = true }).AddTransition("FINISHED", "Hat");
+		pm.Fsm.AddState("Hat", new WELVANIX_T_PickupObject { objectToPickup = hat, parentBodypart = BodyPart.HEAD, holderObject = new FsmGameObject(), holder = hold, keepPosition = true }).AddTransition("FINISHED", "Held");
+		pm.Fsm.AddState("Held").AddTransition("DROP", "Drop");
+		pm.Fsm.AddState("Drop", new WELVANIX_T_LetGoOfObject { objectToLetGo = flag, holderObject = new FsmGameObject { Value = tc.gameObject } }).AddTransition("FINISHED", "Stone");
+		pm.Fsm.AddState("Stone", new WELVANIX_T_LetGoOfObject { objectToLetGo = stone, holder = hold, holderObject = new FsmGameObject() });
+		PlayerLoop.Frames(2);
+		Assert.Equal("Held", pm.Fsm.ActiveState.Name);
+		Assert.Same(hold.rightHandObjTrans, flag.parent);
+		Assert.Equal(new Vector3(0f, 0.1f, 0f), flag.localPosition);
+		Assert.Equal(90f, flag.localEulerAngles.y, 3);
+		Assert.Equal(Vector3.one, flag.localScale);
+		Assert.Same(hold.headObjTrans, hat.parent);
+		Assert.Equal(new Vector3(1f, 2f, 3f), hat.position);
+
+		Transform stoneParent = new GameObject("Ground").transform;
+		stone.SetParent(stoneParent);
+		pm.SendEvent("DROP");
+		PlayerLoop.Frame();
+		Assert.Null(flag.parent);
+		Assert.Same(stoneParent, stone.parent);
+		Assert.Same(hold.headObjTrans, hat.parent);
+	}
+
+	// J23 space path: the target along the path is the point after the one T is nearest, and the last point at its end.
+	[Fact]
+	public void ASpacePathLeadsToThePointAfterTheNearest()
+	{
+		SpacePath path = new GameObject("Space Path").AddComponent<SpacePath>();
+		path.pathPoints = new List<Transform>();
+		for (int i = 0; i < 4; i++) {
+			Transform p = new GameObject("P" + i).transform;
+			p.position = new Vector3(0f, 0f, 10f * i);
+			path.pathPoints.Add(p);
+		}
+		Transform t = new GameObject("T").transform;
+		t.position = new Vector3(1f, 0f, 1f);
+		Assert.Equal(path.pathPoints[1].position, path.GetTarget(t));
+		t.position = new Vector3(0f, 5f, 19f);
+		Assert.Equal(path.pathPoints[3].position, path.GetTarget(t));
+		t.position = new Vector3(0f, 0f, 40f);
+		Assert.Equal(path.pathPoints[3].position, path.GetTarget(t));
+	}
+
+	// J23 danger zone: its images' rect transforms are gathered in the images' order.
+	[Fact]
+	public void ADangerZoneGathersItsImagesRectsInOrder()
+	{
+		DangerZone zone = new GameObject("Danger Zone").AddComponent<DangerZone>();
+		zone.images = new Image[] { Ui<Image>("Left"), Ui<Image>("Right") };
+		zone.BuildDangerZone();
+		Assert.Equal(new[] { zone.images[0].rectTransform, zone.images[1].rectTransform }, zone.rectTrans);
+	}
+
+	// J23 no-flick rolling (what a press on standing T starts): with nothing to roll onto under the pointer T is fully
+	// blocked; Space on the ground jumps it forward along the camera at the no-flick roll speed; a blocked scene stands
+	// it up.
+	[Fact]
+	public void RollingTIsBlockedWithNothingToRollOntoJumpsOnSpaceAndStandsWhenTheSceneIsBlocked()
+	{
+		SceneController sc = Scene();
+		TController tc = Player(sc);
+		tc.gameObject.AddComponent<EmergencyTeleporter>().LowerBound = -50f;
+		Ground();
+		tc.EnterStandingState(false);
+		PlayerLoop.Frames(20);
+		PressOnT(tc);
+		Assert.IsType<ControlState_TRollingNoFlick>(tc.CurrentControlsState);
+		Assert.Equal(1f, tc.CurrentControlsState.Blockedness);
+
+		Input.SetKey(KeyCode.Space, true);
+		PlayerLoop.Frame();
+		Input.SetKey(KeyCode.Space, false);
+		Assert.Equal(TStateType.FLYING, tc.TState);
+		Vector3 forward = Vector3.ProjectOnPlane(sc.camControl.cam.transform.forward, Vector3.up).normalized;
+		Vector3 jump = (forward + new Vector3(0f, 1.25f, 0f)) * tc.tSettings.noFlickMaxRollSpeed;
+		Assert.True(Vector3.Distance(jump, tc.MyRigidBody.velocity) < 0.01f, tc.MyRigidBody.velocity.ToString());
+		Input.SetMouseButton(0, false);
+
+		tc.transform.position = Vector3.zero;
+		tc.EnterStandingState(false);
+		PlayerLoop.Frames(20);
+		PressOnT(tc);
+		Assert.Equal(TStateType.ROLLING, tc.TState);
+		sc.BlockSceneInteraction(new BlockingObject("Menu"));
+		PlayerLoop.Frame();
+		Assert.Equal(TStateType.STANDING, tc.TState);
+		Input.SetMouseButton(0, false);
+	}
 }
