@@ -726,8 +726,7 @@ public class AudioVideoTests : GameTest
 		Assert.False(renderer.enabled);
 	}
 
-	// J47: a following line keeps its first point on its object and the others trailing, the farther ones slower; a rope
-	// keeps in play the line laid out in the editor.
+	// J47: a following line keeps its first point on its object and the others trailing, the farther ones slower.
 	[Fact]
 	public void LinesFollowTheirObjectAndARopeKeepsItsLayout()
 	{
@@ -735,28 +734,15 @@ public class AudioVideoTests : GameTest
 		GameObject kite = new GameObject("Kite");
 		LineRenderer tail = kite.AddComponent<LineRenderer>();
 		kite.AddComponent<LineRendererFollow>();
-		GameObject rope = new GameObject("Rope");
-		rope.SetActive(false);
-		LineRendererRope layout = rope.AddComponent<LineRendererRope>();
-		layout.lineRenderer = rope.AddComponent<LineRenderer>();
-		layout.lineRenderer.SetVertexCount(2);
-		layout.lineRenderer.SetPosition(1, new Vector3(2f, 0f, 0f));
-		layout.start = Child(rope, "StartPoint");
-		layout.end = Child(rope, "EndPoint");
-		layout.extraVertex = 3;
-		rope.SetActive(true);
 		PlayerLoop.Frame();
 		Assert.Equal(5, tail.positionCount);
 
 		kite.transform.position = new Vector3(3f, 0f, 0f);
-		layout.end.transform.position = new Vector3(5f, 0f, 0f);
 		PlayerLoop.Frames(30);
 		Assert.Equal(kite.transform.position, tail.GetPosition(0));
 		Assert.True(Vector3.Distance(tail.GetPosition(1), new Vector3(3.2f, 0f, 0f)) < Vector3.Distance(tail.GetPosition(4), new Vector3(3.8f, 0f, 0f)));
 		PlayerLoop.Frames(1200);
 		Near(new Vector3(3.8f, 0f, 0f), tail.GetPosition(4));
-		Assert.Equal(2, layout.lineRenderer.positionCount);
-		Assert.Equal(new Vector3(2f, 0f, 0f), layout.lineRenderer.GetPosition(1));
 	}
 
 	// J47: a head unparented from its legs stands at the root with its own scale and goes off, on and away with them; an

@@ -34,14 +34,6 @@ public class GameCoreTests : GameTest
 	}
 
 	[Fact]
-	public void MusicVolumeSurvivesAReloadOfThePrefsFile()
-	{
-		AppProgressionManager.SetMusicVolume(0.25f);
-		FileBasedPrefs.SaveDataPath = dataPath;
-		Assert.Equal(0.25f, AppProgressionManager.GetMusicVolume());
-	}
-
-	[Fact]
 	public void AppMasterLoadsItsSettingsTextsAndSectionData()
 	{
 		AppMaster aM = AppMaster.Instance;

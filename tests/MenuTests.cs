@@ -371,14 +371,7 @@ public class MenuTests : GameTest
 			bubble.SetActive(true);
 			PlayerLoop.Frame();
 		}
-		// the hint dialog of the log prefab: its "Hint" state speaks the hint (the editor's part of the prefab)
-		PlayMakerFSM hints = AppMaster.Instance.settings.uiEventLog.GetComponentInChildren<UiDialog>().playMakerFSM;
-		if (hints.Fsm.GetState("Hint") == null) {
-			hints.Fsm.AddState("Idle");
-			hints.Fsm.AddState("Hint", new WELVANIX_Character_PuppetState_Set { textSheet = AppSettings.TextReferenceType.MENU })
-				.AddTransition("PuppetState_Finnished", "Idle");
-			hints.Fsm.AddGlobalTransition("ACTIVE", "Hint");
-		}
+		HintDialog();
 
 		// three missions given on the way, two completed
 		ProgressionElement given = ScriptableObject.CreateInstance<ProgressionElement>();

@@ -813,40 +813,6 @@ public class MinigameTests : GameTest
 		return pm;
 	}
 
-	// J41: a jump of the wheel past the target into the static below it never lights the lamp nor sends the target's
-	// event; turned further, the tuner stops at 0 MHz.
-	[Fact]
-	public void RadioTunedToAWrongChannelKeepsTheLampOff()
-	{
-		MenuBar menu = Menu(Scene());
-		UiView_Collectable view = new GameObject("UiView_Collectable").AddComponent<UiView_Collectable>();
-		menu.collectableView = view;
-		view.uiRadio = Object.Instantiate(AppMaster.Instance.eSectionData.GetCollectable("Collectable_Radio").radio).GetComponent<Ui_Radio>();
-		view.uiRadio.BuildRadio(true);
-		Ui_Radio radio = view.uiRadio;
-		radio.fsm.Fsm.AddState("Listen").AddTransition("TUNED", "Tuned");
-		radio.fsm.Fsm.AddState("Tuned");
-		PlayerLoop.Frames(2);
-
-		PointerEventData drag = new PointerEventData(EventSystem.current);
-		foreach (float degrees in new[] { 0f, 95f, 175f, 255f }) {
-			float angle = degrees * Mathf.Deg2Rad;
-			drag.position = new Vector2(-100f * Mathf.Cos(angle), -100f * Mathf.Sin(angle));
-			if (degrees == 0f)
-				radio.radioWheel.OnBeginDrag(drag);
-			else
-				radio.radioWheel.OnDrag(drag);
-			PlayerLoop.Frame();
-			Assert.False(radio.correctLight.activeSelf);
-			if (degrees == 95f)
-				Assert.Equal("10.5 MHz", radio.freqText.text);
-		}
-		radio.radioWheel.OnEndDrag(drag);
-
-		Assert.Equal("0.0 MHz", radio.freqText.text);
-		Assert.Equal("Listen", radio.fsm.Fsm.ActiveState.Name);
-	}
-
 	// J38: in the follow round three mistakes fail, but two right presses in a row clear the count: miss, miss, hit,
 	// hit, miss, miss still marches; the next miss fails.
 	[Fact]

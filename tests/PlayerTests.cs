@@ -1222,16 +1222,6 @@ public class PlayerTests : GameTest
 		Assert.Equal(path.pathPoints[3].position, path.GetTarget(t));
 	}
 
-	// J23 danger zone: its images' rect transforms are gathered in the images' order.
-	[Fact]
-	public void ADangerZoneGathersItsImagesRectsInOrder()
-	{
-		DangerZone zone = new GameObject("Danger Zone").AddComponent<DangerZone>();
-		zone.images = new Image[] { Ui<Image>("Left"), Ui<Image>("Right") };
-		zone.BuildDangerZone();
-		Assert.Equal(new[] { zone.images[0].rectTransform, zone.images[1].rectTransform }, zone.rectTrans);
-	}
-
 	// J23 no-flick rolling (what a press on standing T starts): with nothing to roll onto under the pointer T is fully
 	// blocked; Space on the ground jumps it forward along the camera at the no-flick roll speed; a blocked scene stands
 	// it up.

@@ -313,13 +313,9 @@ public class ProgressTests : GameTest
 		ProgressionElement later = Element("Later", new List<ProgressionElement> { jump }, Mission("Run"));
 		jump.isJumpPoint = later.isJumpPoint = true;
 		l.spm.progressionElements.AddRange(new[] { jump, later });
-		ProgressJumper jumper = new GameObject("ProgressJumper").AddComponent<ProgressJumper>();
-		ProgressJumpPoint point = new GameObject("JumpPoint").AddComponent<ProgressJumpPoint>();
-		point.progressElement = jump;
-		jumper.jumpPoints = new List<ProgressJumpPoint> { point };
 
 		AppMaster.Instance.ProgressFromDebug = true;
-		l.spm.GoToProgression(new List<string> { jumper.jumpPoints[0].progressElement.name });
+		l.spm.GoToProgression(new List<string> { "Jump" });
 		Assert.Equal(new[] { "Gate", "Intro", "Jump" }, Names(l.spm.ReachedProgression));
 		Assert.Equal(LevelPhase.P1, l.sc.CurrentLevelPhase);
 		Assert.False(l.door.activeSelf);
