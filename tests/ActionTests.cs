@@ -460,7 +460,6 @@ public class ActionTests : GameTest
 		InteractiveObject_Pickup letter = letterGo.AddComponent<InteractiveObject_Pickup>();
 		letter.useOutlines = false;
 		letter.attentionTransform = Child(letterGo, "Attention").transform;
-		letter.renderersToSubstitute = new List<Renderer>();
 		letterGo.transform.SetParent(shelf.transform);
 		letterGo.SetActive(true);
 		PlayerLoop.Frame();
@@ -781,8 +780,6 @@ public class ActionTests : GameTest
 		text.fontSize = 20;
 		text.text = "Agent <r>Lotte<r> met <r>the Red Owl<r> here";
 		Redact redact = sign.gameObject.AddComponent<Redact>();
-		redact.toRemove = new List<int>();
-		redact.redactImgs = new List<Image>();
 		sign.gameObject.SetActive(true);
 		PlayerLoop.Frames(3);
 		Assert.Equal(2, redact.redactImgs.Count);

@@ -396,8 +396,6 @@ public class CollectableTests : GameTest
 		text.text = "Agent <r>Lotte<r> met <r>the Red Owl<r> here";
 		Redact redact = rect.gameObject.AddComponent<Redact>();
 		redact.unRedactAlways = true;
-		redact.toRemove = new List<int>();
-		redact.redactImgs = new List<Image>();
 		redact.pMFSM = fsm;
 		rect.gameObject.SetActive(true);
 		PlayerLoop.Frames(3);
@@ -749,7 +747,6 @@ public class CollectableTests : GameTest
 		poster.gameObject.SetActive(false);
 		poster.gameObject.AddComponent<Image>();	// the picture itself is not a bar
 		RedactImageSwipe swipe = poster.gameObject.AddComponent<RedactImageSwipe>();
-		swipe.redactImages = new List<Image>();
 		swipe.playMakerFSM = fsm;
 		swipe.sendEventAfterFirstSwipe = true;
 		List<RedactHitBox> hitBoxes = new List<RedactHitBox>();

@@ -34,7 +34,6 @@ public class PlayerTests : GameTest
 	{
 		return Placed<InteractiveObject_Activate>(name, o => {
 			o.transform.position = position;
-			o.renderersToSubstitute = new List<Renderer>();
 			PlayMakerFSM pm = o.gameObject.AddComponent<PlayMakerFSM>();
 			pm.Fsm.AddState("Idle").AddTransition("NEXT", "Pressed");
 			pm.Fsm.AddState("Pressed");
@@ -90,7 +89,6 @@ public class PlayerTests : GameTest
 			face.standardExpression = neutral;
 			c.gameObject.AddComponent<PuppetController>().face = face;
 			c.attentionTransform = head.transform;
-			c.renderersToSubstitute = new List<Renderer>();
 			c.playMakerBehavior = dialogue;
 		});
 	}
@@ -1207,7 +1205,6 @@ public class PlayerTests : GameTest
 	public void ASpacePathLeadsToThePointAfterTheNearest()
 	{
 		SpacePath path = new GameObject("Space Path").AddComponent<SpacePath>();
-		path.pathPoints = new List<Transform>();
 		for (int i = 0; i < 4; i++) {
 			Transform p = new GameObject("P" + i).transform;
 			p.position = new Vector3(0f, 0f, 10f * i);
