@@ -30,6 +30,8 @@ namespace UnityEngine
 		{
 			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
 			so.m_Name = "";
+			// As Unity's serializer leaves a new instance: no null string, array, list or serializable class field.
+			SerializedFields.FillNulls(so, 0);
 			s_Live.Add(so);
 			return so;
 		}

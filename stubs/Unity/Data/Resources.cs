@@ -176,14 +176,12 @@ namespace UnityEngine
 					return null;
 				GameObject go = GameObject.CreateAsset(name);
 				obj = go.AddComponent(type);
-				SerializedFields.FillNulls(obj, 0);
 			}
 			else if (typeof(ScriptableObject).IsAssignableFrom(type)) {
 				if (type.IsAbstract)
 					return null;
 				obj = ScriptableObject.CreateInstance(type);
 				obj.name = name;
-				SerializedFields.FillNulls(obj, 0);
 			}
 			else {
 				obj = NewArtObject(type, name);
