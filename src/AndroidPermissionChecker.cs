@@ -81,6 +81,7 @@ public class AndroidPermissionChecker : MonoBehaviour {
 		if ( permissionGranted) {
 			autoSceneLoader.gameObject.SetActive(true);
 			FileBasedPrefs.SetBool(ANDROID_PERMISSION_GRANTED, true);
+			FileBasedPrefs.ManualySave();
 		}
 		else {
 			ShowPermissionInfo(true);

@@ -1567,6 +1567,8 @@ public class AppProgressionManager
             FileBasedPrefs.DeleteKey(Keys.LatestProfile);
         }
 
+        FileBasedPrefs.ManualySave();
+
         // Delete signature image
         File.Delete(ProfileSignaturePath(profile));
     }

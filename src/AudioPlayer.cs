@@ -45,10 +45,7 @@ public class AudioPlayer : MonoBehaviour {
 		// Two sources are made up front, and the pool grows only when every source is busy.
 		AddNewAudioSource (1f);
 		AddNewAudioSource (1f);
-	}
-
-	void Start(){
-		// aC is set in Start, so playing dialogue before Start has run would hit a null reference.
+		// aC is set as the player is made, so the first sound it plays may already be dialogue.
 		this.aC = AppMaster.Instance.AudioControllerInstance;
 	}
 

@@ -326,13 +326,13 @@ public class AudioVideoTests : GameTest
 		Assert.Equal(5, poly.NumFreeSources);
 	}
 
-	// J46: dialogue audio is found by language; a language without its own recording falls back to Danish.
+	// J46: dialogue audio is found by language; a language without its own recording falls back to Danish. The
+	// dialogue is the scene's first sound: it makes the audio player and plays.
 	[Fact]
 	public void CollectableDialoguePlaysInTheLanguageOrFallsBackToDanish()
 	{
 		AppProgressionManager.SetLanguage("IT");
 		SceneController sc = Scene();
-		Assert.NotNull(sc.AudioPlayerInstance);	// the level's first sounds have made the audio player
 		UiDialogAudioPlayer player = new GameObject("Dialogue").AddComponent<UiDialogAudioPlayer>();
 		player.Build();
 		PlayerLoop.Frame();

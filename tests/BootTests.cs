@@ -76,6 +76,12 @@ public class BootTests : GameTest
 		permit.onClick.Invoke();
 		PlayerLoop.Frames(10);
 		Assert.Equal("0_50_Space", SceneManager.GetActiveScene().name);
-		Assert.True(FileBasedPrefs.GetBool("ANDROID_PERMISSION_GRANTED"));
+
+		// the next start remembers the answer: no panel, the loader goes on
+		NewSession();
+		checker = Program.CreateFirstScene();
+		PlayerLoop.Frames(2);
+		Assert.False(checker.permissionInfoObject.activeSelf);
+		Assert.True(checker.autoSceneLoader.gameObject.activeSelf);
 	}
 }

@@ -312,6 +312,7 @@ public class ProfileTests : GameTest
 		Items(chooser)[0].deleteButton.onClick.Invoke();
 		sc.uiCanvas.popupHandler.positiveButton.onClick.Invoke();
 		PlayerLoop.Frame();
+		FileBasedPrefs.SaveDataPath = dataPath; // read the prefs file again, as a new start does
 
 		Assert.False(AppProgressionManager.HasProfileWithIndex(1));
 		Assert.False(FileBasedPrefs.HasKey("lastProfile"));
