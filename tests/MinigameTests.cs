@@ -37,23 +37,43 @@ public class MinigameTests : GameTest
 		return pm;
 	}
 
+	// A crate of the level that the grenade's blast can reach: tagged Explodable, with its collider.
+	static GrenadeTippingObject Crate(string name, Vector3 position)
+	{
+		GrenadeTippingObject box = new GameObject(name).AddComponent<GrenadeTippingObject>();
+		box.gameObject.tag = "Explodable";
+		box.gameObject.AddComponent<BoxCollider>();
+		box.transform.position = position;
+		box.rotateTo = 80f;
+		box.Ready = false;
+		return box;
+	}
+
+	// J33: a grenade landing beside two crates tips the one within its radius, which is recorded and saved.
 	[Fact]
 	public void GrenadeTippingTipsRecordsSavesAndLoadsTipped()
 	{
-		Scene();
-		GrenadeTippingObject box = new GameObject("Crate").AddComponent<GrenadeTippingObject>();
-		box.rotateTo = 80f;
-		PlayMakerFSM pm = Fsm("Crate FSM", new WELVANIX_Tipping_Active { tippingObjects = new[] { box }, active = true }, "TIPPED");
+		SceneController sc = Scene();
+		Player(sc);
+		Menu(sc);
+		GrenadeTippingObject box = Crate("Crate", new Vector3(20f, 0f, 3f)), far = Crate("Far Crate", new Vector3(20f, 0f, 9f));
+		PlayMakerFSM pm = Fsm("Crate FSM", new WELVANIX_Tipping_Active { tippingObjects = new[] { box, far }, active = true }, "TIPPED");
 		box.fsm = pm;
 		box.eventToSend = "TIPPED";
-		box.Ready = false;
+		GrenadeEffect grenade = new GameObject("Grenade").AddComponent<GrenadeEffect>();
+		grenade.transform.position = new Vector3(20f, 0f, 0f);
+		grenade.effect = grenade.smokeType = new GameObject("Smoke");
 		PlayerLoop.Frame();
 
-		box.Tipping();	// the grenade's blast
+		// the grenade hits the ground as the physics engine reports it
+		Collision hit = new Collision();
+		typeof(Collision).GetField("m_Collider", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(hit, new GameObject("Ground").AddComponent<BoxCollider>());
+		grenade.SendMessage("OnCollisionEnter", hit);
 		PlayerLoop.Frames(100);
 
 		Assert.Equal("TIPPED", pm.Fsm.ActiveState.Name);
 		Assert.Equal(80f, box.transform.localEulerAngles.x, 1);
+		Assert.Equal(0f, far.transform.localEulerAngles.x, 1);
 		AppProgressionManager.SaveGameProgress(false);
 		Assert.Equal(Level + "|Crate", FileBasedPrefs.GetString("0Profile_grenadeTippingObjectsTipped"));
 

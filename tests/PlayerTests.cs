@@ -407,7 +407,7 @@ public class PlayerTests : GameTest
 		menu.glassesButton.onClick.Invoke();
 		Assert.True(menu.GlassesLogic.GlassesOn);
 		Assert.False(bridge.enabled);
-		Assert.Equal(LayerMask.NameToLayer("InvertedNPCWalkable"), wall.gameObject.layer);
+		Assert.Equal(29, wall.gameObject.layer);
 		menu.glassesButton.onClick.Invoke();
 		Assert.True(bridge.enabled);
 		Assert.Equal(0, wall.gameObject.layer);
@@ -1219,11 +1219,11 @@ public class PlayerTests : GameTest
 		Assert.Equal(path.pathPoints[3].position, path.GetTarget(t));
 	}
 
-	// J23 no-flick rolling (what a press on standing T starts): with nothing to roll onto under the pointer T is fully
-	// blocked; Space on the ground jumps it forward along the camera at the no-flick roll speed; a blocked scene stands
-	// it up.
+	// J23 no-flick rolling (what a press on standing T starts): the pointer held on the floor ahead pushes T toward it,
+	// tilting it between the start and full tilt speeds; Space on the ground jumps it forward along the camera at the no-flick roll speed;
+	// a blocked scene stands it up.
 	[Fact]
-	public void RollingTIsBlockedWithNothingToRollOntoJumpsOnSpaceAndStandsWhenTheSceneIsBlocked()
+	public void RollingTIsPushedTowardThePointerJumpsOnSpaceAndStandsWhenTheSceneIsBlocked()
 	{
 		SceneController sc = Scene();
 		TController tc = Player(sc);
@@ -1233,7 +1233,10 @@ public class PlayerTests : GameTest
 		PlayerLoop.Frames(20);
 		PressOnT(tc);
 		Assert.IsType<ControlState_TRollingNoFlick>(tc.CurrentControlsState);
-		Assert.Equal(1f, tc.CurrentControlsState.Blockedness);
+		Assert.InRange(tc.CurrentControlsState.Blockedness, 0.01f, 0.99f);
+		Input.mousePosition = sc.camControl.cam.WorldToScreenPoint(new Vector3(0f, 0f, 4f));
+		PlayerLoop.Frames(10);
+		Assert.InRange(tc.transform.position.z, 0.25f, 4f);
 
 		Input.SetKey(KeyCode.Space, true);
 		PlayerLoop.Frame();

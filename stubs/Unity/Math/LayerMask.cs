@@ -9,7 +9,8 @@ namespace UnityEngine
 	{
 		int m_Mask;
 
-		// Unity's built-in layers and the game's layers whose index its code states (CustomLayers in EnumExtensions.cs).
+		// Unity's built-in layers and the game's layers whose index its code states (CustomLayers in EnumExtensions.cs,
+		// and 29, the inverted colliders that GlassesLogic and the characters test by index).
 		internal static readonly Dictionary<int, string> layerNames = new Dictionary<int, string>
 		{
 			{ 0, "Default" },
@@ -19,6 +20,7 @@ namespace UnityEngine
 			{ 5, "UI" },
 			{ 8, "Terrain" },
 			{ 9, "Scene Static Obstacles Climbable" },
+			{ 29, "InvertedNPCWalkable" },
 		};
 
 		public int value

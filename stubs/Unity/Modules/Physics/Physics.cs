@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine): physics — Rigidbody, the colliders, Collision, ContactPoint, RaycastHit and Physics; values are kept; RaycastAll, Collider.Raycast and Physics.Raycast (box colliders) hit, the other casts hit nothing.
+// Stand-in for Unity (UnityEngine): physics — Rigidbody, the colliders, Collision, ContactPoint, RaycastHit and Physics; values are kept; Physics.Raycast and the sphere casts hit box colliders, RaycastAll, Collider.Raycast and the overlap tests go by bounds.
 using System;
 using System.Collections.Generic;
 
@@ -250,7 +250,8 @@ namespace UnityEngine
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
-			return false;
+			RaycastHit hitInfo;
+			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
@@ -260,25 +261,34 @@ namespace UnityEngine
 
 		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
-			return false;
+			RaycastHit hitInfo;
+			return Raycast(ray, out hitInfo, maxDistance, layerMask);
 		}
 
 		// The nearest enabled box collider of an active object on a layer of the mask, its box taken in its own
 		// (turned and scaled) space.
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
-			hitInfo = new RaycastHit();
-			bool hit = false;
+			return SphereCast(ray, 0f, out hitInfo, maxDistance, layerMask);
+		}
+
+		// The ray against each box grown by the sphere's radius: the sphere's centre stops where the ray enters it.
+		// A box the ray starts in, or the sphere already overlaps at its start, is not hit, as in Unity.
+		static List<RaycastHit> CastBoxes(Ray ray, float radius, float maxDistance, int layerMask)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
 			{
 				if (!box.enabled || ((1 << box.gameObject.layer) & layerMask) == 0)
 					continue;
 				Vector3 o = box.transform.InverseTransformPoint(ray.origin) - box.center;
 				Vector3 d = box.transform.InverseTransformPoint(ray.origin + ray.direction) - box.transform.InverseTransformPoint(ray.origin);
+				Vector3 scale = box.transform.lossyScale;
 				float near = 0f, far = maxDistance;
+				int nearAxis = -1;
 				for (int i = 0; i < 3 && near <= far; i++)
 				{
-					float half = box.size[i] * 0.5f;
+					float half = box.size[i] * 0.5f + radius / Mathf.Abs(scale[i]);
 					if (Mathf.Abs(d[i]) < 1e-8f)
 					{
 						if (o[i] < -half || o[i] > half)
@@ -286,15 +296,21 @@ namespace UnityEngine
 						continue;
 					}
 					float t1 = (-half - o[i]) / d[i], t2 = (half - o[i]) / d[i];
-					near = Mathf.Max(near, Mathf.Min(t1, t2));
+					if (Mathf.Min(t1, t2) > near)
+					{
+						near = Mathf.Min(t1, t2);
+						nearAxis = i;
+					}
 					far = Mathf.Min(far, Mathf.Max(t1, t2));
 				}
-				if (near > far || (hit && near >= hitInfo.distance))
+				if (near > far || nearAxis < 0)
 					continue;
-				hit = true;
-				hitInfo = new RaycastHit { m_Collider = box, distance = near, point = ray.origin + ray.direction * near };
+				Vector3 normal = Vector3.zero;
+				normal[nearAxis] = d[nearAxis] > 0f ? -1f : 1f;
+				normal = box.transform.TransformDirection(normal);
+				hits.Add(new RaycastHit { m_Collider = box, distance = near, normal = normal, point = ray.GetPoint(near) - normal * radius });
 			}
-			return hit;
+			return hits;
 		}
 
 		// Every enabled collider of an active object on a layer of the mask whose bounds the ray crosses (the drag
@@ -329,29 +345,53 @@ namespace UnityEngine
 
 		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
-			hitInfo = new RaycastHit();
-			return false;
+			return SphereCast(new Ray(origin, direction), radius, out hitInfo, maxDistance, layerMask);
 		}
 
+		// The nearest of the boxes the sphere meets along the ray.
 		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			hitInfo = new RaycastHit();
-			return false;
+			bool hit = false;
+			foreach (RaycastHit h in CastBoxes(ray, radius, maxDistance, layerMask))
+			{
+				if (!hit || h.distance < hitInfo.distance)
+					hitInfo = h;
+				hit = true;
+			}
+			return hit;
 		}
 
+		// Every box the sphere meets along the ray, as many as results holds.
 		public static int SphereCastNonAlloc(Ray ray, float radius, RaycastHit[] results, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
-			return 0;
+			List<RaycastHit> hits = CastBoxes(ray, radius, maxDistance, layerMask);
+			int count = Mathf.Min(hits.Count, results.Length);
+			hits.CopyTo(0, results, 0, count);
+			return count;
 		}
 
+		// Every enabled collider of an active object on a layer of the mask whose bounds come within the radius.
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1)
 		{
-			return new Collider[0];
+			List<Collider> found = new List<Collider>();
+			foreach (Collider collider in Object.FindObjectsOfType<Collider>())
+			{
+				if (!collider.enabled || (layerMask & (1 << collider.gameObject.layer)) == 0)
+					continue;
+				Bounds b = collider.bounds;
+				Vector3 closest = position;
+				for (int i = 0; i < 3; i++)
+					closest[i] = Mathf.Clamp(position[i], b.min[i], b.max[i]);
+				if ((closest - position).sqrMagnitude <= radius * radius)
+					found.Add(collider);
+			}
+			return found.ToArray();
 		}
 
 		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers)
 		{
-			return false;
+			return OverlapSphere(position, radius, layerMask).Length > 0;
 		}
 	}
 }
