@@ -459,7 +459,7 @@ public class AudioVideoTests : GameTest
 	}
 
 	// J51: holding the secret button five seconds toggles the debug menu; quick logs and the console draw in it, and the
-	// tweak sliders reach T's tunables.
+	// tweak sliders reach T's tunables, a drag on one changes it; the level selector's button loads its scene.
 	[Fact]
 	public void SecretButtonOpensTheDebugMenuWithQuickLogsConsoleAndSliders()
 	{
@@ -485,6 +485,15 @@ public class AudioVideoTests : GameTest
 			PlayerLoop.Frames(2);
 			Assert.Contains("Log:velocity 3.2", console.GetLatestLog());
 			Assert.False(ran);
+			Assert.Equal(25, GUI.skin.label.fontSize);	// the console window sets its lines' font
+
+			float s = Screen.height / 1536f;	// the menu's GUI scale; T's first slider spans x 1718..2048, y 120..155
+			Input.mousePosition = new Vector3((1718f + 330f * 0.75f) * s, Screen.height - 130f * s, 0f);
+			Input.SetMouseButton(0, true);
+			PlayerLoop.Frame();
+			Input.SetMouseButton(0, false);
+			PlayerLoop.Frame();
+			Assert.Equal(0.75f, tc.tSettings.timeToSmoothFlick, 3);
 
 			WELVANIXTweakSliders sliders = new WELVANIXTweakSliders();
 			sliders.AddAllAttributedVars(tc.tSettings);
@@ -494,6 +503,16 @@ public class AudioVideoTests : GameTest
 			sliders.SetValueFromEntry(entry, 1.5f);
 			Assert.Equal(1.5f, tc.tSettings.timeToSmoothFlickLong);
 			Assert.True(float.IsNaN((float)sliders.GetValueFromEntry(new GlitchTweakSliderEntry(tc.tSettings, "noSuchValue", 0f, 1f))));
+
+			new GameObject("Levels").AddComponent<LevelSelector>();
+			int loaded = -1;
+			UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => loaded = scene.buildIndex;
+			Input.mousePosition = new Vector3(10f, Screen.height - 5f, 0f);	// on "Level: 0", the first control
+			Input.SetMouseButton(0, true);
+			PlayerLoop.Frame();
+			Input.SetMouseButton(0, false);
+			PlayerLoop.Frame();
+			Assert.Equal(0, loaded);
 		} finally {
 			Debug.isDebugBuild = false;
 		}

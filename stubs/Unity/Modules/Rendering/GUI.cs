@@ -1,5 +1,6 @@
-// Stand-in for Unity (UnityEngine): the immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin, GUIContent, Event); nothing is drawn, a GUI.Button is pressed when the left mouse button is released over it.
+// Stand-in for Unity (UnityEngine): the immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin, GUIContent, Event); nothing is drawn, GUILayout lays its controls out one below the other from the top-left of their area or window, a button is pressed and a toggle flipped when the left mouse button is released over it, a slider takes the value under the held left button.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -148,16 +149,22 @@ namespace UnityEngine
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
 		internal static int s_ClickUsedFrame = -1;
+		private static Vector2 s_Origin;
+		private static Stack<Vector2> s_Groups = new Stack<Vector2>();
 
-		// The mouse-up of a click inside the button: the input's position (y from the bottom) in GUI space (y from the top,
-		// through GUI.matrix). The first button that takes the click uses it up, as the event is used in Unity.
-		private static bool Pressed(Rect position)
+		// The input's position (y from the bottom) in GUI space (y from the top, through GUI.matrix), in the current group.
+		private static Vector2 Mouse()
 		{
-			if (!enabled || !Input.GetMouseButtonUp(0) || s_ClickUsedFrame == Time.frameCount)
-				return false;
 			Vector3 mouse = Input.mousePosition;
 			Vector3 point = matrix.inverse.MultiplyPoint3x4(new Vector3(mouse.x, Screen.height - mouse.y, 0f));
-			if (!position.Contains(new Vector2(point.x, point.y)))
+			return new Vector2(point.x, point.y) - s_Origin;
+		}
+
+		// The mouse-up of a click inside the control. The first control that takes the click uses it up, as the event is
+		// used in Unity.
+		internal static bool Pressed(Rect position)
+		{
+			if (!enabled || !Input.GetMouseButtonUp(0) || s_ClickUsedFrame == Time.frameCount || !position.Contains(Mouse()))
 				return false;
 			s_ClickUsedFrame = Time.frameCount;
 			return true;
@@ -207,17 +214,25 @@ namespace UnityEngine
 		{
 		}
 
+		// While the left button is held over the slider: the value under the mouse.
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb)
 		{
-			return value;
+			Vector2 point = Mouse();
+			if (!enabled || !Input.GetMouseButton(0) || !position.Contains(point))
+				return value;
+			return Mathf.Lerp(leftValue, rightValue, (point.x - position.x) / position.width);
 		}
 
+		// The controls of a group are placed from its top-left.
 		public static void BeginGroup(Rect position)
 		{
+			s_Groups.Push(s_Origin);
+			s_Origin += new Vector2(position.x, position.y);
 		}
 
 		public static void EndGroup()
 		{
+			s_Origin = s_Groups.Pop();
 		}
 
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
@@ -237,6 +252,29 @@ namespace UnityEngine
 	public static class GUILayout
 	{
 		private static readonly GUILayoutOption option = new GUILayoutOption();
+		private static int s_Frame = -1;
+		private static float s_Width;
+		private static float s_Y;
+		internal static Rect s_Last;
+
+		// Lays out from the top-left of the current group (an area or a window) in its width.
+		private static void Start(float width)
+		{
+			s_Frame = Time.frameCount;
+			s_Width = width;
+			s_Y = 0f;
+		}
+
+		// The next control's rect, below the last one; each frame's first control outside an area or window starts at the
+		// top-left of the screen.
+		private static Rect Next(float height)
+		{
+			if (s_Frame != Time.frameCount)
+				Start(Screen.width);
+			s_Last = new Rect(0f, s_Y, s_Width, height);
+			s_Y += height;
+			return s_Last;
+		}
 
 		public static GUILayoutOption Width(float width)
 		{
@@ -255,6 +293,7 @@ namespace UnityEngine
 
 		public static void Label(string text, params GUILayoutOption[] options)
 		{
+			Label(new GUIContent(text));
 		}
 
 		public static void Box(Texture image, params GUILayoutOption[] options)
@@ -263,16 +302,17 @@ namespace UnityEngine
 
 		public static void Label(GUIContent content, params GUILayoutOption[] options)
 		{
+			Next(GUI.skin.label.CalcSize(content).y);
 		}
 
 		public static bool Button(string text, params GUILayoutOption[] options)
 		{
-			return false;
+			return GUI.Pressed(Next(GUI.skin.label.CalcSize(new GUIContent(text)).y));
 		}
 
 		public static bool Toggle(bool value, GUIContent content, params GUILayoutOption[] options)
 		{
-			return value;
+			return GUI.Pressed(Next(GUI.skin.toggle.CalcSize(content).y)) ? !value : value;
 		}
 
 		public static void BeginHorizontal(params GUILayoutOption[] options)
@@ -293,10 +333,15 @@ namespace UnityEngine
 
 		public static void BeginArea(Rect screenRect)
 		{
+			GUI.BeginGroup(screenRect);
+			Start(screenRect.width);
 		}
 
+		// What follows outside the area starts again at the top-left of the screen.
 		public static void EndArea()
 		{
+			GUI.EndGroup();
+			s_Frame = -1;
 		}
 
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
@@ -308,18 +353,21 @@ namespace UnityEngine
 		{
 		}
 
+		// The window's function lays out its controls in the window, as an area.
 		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options)
 		{
+			BeginArea(screenRect);
+			func(id);
+			EndArea();
 			return screenRect;
 		}
 	}
 
 	public static class GUILayoutUtility
 	{
-		// Nothing is laid out: the last control takes no room.
 		public static Rect GetLastRect()
 		{
-			return new Rect(0f, 0f, 1f, 1f);
+			return GUILayout.s_Last;
 		}
 	}
 }
