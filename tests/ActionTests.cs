@@ -658,14 +658,7 @@ public class ActionTests : GameTest
 		AssertDone(pm, 1);
 		Assert.True(progress.effect.activeSelf);
 
-		// the hint dialog of the log prefab: its "Hint" state speaks the hint (the editor's part of the prefab)
-		PlayMakerFSM hints = AppMaster.Instance.settings.uiEventLog.GetComponentInChildren<UiDialog>().playMakerFSM;
-		if (hints.Fsm.GetState("Hint") == null)
-		{
-			hints.Fsm.AddState("Idle");
-			hints.Fsm.AddState("Hint", new WELVANIX_Character_PuppetState_Set { textSheet = AppSettings.TextReferenceType.MENU }).AddTransition("PuppetState_Finnished", "Idle");
-			hints.Fsm.AddGlobalTransition("ACTIVE", "Hint");
-		}
+		// the hint dialog of the log prefab: its "Hint" state speaks the hint
 		menu.eventLogButton.onClick.Invoke();
 		PlayerLoop.Frames(40);
 		pm = new GameObject("Hint FSM").AddComponent<PlayMakerFSM>();

@@ -371,7 +371,6 @@ public class MenuTests : GameTest
 			bubble.SetActive(true);
 			PlayerLoop.Frame();
 		}
-		HintDialog();
 
 		// three missions given on the way, two completed
 		ProgressionElement given = ScriptableObject.CreateInstance<ProgressionElement>();
@@ -426,6 +425,7 @@ public class MenuTests : GameTest
 			PlayerLoop.Frame();
 		}
 		Assert.Equal(new string[] { "Mission_1_Posts_H0", "Mission_1_Posts_H1", "Mission_1_Posts_H0" }, spoken);
+		Assert.Equal("Idle", log.uiDialog.playMakerFSM.Fsm.ActiveState.Name);
 
 		// closed and opened again, the cached log is built anew
 		log.closeButtonSpawn.GetComponentInChildren<Button>().onClick.Invoke();
@@ -580,23 +580,10 @@ public class MenuTests : GameTest
 		Assert.Equal(new Vector3(15f * 0.5f - 100f, 25f * 0.5f + 10f, 0f), postMarker.localPosition);
 	}
 
-	// The editor's part of the event log prefab: its dialog's "Hint" state speaks the hint.
-	static void HintDialog()
-	{
-		PlayMakerFSM hints = AppMaster.Instance.settings.uiEventLog.GetComponentInChildren<UiDialog>().playMakerFSM;
-		if (hints.Fsm.GetState("Hint") == null) {
-			hints.Fsm.AddState("Idle");
-			hints.Fsm.AddState("Hint", new WELVANIX_Character_PuppetState_Set { textSheet = AppSettings.TextReferenceType.MENU })
-				.AddTransition("PuppetState_Finnished", "Idle");
-			hints.Fsm.AddGlobalTransition("ACTIVE", "Hint");
-		}
-	}
-
 	[Fact]
 	public void EventLogOfALevelWithoutTextsHidesTheirRowsAndAMissionWithoutHintsItsButton()
 	{
 		Scene(2);
-		HintDialog();
 		foreach (string mission in new string[] { "Mission_1_Posts", "Mission_1_Run" }) {
 			ProgressActiob_SetCurrentMission set = ScriptableObject.CreateInstance<ProgressActiob_SetCurrentMission>();
 			set.missionID = mission;

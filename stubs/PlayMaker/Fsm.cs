@@ -5,9 +5,10 @@
 //   pm.Fsm.AddState("Go", new SomeAction { ... }, new OtherAction()).AddTransition("FINISHED", "Done");
 //   pm.Fsm.AddState("Done");
 //   pm.Fsm.AddGlobalTransition("Open", "Go");           // optional: an event that leads there from any state
+//   pm.Fsm.StartState = "Done";                          // optional: the state entered first (default: the first added)
 //   pm.FsmVariables.IntVariables = new FsmInt[] { new FsmInt { Name = "x" } };      // optional FSM variables
 //   FsmEvent.GetFsmEvent("name") gives the event to put in an action's FsmEvent field.
-// The PlayMakerFSM's Start (first frame of PlayerLoop.Frame) binds the actions' variables and enters the first state added;
+// The PlayMakerFSM's Start (first frame of PlayerLoop.Frame) binds the actions' variables and enters the start state;
 // every later frame its Update runs OnUpdate of the unfinished actions. Actions are used as given: call Reset() on
 // one first to get its editor defaults. Variable fields left null are filled with a fresh variable, as Unity's
 // serializer would; a field with UseVariable and a Name is replaced by the FSM's variable of that name, else the
@@ -35,6 +36,8 @@ namespace HutongGames.PlayMaker
 		internal int EnterCount;
 
 		public FsmState ActiveState { get; private set; }
+
+		public string StartState { get; set; }
 
 		public GameObject GameObject
 		{
@@ -139,9 +142,10 @@ namespace HutongGames.PlayMaker
 					BindVariables(action);
 				}
 			}
-			if (states.Count > 0)
+			FsmState start = GetState(StartState) ?? (states.Count > 0 ? states[0] : null);
+			if (start != null)
 			{
-				SwitchState(states[0]);
+				SwitchState(start);
 			}
 		}
 

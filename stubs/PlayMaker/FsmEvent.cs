@@ -1,10 +1,8 @@
 // Stand-in for PlayMaker (HutongGames.PlayMaker): FsmEvent, an event that FSM transitions are named by.
-using System;
 using System.Collections.Generic;
 
 namespace HutongGames.PlayMaker
 {
-	[Serializable]
 	public class FsmEvent
 	{
 		private static readonly Dictionary<string, FsmEvent> events = new Dictionary<string, FsmEvent>();

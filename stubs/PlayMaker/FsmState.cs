@@ -1,9 +1,11 @@
 // Stand-in for PlayMaker (HutongGames.PlayMaker): FsmState, a state with its actions and its transitions (event name -> state).
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace HutongGames.PlayMaker
 {
-	public class FsmState
+	// Instantiate copies a state with the fields of its FSM; its copy then gets actions of its own, as PlayMaker's serializer gives.
+	public class FsmState : ISerializationCallbackReceiver
 	{
 		private readonly Fsm fsm;
 		private readonly string name;
@@ -21,6 +23,20 @@ namespace HutongGames.PlayMaker
 			{
 				action.Fsm = fsm;
 				action.State = this;
+			}
+		}
+
+		public void OnBeforeSerialize()
+		{
+		}
+
+		public void OnAfterDeserialize()
+		{
+			for (int i = 0; i < actions.Length; i++)
+			{
+				actions[i] = actions[i].Copy();
+				actions[i].Fsm = fsm;
+				actions[i].State = this;
 			}
 		}
 

@@ -25,6 +25,11 @@ namespace HutongGames.PlayMaker
 		// Set once OnEnter has been called in the state's current visit, so that OnExit goes only to entered actions.
 		internal bool Entered;
 
+		internal FsmStateAction Copy()
+		{
+			return (FsmStateAction)MemberwiseClone();
+		}
+
 		public virtual void Reset()
 		{
 		}

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text.Json;
+using HutongGames.PlayMaker;
 
 /*
  * Format of the assets (src/Resources/X.json, read by Resources.Load("X"); "Dir/X" reads Resources/Dir/X.json).
@@ -20,6 +21,11 @@ using System.Text.Json;
  *     "children": [ { "name": "Panel", ... same shape ... } ] }
  * Every key is optional; the root's name defaults to the file's name. A "Transform" or "RectTransform" entry sets the
  * object's own transform (RectTransform replaces the Transform).
+ * A "PlayMakerFSM" entry may hold its Fsm's states (actions by type name, made with Reset's editor defaults, then their
+ * "fields"; an FsmEvent field stays unset), its start state (default: the first) and its global transitions:
+ *   { "type": "PlayMakerFSM", "fsm": { "startState": "Idle", "globalTransitions": { "ACTIVE": "Hint" },
+ *     "states": [ { "name": "Idle" }, { "name": "Hint", "actions": [ { "type": "SomeAction", "fields": { ... } } ],
+ *       "transitions": { "FINISHED": "Idle" } } ] } }
  *
  * "fields" follow Unity's serializer (as JsonUtility): public fields and [SerializeField] private ones, by field name;
  * numbers, strings, booleans, enums as numbers (or names), arrays/lists as JSON arrays, [Serializable] classes as
@@ -309,6 +315,9 @@ namespace UnityEngine
 						if (c.TryGetProperty("enabled", out enabled) && enabled.ValueKind == JsonValueKind.False && comp is Behaviour)
 							((Behaviour)comp).enabled = false;
 						AddFill(comp, Prop(c, "fields"), paths);
+						JsonElement fsm;
+						if (comp is PlayMakerFSM && c.TryGetProperty("fsm", out fsm))
+							AddStates(((PlayMakerFSM)comp).Fsm, fsm, paths);
 					}
 				}
 				if (el.TryGetProperty("children", out v) && v.ValueKind == JsonValueKind.Array) {
@@ -321,6 +330,37 @@ namespace UnityEngine
 				if (el.TryGetProperty("active", out v) && v.ValueKind == JsonValueKind.False)
 					go.SetActive(false);
 				return go;
+			}
+
+			void AddStates(Fsm fsm, JsonElement el, Dictionary<string, GameObject> paths) {
+				fsm.StartState = Str(el, "startState", null);
+				JsonElement v;
+				if (el.TryGetProperty("states", out v)) {
+					foreach (JsonElement s in v.EnumerateArray()) {
+						List<FsmStateAction> actions = new List<FsmStateAction>();
+						JsonElement a;
+						if (s.TryGetProperty("actions", out a)) {
+							foreach (JsonElement ae in a.EnumerateArray()) {
+								Type type = FindType(Str(ae, "type", ""), typeof(FsmStateAction));
+								if (type == null) {
+									Debug.LogError("Resources: " + fileName + ": unknown action type '" + Str(ae, "type", null) + "'");
+									continue;
+								}
+								FsmStateAction action = (FsmStateAction)Activator.CreateInstance(type);
+								action.Reset();
+								AddFill(action, Prop(ae, "fields"), paths);
+								actions.Add(action);
+							}
+						}
+						FsmState state = fsm.AddState(Str(s, "name", ""), actions.ToArray());
+						if (s.TryGetProperty("transitions", out a))
+							foreach (JsonProperty t in a.EnumerateObject())
+								state.AddTransition(t.Name, t.Value.GetString());
+					}
+				}
+				if (el.TryGetProperty("globalTransitions", out v))
+					foreach (JsonProperty t in v.EnumerateObject())
+						fsm.AddGlobalTransition(t.Name, t.Value.GetString());
 			}
 
 			void AddFill(object obj, JsonElement fields, Dictionary<string, GameObject> paths) {
