@@ -270,7 +270,7 @@ public class CollectableTests : GameTest
 		UiView_ESection eSection = menu.eSectionView;
 		List<ButtonStorySet> buttons = StoryButtons(eSection);
 		// Space (level 4, nothing found) stays hidden; the total shows once a level is reached.
-		Assert.Equal(new[] { "The family 2/2", "The army 1/3", "Intel 0/15", "Ferrite cores 0/256", "Red owls 0/6", "Everything 3/269" },
+		Assert.Equal(new[] { "The family 2/2", "The army 1/3", "Intel 0/47", "Ferrite cores 0/256", "Red owls 0/6", "Everything 3/316" },
 			buttons.Select(b => b.titleField.text + " " + b.countField.text).ToArray());
 		Assert.True(buttons[0].completedGFX.activeSelf);
 		Assert.False(buttons[2].canvasGroup.interactable);

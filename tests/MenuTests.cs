@@ -244,7 +244,7 @@ public class MenuTests : GameTest
 			levels[i] = map.progressSpawns[i].GetComponentInChildren<UiProgress>();
 		Assert.Equal("Progress", levels[0].progressTitle.text);
 		Assert.Equal(new string[] { "1/9", "2/9", "0/9" }, new string[] { levels[0].matrixCounter.text, levels[1].matrixCounter.text, levels[2].matrixCounter.text });
-		Assert.StartsWith("0/", levels[1].eSectionCounter.text);
+		Assert.Equal(new string[] { "0/0", "0/0" }, new string[] { levels[1].eSectionCounter.text, levels[2].eSectionCounter.text });
 		Assert.Equal(new string[] { "2/43", "1/43", "0/43" }, new string[] { levels[0].ferritCounter.text, levels[1].ferritCounter.text, levels[2].ferritCounter.text });
 		Assert.Equal(new string[] { "0/1", "1/1" }, new string[] { levels[0].redOwlCounter.text, levels[1].redOwlCounter.text });
 
@@ -289,7 +289,7 @@ public class MenuTests : GameTest
 		Assert.Equal("I keep a red owl", end.peronalSecret.text);
 		Assert.Equal(1024, end.signature.sprite.texture.width);
 		Assert.Equal("3/54", end.uiProgressTotal.matrixCounter.text);
-		Assert.StartsWith("0/", end.uiProgressTotal.eSectionCounter.text);
+		Assert.Equal("0/0", end.uiProgressTotal.eSectionCounter.text);
 		Assert.Equal("3/256", end.uiProgressTotal.ferritCounter.text);
 		Assert.Equal("1/6", end.uiProgressTotal.redOwlCounter.text);
 		Assert.Equal("17:46", end.orienteeringTimeText.text);

@@ -205,7 +205,7 @@ public class ProfileTests : GameTest
 		Assert.Equal(0, chooser.newGameItem.transform.GetSiblingIndex());
 		Assert.Equal("Name", items[0].nameLabel.text);
 		Assert.EndsWith("Last played: 3 Mar 2024", items[0].timeLabel.text);
-		Assert.Equal("Intel: 0/269, Level: 2", items[0].progressLabel.text);
+		Assert.Equal("Intel: 0/316, Level: 2", items[0].progressLabel.text);
 		Assert.Equal(1024, items[0].signatureImage.sprite.texture.width);
 		Assert.False(items[0].focusObject.activeSelf);
 		Assert.True(items[1].focusObject.activeSelf);
