@@ -525,13 +525,7 @@ public class CollectableTests : GameTest
 	{
 		Scene(1, "EN");
 		Collectable photo = Col("Collectable_Photo");
-		GameObject collage = new GameObject("Collage");
-		CollageView collageView = collage.AddComponent<CollageView>();
-		collageView.pieces = new[] { Ui("Piece1", collage.transform), Ui("Piece2", collage.transform) };
-		photo.links = new[] {
-			new LinkInfo { linkID = "Collectable_Photo_Link", textID = "Collectable_Photo_LinkText" },
-			new LinkInfo { linkID = "Collectable_Photo_Link", textID = "" } };
-		photo.collageView = collage;
+		photo.links = new[] { photo.links[0], new LinkInfo { linkID = "Collectable_Photo_Link", textID = "" } };
 		List<string> logs = new List<string>();
 		Application.logMessageReceived += (message, stack, type) => logs.Add(message);
 		aM.AddCollectableWithName("Collectable_Photo", false);
@@ -557,12 +551,10 @@ public class CollectableTests : GameTest
 	public void VerticalItemsOpenTheVerticalViewButMoviesKeepTheStandardOne()
 	{
 		Scene(1, "EN");
-		Collectable photo = Col("Collectable_Photo"), film = Col("Collectable_Film");
-		photo.verticalImage = true;
-		film.verticalImage = true;
-		aM.AddCollectableWithName("Collectable_Photo", false);
+		Col("Collectable_Film").verticalImage = true;
+		aM.AddCollectableWithName("Collectable_LuesSabre", false);
 		aM.AddCollectableWithName("Collectable_Film", false);
-		Assert.StartsWith("UiView_CollectableVertical", Open("Collectable_Photo").name);
+		Assert.StartsWith("UiView_CollectableVertical", Open("Collectable_LuesSabre").name);
 		UiView_Collectable view = Open("Collectable_Film");
 		Assert.StartsWith("UiView_Collectable(", view.name);
 		Assert.True(view.movieHolder.activeSelf);
