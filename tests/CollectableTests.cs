@@ -570,9 +570,6 @@ public class CollectableTests : GameTest
 		Scene(1, "EN");
 		StorySet space = Set("StorySet_Space");
 		aM.StorySetButtonUnRedacted.Add(space);
-		GameObject cast = new GameObject("Puppets");
-		cast.AddComponent<MoviePuppet>().MissingTranslations = true;
-		space.puppetAnimationForMovie = cast;
 		aM.AddCollectableWithName("Collectable_Film", false);
 		aM.AddCollectableWithName("Collectable_MoonMap", false);
 		menu.OpenESection(space);
