@@ -347,6 +347,15 @@ public class MenuTests : GameTest
 		Assert.Equal(1f, level.tPostsDone[1].GetComponent<Image>().fillAmount);
 		Assert.True(level.tDescriptionsLine[1].activeSelf);
 		Assert.Equal(2, quadrants.PostsSeen);
+
+		// the whole card punched: opened again, the map shows all twelve posts
+		bar.mapButton.onClick.Invoke();
+		Roll();
+		quadrants.PostsFound = 12;
+		bar.mapButton.onClick.Invoke();
+		Roll();
+		level = bar.mapView.mapLevelView as UiView_MapLevel_01;
+		Assert.True(level.tPostsDone[11].activeSelf && level.tDescriptionsLine[11].activeSelf);
 	}
 
 	[Fact]
