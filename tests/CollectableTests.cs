@@ -270,7 +270,7 @@ public class CollectableTests : GameTest
 		UiView_ESection eSection = menu.eSectionView;
 		List<ButtonStorySet> buttons = StoryButtons(eSection);
 		// Space (level 4, nothing found) stays hidden; the total shows once a level is reached.
-		Assert.Equal(new[] { "The family 2/2", "The army 1/3", "Intel 0/15", "Ferrite cores 0/256", "Red owls 0/6", "Everything 3/269" },
+		Assert.Equal(new[] { "The family 2/2", "The army 1/3", "Intel 0/47", "Ferrite cores 0/256", "Red owls 0/6", "Everything 3/316" },
 			buttons.Select(b => b.titleField.text + " " + b.countField.text).ToArray());
 		Assert.True(buttons[0].completedGFX.activeSelf);
 		Assert.False(buttons[2].canvasGroup.interactable);
@@ -525,13 +525,7 @@ public class CollectableTests : GameTest
 	{
 		Scene(1, "EN");
 		Collectable photo = Col("Collectable_Photo");
-		GameObject collage = new GameObject("Collage");
-		CollageView collageView = collage.AddComponent<CollageView>();
-		collageView.pieces = new[] { Ui("Piece1", collage.transform), Ui("Piece2", collage.transform) };
-		photo.links = new[] {
-			new LinkInfo { linkID = "Collectable_Photo_Link", textID = "Collectable_Photo_LinkText" },
-			new LinkInfo { linkID = "Collectable_Photo_Link", textID = "" } };
-		photo.collageView = collage;
+		photo.links = new[] { photo.links[0], new LinkInfo { linkID = "Collectable_Photo_Link", textID = "" } };
 		List<string> logs = new List<string>();
 		Application.logMessageReceived += (message, stack, type) => logs.Add(message);
 		aM.AddCollectableWithName("Collectable_Photo", false);
@@ -557,12 +551,10 @@ public class CollectableTests : GameTest
 	public void VerticalItemsOpenTheVerticalViewButMoviesKeepTheStandardOne()
 	{
 		Scene(1, "EN");
-		Collectable photo = Col("Collectable_Photo"), film = Col("Collectable_Film");
-		photo.verticalImage = true;
-		film.verticalImage = true;
-		aM.AddCollectableWithName("Collectable_Photo", false);
+		Col("Collectable_Film").verticalImage = true;
+		aM.AddCollectableWithName("Collectable_LuesSabre", false);
 		aM.AddCollectableWithName("Collectable_Film", false);
-		Assert.StartsWith("UiView_CollectableVertical", Open("Collectable_Photo").name);
+		Assert.StartsWith("UiView_CollectableVertical", Open("Collectable_LuesSabre").name);
 		UiView_Collectable view = Open("Collectable_Film");
 		Assert.StartsWith("UiView_Collectable(", view.name);
 		Assert.True(view.movieHolder.activeSelf);
@@ -578,9 +570,6 @@ public class CollectableTests : GameTest
 		Scene(1, "EN");
 		StorySet space = Set("StorySet_Space");
 		aM.StorySetButtonUnRedacted.Add(space);
-		GameObject cast = new GameObject("Puppets");
-		cast.AddComponent<MoviePuppet>().MissingTranslations = true;
-		space.puppetAnimationForMovie = cast;
 		aM.AddCollectableWithName("Collectable_Film", false);
 		aM.AddCollectableWithName("Collectable_MoonMap", false);
 		menu.OpenESection(space);

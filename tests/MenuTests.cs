@@ -244,7 +244,7 @@ public class MenuTests : GameTest
 			levels[i] = map.progressSpawns[i].GetComponentInChildren<UiProgress>();
 		Assert.Equal("Progress", levels[0].progressTitle.text);
 		Assert.Equal(new string[] { "1/9", "2/9", "0/9" }, new string[] { levels[0].matrixCounter.text, levels[1].matrixCounter.text, levels[2].matrixCounter.text });
-		Assert.StartsWith("0/", levels[1].eSectionCounter.text);
+		Assert.Equal(new string[] { "0/0", "0/0" }, new string[] { levels[1].eSectionCounter.text, levels[2].eSectionCounter.text });
 		Assert.Equal(new string[] { "2/43", "1/43", "0/43" }, new string[] { levels[0].ferritCounter.text, levels[1].ferritCounter.text, levels[2].ferritCounter.text });
 		Assert.Equal(new string[] { "0/1", "1/1" }, new string[] { levels[0].redOwlCounter.text, levels[1].redOwlCounter.text });
 
@@ -289,7 +289,7 @@ public class MenuTests : GameTest
 		Assert.Equal("I keep a red owl", end.peronalSecret.text);
 		Assert.Equal(1024, end.signature.sprite.texture.width);
 		Assert.Equal("3/54", end.uiProgressTotal.matrixCounter.text);
-		Assert.StartsWith("0/", end.uiProgressTotal.eSectionCounter.text);
+		Assert.Equal("0/0", end.uiProgressTotal.eSectionCounter.text);
 		Assert.Equal("3/256", end.uiProgressTotal.ferritCounter.text);
 		Assert.Equal("1/6", end.uiProgressTotal.redOwlCounter.text);
 		Assert.Equal("17:46", end.orienteeringTimeText.text);
@@ -347,6 +347,15 @@ public class MenuTests : GameTest
 		Assert.Equal(1f, level.tPostsDone[1].GetComponent<Image>().fillAmount);
 		Assert.True(level.tDescriptionsLine[1].activeSelf);
 		Assert.Equal(2, quadrants.PostsSeen);
+
+		// the whole card punched: opened again, the map shows all twelve posts
+		bar.mapButton.onClick.Invoke();
+		Roll();
+		quadrants.PostsFound = 12;
+		bar.mapButton.onClick.Invoke();
+		Roll();
+		level = bar.mapView.mapLevelView as UiView_MapLevel_01;
+		Assert.True(level.tPostsDone[11].activeSelf && level.tDescriptionsLine[11].activeSelf);
 	}
 
 	[Fact]
@@ -371,7 +380,6 @@ public class MenuTests : GameTest
 			bubble.SetActive(true);
 			PlayerLoop.Frame();
 		}
-		HintDialog();
 
 		// three missions given on the way, two completed
 		ProgressionElement given = ScriptableObject.CreateInstance<ProgressionElement>();
@@ -426,6 +434,7 @@ public class MenuTests : GameTest
 			PlayerLoop.Frame();
 		}
 		Assert.Equal(new string[] { "Mission_1_Posts_H0", "Mission_1_Posts_H1", "Mission_1_Posts_H0" }, spoken);
+		Assert.Equal("Idle", log.uiDialog.playMakerFSM.Fsm.ActiveState.Name);
 
 		// closed and opened again, the cached log is built anew
 		log.closeButtonSpawn.GetComponentInChildren<Button>().onClick.Invoke();
@@ -580,23 +589,10 @@ public class MenuTests : GameTest
 		Assert.Equal(new Vector3(15f * 0.5f - 100f, 25f * 0.5f + 10f, 0f), postMarker.localPosition);
 	}
 
-	// The editor's part of the event log prefab: its dialog's "Hint" state speaks the hint.
-	static void HintDialog()
-	{
-		PlayMakerFSM hints = AppMaster.Instance.settings.uiEventLog.GetComponentInChildren<UiDialog>().playMakerFSM;
-		if (hints.Fsm.GetState("Hint") == null) {
-			hints.Fsm.AddState("Idle");
-			hints.Fsm.AddState("Hint", new WELVANIX_Character_PuppetState_Set { textSheet = AppSettings.TextReferenceType.MENU })
-				.AddTransition("PuppetState_Finnished", "Idle");
-			hints.Fsm.AddGlobalTransition("ACTIVE", "Hint");
-		}
-	}
-
 	[Fact]
 	public void EventLogOfALevelWithoutTextsHidesTheirRowsAndAMissionWithoutHintsItsButton()
 	{
 		Scene(2);
-		HintDialog();
 		foreach (string mission in new string[] { "Mission_1_Posts", "Mission_1_Run" }) {
 			ProgressActiob_SetCurrentMission set = ScriptableObject.CreateInstance<ProgressActiob_SetCurrentMission>();
 			set.missionID = mission;
