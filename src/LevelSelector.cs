@@ -4,12 +4,12 @@ using UnityEngine;
 public class LevelSelector : MonoBehaviour
 {
 	/// <summary>
-	/// Draws one button per scene currently loaded, not per scene in the build settings; clicking
-	/// one loads the scene at that build index.
+	/// Draws one button per scene in the build settings; clicking one loads the scene at that build
+	/// index.
 	/// </summary>
 	void OnGUI () {
 		GUILayout.BeginHorizontal();
-		for (int i = 0; i < UnityEngine.SceneManagement.SceneManager.sceneCount; i++) {
+		for (int i = 0; i < UnityEngine.SceneManagement.SceneManager.sceneCountInBuildSettings; i++) {
 			if (GUILayout.Button("Level: " + i)) {
 				UnityEngine.SceneManagement.SceneManager.LoadScene(i);
 			}

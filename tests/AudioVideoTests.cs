@@ -459,7 +459,8 @@ public class AudioVideoTests : GameTest
 	}
 
 	// J51: holding the secret button five seconds toggles the debug menu; quick logs and the console draw in it, and the
-	// tweak sliders reach T's tunables, a drag on one changes it; the level selector's button loads its scene.
+	// tweak sliders reach T's tunables, a drag on one changes it; the level selector's second button loads the
+	// second scene of the build list.
 	[Fact]
 	public void SecretButtonOpensTheDebugMenuWithQuickLogsConsoleAndSliders()
 	{
@@ -507,12 +508,13 @@ public class AudioVideoTests : GameTest
 			new GameObject("Levels").AddComponent<LevelSelector>();
 			int loaded = -1;
 			UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => loaded = scene.buildIndex;
-			Input.mousePosition = new Vector3(10f, Screen.height - 5f, 0f);	// on "Level: 0", the first control
+			float row = GUI.skin.label.CalcSize(new GUIContent("Level: 1")).y;
+			Input.mousePosition = new Vector3(10f, Screen.height - row * 1.5f, 0f);	// on "Level: 1", the second control
 			Input.SetMouseButton(0, true);
 			PlayerLoop.Frame();
 			Input.SetMouseButton(0, false);
 			PlayerLoop.Frame();
-			Assert.Equal(0, loaded);
+			Assert.Equal(1, loaded);
 		} finally {
 			Debug.isDebugBuild = false;
 		}

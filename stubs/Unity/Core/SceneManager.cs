@@ -143,6 +143,11 @@ namespace UnityEngine.SceneManagement
 			get { return 1; }
 		}
 
+		public static int sceneCountInBuildSettings
+		{
+			get { return buildScenes.Length; }
+		}
+
 		public static Scene GetActiveScene()
 		{
 			return new Scene(s_Active);
