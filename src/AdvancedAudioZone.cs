@@ -193,7 +193,10 @@ public class AdvancedAudioZone : LevelPhaseDependantObject
     {
         for (int i = 0; i < sources.Length; i++)
         {
-            sources[i].volume = sourceVolumes[i] * busVolume;
+            if ( sources[i] != null )
+            {
+                sources[i].volume = sourceVolumes[i] * busVolume;
+            }
         }
     }
 }
