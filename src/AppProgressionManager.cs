@@ -939,7 +939,7 @@ public class AppProgressionManager
     public static bool SavesOutOfDate()
     {
         string savedVersion = FileBasedPrefs.GetString(Keys.Version, string.Empty);
-        return !string.Equals(Application.buildGUID, savedVersion);
+        return !string.Equals(Application.version, savedVersion);
     }
 
     public static string GetSavedVersion()
@@ -1191,11 +1191,10 @@ public class AppProgressionManager
     private static void ParseAndSetMissions(string rawStringCurrent, string rawStringCompleted)
     {
         AppMaster am = AppMaster.Instance;
-        // An empty stored string leaves the in-memory mission collection untouched instead of
-        // clearing it.
+        // Each mission collection is cleared first, so an empty stored string leaves it empty.
+        am.completedMissions.Clear();
         if (!string.IsNullOrEmpty(rawStringCompleted))
         {
-            am.completedMissions.Clear();     
             
             string[] rangementCompleted = rawStringCompleted.Split(',');
             foreach (string mission in rangementCompleted)
@@ -1209,9 +1208,9 @@ public class AppProgressionManager
             }
         }
 
+        am.partMissions.Clear();
         if (!string.IsNullOrEmpty(rawStringCurrent))
         {
-            am.partMissions.Clear();
 
             string[] rangementCurrent = rawStringCurrent.Split(',');
             foreach (string mission in rangementCurrent)
@@ -1363,12 +1362,12 @@ public class AppProgressionManager
 
     private static void ParseAndSetInspectInspected(string rawString)
     {
+        AppMaster am = AppMaster.Instance;
+        am.inspectButtonsInspected.Clear();
         if (string.IsNullOrEmpty(rawString))
         {
             return;
         }
-        AppMaster am = AppMaster.Instance;
-        am.inspectButtonsInspected.Clear();
         string[] stringsNames = rawString.Split(',');
         // UnionWith drops duplicate names.
         am.inspectButtonsInspected.UnionWith(stringsNames);
@@ -1376,12 +1375,12 @@ public class AppProgressionManager
 
     private static void ParseAndSetCollectableDescriptionsSeen(string rawString)
     {
+        AppMaster am = AppMaster.Instance;
+        am.collectableDescriptionSeen.Clear();
         if (string.IsNullOrEmpty(rawString))
         {
             return;
         }
-        AppMaster am = AppMaster.Instance;
-        am.collectableDescriptionSeen.Clear();
         string[] strings = rawString.Split(',');
         foreach (string s in strings)
         {
@@ -1394,12 +1393,12 @@ public class AppProgressionManager
     }
     private static void ParseAndSetCollectable(string rawString, ref HashSet<Collectable> hash)
     {
+        hash.Clear();
         if (string.IsNullOrEmpty(rawString))
         {
             return;
         }
         AppMaster am = AppMaster.Instance;
-        hash.Clear();
         string[] strings = rawString.Split(',');
         foreach (string s in strings)
         {
@@ -1411,12 +1410,12 @@ public class AppProgressionManager
     }
     private static void ParseAndSetStorySet(string rawString, ref HashSet<StorySet> hash)
     {
+        hash.Clear();
         if (string.IsNullOrEmpty(rawString))
         {
             return;
         }
         AppMaster am = AppMaster.Instance;
-        hash.Clear();
         string[] strings = rawString.Split(',');
         foreach (string s in strings)
         {
@@ -1430,12 +1429,12 @@ public class AppProgressionManager
 
     private static void ParseAndSetLevelData(string rawString, ref HashSet<LevelData> hash)
     {
+        hash.Clear();
         if (string.IsNullOrEmpty(rawString))
         {
             return;
         }
         AppMaster am = AppMaster.Instance;
-        hash.Clear();
         string[] strings = rawString.Split(',');
         foreach (string s in strings)
         {
@@ -1595,6 +1594,9 @@ public class AppProgressionManager
 
         FileBasedPrefs.DeleteKey(Keys.CollectedStoryItems(profile));
         FileBasedPrefs.DeleteKey(Keys.CollectedFerriteCores(profile));
+        FileBasedPrefs.DeleteKey(Keys.CollectedRedOwls(profile));
+        FileBasedPrefs.DeleteKey(Keys.GrenadeTippingObjectsTipped(profile));
+        FileBasedPrefs.DeleteKey(Keys.ParentProfileIndex(profile));
 
         FileBasedPrefs.DeleteKey(Keys.CurrentMissions(profile));
         FileBasedPrefs.DeleteKey(Keys.CompletedMissions(profile));

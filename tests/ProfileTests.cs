@@ -295,6 +295,8 @@ public class ProfileTests : GameTest
 		Assert.False(sc.IsShowingPopUp());
 		Assert.False(FileBasedPrefs.HasKey("0Profile_displayName"));
 		Assert.False(FileBasedPrefs.HasKey("0Profile_currentScene"));
+		Assert.False(FileBasedPrefs.HasKey("0Profile_col_redowlname"));
+		Assert.False(FileBasedPrefs.HasKey("0Profile_grenadeTippingObjectsTipped"));
 		Assert.False(File.Exists(AppProgressionManager.ProfileSignaturePath(0)));
 		Assert.True(File.Exists(AppProgressionManager.ProfileSignaturePath(1)));
 		Assert.Equal(new[] { "Bo" }, Items(chooser).ConvertAll(i => i.profileLabel.text));
