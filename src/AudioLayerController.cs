@@ -87,6 +87,8 @@ public abstract class AudioLayerController : MonoBehaviour
 		//target volume
 		else if (_audSource.clip == clip)
 		{
+			if (!_audSource.isPlaying)
+				_audSource.Play();
             StartCoroutine(FadeCoroutine(fadeLength, targetVolume));
 		}
 		//crossfade between clips causes one to fade out and another to fade in
