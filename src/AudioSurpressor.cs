@@ -82,6 +82,8 @@ public class AudioSurpressor : MonoBehaviour
 	/// </summary>
 	void OnDisable()
 	{
+		supressionBasedOnDist = float.MaxValue;
+		lastReportedSurpression = float.MaxValue;
 		// The null check covers teardown, when AppMaster may already be gone.
 		if (AppMaster.Instance != null)
 		{
