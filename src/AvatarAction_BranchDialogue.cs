@@ -25,8 +25,8 @@ public class AvatarAction_BranchDialogue : AvatarAction
         var scenC = SceneController.Instance;
         var appMaster = AppMaster.Instance;
 
-        // The count follows the longer of icons and texts, so branchTexts and branchTextsIDs must
-        // hold at least that many entries or the loop throws.
+        // The count follows the longer of icons and texts; branches beyond the end of branchTexts
+        // or branchTextsIDs get an empty text and no text ID.
         branches = Mathf.Max(state.branchIcons.Length, state.branchTexts.Length);
         bubbleSizes = new Vector2[branches];
         branchIcons = new Texture2D[branches];
@@ -40,11 +40,11 @@ public class AvatarAction_BranchDialogue : AvatarAction
 
         for (int branchIter = 0; branchIter < branches; branchIter++)
         {
-            string text = state.branchTexts[branchIter];
-            string id = state.branchTextsIDs[branchIter];
+            string text = state.branchTexts.Length > branchIter ? state.branchTexts[branchIter] : string.Empty;
+            string id = state.branchTextsIDs.Length > branchIter ? state.branchTextsIDs[branchIter] : null;
 
             string locText = null;
-            if (scenC.dialogueTextDataBase != null)
+            if (scenC.dialogueTextDataBase != null && id != null)
             {
                 locText = scenC.dialogueTextDataBase.GetData(id, AppMaster.Instance.Language);
             }
