@@ -223,10 +223,17 @@ public class CamControlParented : MonoBehaviour {
         this.rotationAdaptRequestVertical = null;
         this.rotationAdaptRequestHorizontal = null;
 
-        HandleParentNaviCam(false, false, true);
-		HandleManualCamera();
-        if (this.moveClose) { 
-            MoveCloseToAvoidOcclude();
+        if (this.camMode == WELVANIXCamMode.FULL_CONTROL) {
+            if (this.lastDoubleTouchPos == Vector2.zero) {
+                this.manualCameraDistToT = Vector3.Distance(camTransMaxDistance.position, this.tConScript.Trans.position);
+            }
+            HandleParentNaviCam(false, false, true);
+            HandleManualCamera();
+            if (this.moveClose) { 
+                MoveCloseToAvoidOcclude();
+            }
+        } else if (this.camMode == WELVANIXCamMode.NO_LOOK) {
+            HandleAutomaticCamera();
         }
         this.camTransActual.localPosition = Vector3.Lerp(this.camTransActual.localPosition, camTransActualLocalTargetPos, Time.deltaTime*5f);
 	}
@@ -480,7 +487,7 @@ public class CamControlParented : MonoBehaviour {
             ControlState_TAirplaneCruising controlState2 = controlState as ControlState_TAirplaneCruising;
             this.camTransTarget.LookAt(controlState2.cameraTarget.transform);
             this.camTransTarget.localPosition = new Vector3(this.camTransTarget.localPosition.x,
-                                                            -this.camTransTarget.localPosition.y,
+                                                            -this.StandardLocalCamPos.y,
                                                             this.camTransTarget.localPosition.z);
             HandleParentNaviCam (true, false, true);
         } else if (controlState is ControlState_TAirplaneBase) {
@@ -647,7 +654,7 @@ public class CamControlParented : MonoBehaviour {
                     foreach (Terrain terrain in terrainsInRange) {
                         // Highest ground under the camera point plus 2 units, relative to the rig
                         // height.
-                        currentMaxHeight = Mathf.Max(terrain.SampleHeight(camTargetWorldPos) + 2.0f - this.transform.position.y, currentMaxHeight);
+                        currentMaxHeight = Mathf.Max(terrain.SampleHeight(camTargetWorldPos) + terrain.GetPosition().y + 2.0f - this.transform.position.y, currentMaxHeight);
                     }
 
                     // Pitch that lifts the camera to that height on a circle of the standard
