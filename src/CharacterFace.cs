@@ -449,8 +449,9 @@ public class CharacterFace : MonoBehaviour
         StopAllCoroutines();
         if (SequenceDoneDelegate != null)
         {
-            SequenceDoneDelegate();
+            System.Action done = SequenceDoneDelegate;
             SequenceDoneDelegate = null;
+            done();
         }
     }
 
