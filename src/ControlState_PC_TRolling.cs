@@ -75,8 +75,9 @@ public class ControlState_PC_TRolling : ControlState_TRolling
             }
             else
             {
-                // Past the limit, speed is cut to the grounded cap of 15 even mid-air.
-                this.myRigidBody.velocity = this.myRigidBody.velocity.normalized * groundedMaxVel;
+                // Past the limit, speed along the surface plane is capped at the current limit.
+                Vector3 planarVel = Vector3.ProjectOnPlane(this.myRigidBody.velocity, lastSurfaceNormal);
+                this.myRigidBody.velocity = this.myRigidBody.velocity - planarVel + Vector3.ClampMagnitude(planarVel, Grounded ? groundedMaxVel : midAirMaxVel);
             }
         }
         else
