@@ -95,11 +95,13 @@ public class ControlState_TStanding : ControlState {
 	}
 
 	/// <summary>
-	/// Assumes glasses is set, unlike AfterEnterState which checks it for null.
+	/// Checks glasses for null, like AfterEnterState.
 	/// </summary>
 	public override void AfterExitState(ControlState nextState){
-		Renderer mr = tCon.glasses.GetComponent<Renderer>();
-		mr.enabled = false;
+		if(tCon.glasses != null){
+			Renderer mr = tCon.glasses.GetComponent<Renderer>();
+			mr.enabled = false;
+		}
 		
 	}
 }
