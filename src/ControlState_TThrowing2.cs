@@ -168,7 +168,7 @@ public class ControlState_Throw2 : ControlState{
 			force = force.normalized * this.tCon.tSettings.throwMaxVelocity;
 		}
 
-		this.throwBody.AddForce (force, ForceMode.Force);
+		this.throwBody.AddForce (force, ForceMode.VelocityChange);
 		this.throwBody.collisionDetectionMode = CollisionDetectionMode.ContinuousDynamic;
 		this.objectIsThrown = true;
 

@@ -8,6 +8,7 @@ namespace UnityEngine
 	{
 		Force = 0,
 		Impulse = 1,
+		VelocityChange = 2,
 		Acceleration = 5
 	}
 
