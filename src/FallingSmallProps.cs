@@ -157,9 +157,10 @@ public class FallingSmallProps: MonoBehaviour {
 			yield return new WaitForEndOfFrame();
 		}
 		
-		// Runs after both falling and rising, so every finished rotation restarts the distance
+		// Runs only after falling (triggered is still set), so a finished fall restarts the distance
 		// check.
-		RiseUpCheckerStart();
+		if (triggered)
+			RiseUpCheckerStart();
 	}
 	
 	private void RiseUpCheckerStart()
