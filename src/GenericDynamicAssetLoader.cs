@@ -31,6 +31,16 @@ public class GenericDynamicAssetLoader<T_object, T_asset>  where T_object : Item
 
     public void RequestAssetForObject(T_object obj, ObjectAndDynamicAssetDelegate<T_object, T_asset> callback, Object client)
     {
+        if (!clientsForObjects.ContainsKey(obj))
+        {//No clients, make new hashset
+            // The client is registered even before loading completes, so releasing early still
+            // counts against the load.
+            clientsForObjects[obj] = new HashSet<Object>();
+        }
+
+        //Register that client, as a client of this asset. So we can get rid of it when it is unused.
+        clientsForObjects[obj].Add(client);
+
         if (assetsForObjects.ContainsKey(obj))
         { //Already loaded
             // Already loaded: the callback runs synchronously inside this call.
@@ -51,16 +61,6 @@ public class GenericDynamicAssetLoader<T_object, T_asset>  where T_object : Item
             // second request is made.
             assetLoadedCallbacks[obj].Add(callback);
         }
-
-        if (!clientsForObjects.ContainsKey(obj))
-        {//No clients, make new hashset
-            // The client is registered even before loading completes, so releasing early still
-            // counts against the load.
-            clientsForObjects[obj] = new HashSet<Object>();
-        }
-
-        //Register that client, as a client of this asset. So we can get rid of it when it is unused.
-        clientsForObjects[obj].Add(client);
     }
 
     IEnumerator LoadAssetCoroutine<T0,T1>(T0 obj, ObjectAndDynamicAssetAndBundleDelegate<T0,T1> oADAD) where T0 : ItemWithDynamicAssets<T1> where T1 : AssetHolder
@@ -110,6 +110,16 @@ public class GenericDynamicAssetLoader<T_object, T_asset>  where T_object : Item
 
     void RegisterLoaded(T_object obj, T_asset asset, AssetBundle aB)
     {
+        //Every client released the object while it was loading, so drop the result
+        if (!clientsForObjects.ContainsKey(obj))
+        {
+            assetLoadedCallbacks.Remove(obj);
+            if (aB != null && !bundlesForObjects.ContainsValue(aB))
+            {
+                aB.Unload(true);
+            }
+            return;
+        }
         //Use default if asset is null
         if (asset == null)
         {
