@@ -2,7 +2,7 @@ using System;
 namespace HutongGames.PlayMaker.Actions
 {
     /// <summary>
-    /// Adds a new Rigidbody on every enter, then applies the settings below to that new component.
+    /// Adds a Rigidbody on enter if none exists, then applies the settings below to that component.
     /// </summary>
     [ActionCategoryAttribute((ActionCategory)27)]
     [TooltipAttribute("Add a rigidbody to a gameobject")]
@@ -27,8 +27,12 @@ namespace HutongGames.PlayMaker.Actions
                 UnityEngine.GameObject gameObject = base.Fsm.GetOwnerDefaultTarget(this.gameObject);
                 if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null)
                 {
-                    // AddComponent is called without first checking for an existing Rigidbody.
-                    UnityEngine.Rigidbody rigidbody = gameObject.AddComponent<UnityEngine.Rigidbody>();
+                    // An existing Rigidbody is reused; otherwise a new one is added.
+                    UnityEngine.Rigidbody rigidbody = gameObject.GetComponent<UnityEngine.Rigidbody>();
+                    if ((UnityEngine.Object)rigidbody == (UnityEngine.Object)null)
+                    {
+                        rigidbody = gameObject.AddComponent<UnityEngine.Rigidbody>();
+                    }
                     rigidbody.mass = this.mass;
                     rigidbody.drag = this.drag;
                     rigidbody.angularDrag = this.angularDrag;
