@@ -31,7 +31,7 @@ namespace HutongGames.PlayMaker.Actions
             
             // On success the action never calls Finish; the state stays active until the menu bar
             // sends this bundle's event back when the menu closes.
-            FSMBundle fb = new FSMBundle(Fsm.GameObject.GetComponent<PlayMakerFSM>(), finishEvent);
+            FSMBundle fb = new FSMBundle(Fsm.Owner as PlayMakerFSM, finishEvent);
             
             // Only StorySet and Collectable get a sendback list; any other object logs a warning
             // and finishes straight away.

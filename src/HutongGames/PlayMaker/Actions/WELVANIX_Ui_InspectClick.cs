@@ -25,9 +25,8 @@ namespace HutongGames.PlayMaker.Actions
                 UiView_Collectable uiCollectable = mBar.collectableView.GetComponent<UiView_Collectable>();
 		        if (uiCollectable != null)
 		        {
-		            // GetComponent returns the first PlayMakerFSM on the owner, which is only this
-		            // FSM when the object has one.
-		            uiCollectable.Fsm = new FSMBundle(Fsm.GameObject.GetComponent<PlayMakerFSM>(), eventToSend);
+		            // The owning PlayMakerFSM component of this FSM is handed on.
+		            uiCollectable.Fsm = new FSMBundle(Fsm.Owner as PlayMakerFSM, eventToSend);
 		        }
 			}
         }

@@ -33,9 +33,8 @@ namespace HutongGames.PlayMaker.Actions
                 return;
             }
 
-            // GetComponent returns the first PlayMakerFSM on the owner, which is only this FSM
-            // when the object has one.
-            FSMBundle bundle = new FSMBundle(Fsm.GameObject.GetComponent<PlayMakerFSM>(), finishEvent);
+            // The owning PlayMakerFSM component of this FSM is registered.
+            FSMBundle bundle = new FSMBundle(Fsm.Owner as PlayMakerFSM, finishEvent);
 
             if(objectToCheck.Value is StorySet)
             {
