@@ -69,8 +69,9 @@ public class InspectView : MonoBehaviour
                 t.text = colTextDatabase.GetData(textID, currentLanguage);
             }
 
-            // Unlike the block above, this line runs even when no overlay is set.
-            Image bgImage = inspectTextOverlay.GetComponent<Image>();
+            // The overlay styling is skipped when no overlay is set.
+            Image bgImage = inspectTextOverlay != null ? inspectTextOverlay.GetComponent<Image>() : null;
+            if (bgImage != null)
             switch (iType)
             {
                 case InspectType.DECRYPTION:
@@ -157,8 +158,8 @@ public class InspectView : MonoBehaviour
             t.text = colTextDatabase.GetData(textID, currentLanguage);
 
             Button b = g.GetComponent<Button>();
-            // A listener is added on each call, so repeated calls make one click trigger
-            // PlayDialog several times.
+            // Earlier runtime listeners are cleared so one click triggers PlayDialog once.
+            b.onClick.RemoveAllListeners();
             b.onClick.AddListener(() => { PlayDialog(textID); });
 
             g.SetActive(true);
