@@ -326,6 +326,10 @@ public class Object_Glow_Hulstrimmel : Object_Glow {
 	/// Restores full alpha on the shared night material, since the fades write to the asset itself.
 	/// </summary>
 	public override void OnDestroy () {
+		base.OnDestroy();
+		if (walkCol != null && SceneController.Instance != null) {
+			SceneController.Instance.objectGlowHulstrimmelColliders.Remove(walkCol);
+		}
 		if(nightMat != null) {
 			nightMat.SetFloat("_Alpha",1.0f);
 		}
