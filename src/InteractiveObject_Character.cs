@@ -185,7 +185,10 @@ public class InteractiveObject_Character : InteractiveObject
         // Deactivating before sending the event keeps a second tap from sending it again while the
         // FSM reacts.
         isActive = false;
-        playMakerBehavior.Fsm.Event(eventOnClick); //send chosen event
+        if (playMakerBehavior != null)
+        {
+            playMakerBehavior.Fsm.Event(eventOnClick); //send chosen event
+        }
 
     }
 
@@ -199,6 +202,7 @@ public class InteractiveObject_Character : InteractiveObject
             if (objectiveObject != isObjectiveObject)
             {
                 Destroy(pickupEffect);
+                pickupEffect = null;
                 objectiveObject = isObjectiveObject;
                 useAttractorEffect = useAttractor;
                 if (useAttractor)
