@@ -204,6 +204,14 @@ public class InteractiveObject_Pickup : InteractiveObject
                             sC.uiMenu.NewInMatrix(true);
                         }
                     }
+                    else
+                    {
+                        sC.uiMenu.NewInMatrix(true);
+                        if (destroyOnActivation)
+                        {
+                            Destroy(this.gameObject, 0.2f);
+                        }
+                    }
                     
             }
             else
@@ -329,7 +337,7 @@ public class InteractiveObject_Pickup : InteractiveObject
 
                     AppProgressionManager.SaveGameProgress(true);
                 }
-                else if (openCollectable)
+                else if (openCollectable && collectableLink != null)
                 {
                     if (type == PickupType.MATRIX)
                     {

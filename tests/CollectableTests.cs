@@ -178,6 +178,19 @@ public class CollectableTests : GameTest
 		Assert.Equal(1, aM.redOwlsFoundInLevels[1]);
 		Assert.Equal("10_0_ArmySportsTraining|RedOwl_1", Saved("_col_redowlname"));
 		Assert.Same(owl.collectableLink, ((UiView_Collectable)menu.collectableView).collectable);
+		menu.CloseMenu();
+		PlayerLoop.Frames(30);
+
+		// An e-section pickup with no collectable flies to its button and opens the e-section.
+		InteractiveObject_Pickup folder = Pickup<InteractiveObject_Pickup>("Pickup_ESection", new Vector3(60, 0, 0));
+		folder.pickupType = InteractiveObject_Pickup.PickupType.ESECTION;
+		folder.gameObject.SetActive(true);
+		PlayerLoop.Frame();
+		folder.ActivationAction();
+		PlayerLoop.Frames(60);
+		Assert.NotNull(menu.eSectionView);
+		menu.CloseMenu();
+		PlayerLoop.Frames(30);
 
 		// A story jump collects a scene pickup, a collectable by name, and every collectable of earlier levels.
 		ProgressAction_CollectCollectable collect = ScriptableObject.CreateInstance<ProgressAction_CollectCollectable>();
