@@ -10,7 +10,7 @@ public class InvertableWithMaterial : InvertableObject
 	{
 		// Assigned before base.Start so the comparison in ToggleInversion has a known starting
 		// material.
-		myRenderer.material = normalMaterial;
+		myRenderer.sharedMaterial = normalMaterial;
 		base.Start();
 	}
 
@@ -18,15 +18,15 @@ public class InvertableWithMaterial : InvertableObject
 	{
 		base.ToggleInversion();
 
-		// sharedMaterial is the instance assigned via material, which is not the normalMaterial
-		// asset, so this may not match.
+		// sharedMaterial is assigned directly, so it holds the normalMaterial or invertedMaterial
+		// asset itself and this comparison matches.
 		if(myRenderer.sharedMaterial == normalMaterial)
 		{
-			myRenderer.material = invertedMaterial;
+			myRenderer.sharedMaterial = invertedMaterial;
 		}
 		else
 		{
-			myRenderer.material = normalMaterial;
+			myRenderer.sharedMaterial = normalMaterial;
 		}
 	}
 }
