@@ -71,6 +71,8 @@ public class InvisibleWallEffect : MonoBehaviour
 
     GameObject GetEffect()
     {
+        effectInstances.RemoveAll(o => o == null);
+
         foreach (GameObject o in effectInstances)
         {
             if (o != null)
