@@ -9,6 +9,7 @@ public class JudoManager : MonoBehaviour
 	public JudoMatchSettings judoMatchSettings;
 	ChallengeGroup currentChallengeGroup;
 	List<Challenge> mirroredChallenges;
+	List<Tweener> opponentTweens = new List<Tweener>();
 	
 	
 	void Awake() {
@@ -27,6 +28,7 @@ public class JudoManager : MonoBehaviour
 	
 	public void ShowNextChallenge() {
 		HideAllChallenges();
+		KillOpponentTweens();
 		currentChallengeGroup = judoMatchSettings.GetNextChallengeGroup();
 		// Copies from the previous round are destroyed before new ones are made.
 		if (mirroredChallenges != null) {
@@ -54,7 +56,7 @@ public class JudoManager : MonoBehaviour
 				
 				// Linear fill. If the opponent reaches the end first, the round fails through the
 				// FSM.
-				HOTween.To(toFill, currentChallengeGroup.opponentSplineTime, new TweenParms().Prop("autoFillProgress", 1f).OnComplete(DoFailChallenge).Ease(EaseType.Linear) );
+				opponentTweens.Add(HOTween.To(toFill, currentChallengeGroup.opponentSplineTime, new TweenParms().Prop("autoFillProgress", 1f).OnComplete(DoFailChallenge).Ease(EaseType.Linear) ));
 			}
 		}
 	}
@@ -97,8 +99,16 @@ public class JudoManager : MonoBehaviour
 		GetComponent<PlayMakerFSM>().SendEvent("challengeFailed");
 	}
 	
+	void KillOpponentTweens() {
+		foreach (Tweener tween in opponentTweens) {
+			tween.Kill();
+		}
+		opponentTweens.Clear();
+	}
+	
 	void CheckIfAllChallengesCompleted() {
 		if (AreAllReady(true)) {
+			KillOpponentTweens();
 			HideAllChallenges();
 			GetComponent<PlayMakerFSM>().SendEvent("challengeComplete");
 		}

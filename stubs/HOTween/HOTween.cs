@@ -94,6 +94,11 @@ namespace Holoville.HOTween
 			return t >= 1f;
 		}
 
+		public void Kill()
+		{
+			HOTween.tweens.Remove(this);
+		}
+
 		internal void Complete()
 		{
 			if (onComplete != null)
@@ -107,7 +112,7 @@ namespace Holoville.HOTween
 	public class HOTween : MonoBehaviour
 	{
 		static HOTween driver;
-		static readonly List<Tweener> tweens = new List<Tweener>();
+		internal static readonly List<Tweener> tweens = new List<Tweener>();
 
 		public static Tweener To(UnityEngine.Object p_target, float p_duration, TweenParms p_parms)
 		{
