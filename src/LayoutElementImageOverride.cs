@@ -40,9 +40,11 @@ public class LayoutElementImageOverride : MonoBehaviour {
 				ele.preferredWidth = imageSprite.rect.width;
 			}
 		} else if (maxWidth >= 0 && maxHeight < 0) {
-			ele.preferredWidth = maxWidth;
+			ele.preferredWidth = Mathf.Min(maxWidth, imageSprite.rect.width);
+			ele.preferredHeight = ele.preferredWidth / aspect;
 		} else if (maxHeight >= 0 && maxWidth < 0) {
-			ele.preferredHeight = maxHeight;
+			ele.preferredHeight = Mathf.Min(maxHeight, imageSprite.rect.height);
+			ele.preferredWidth = ele.preferredHeight * aspect;
 		}
 		
 	}
