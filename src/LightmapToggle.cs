@@ -23,13 +23,13 @@ public class LightmapToggle : MonoBehaviour
 		}
 		foreach (Renderer ren in renderers)
 		{
-			// Dictionary.Add throws if a renderer appears both under graphicsGameObj and in the
-			// specific list.
+			// A renderer that appears both under graphicsGameObj and in the
+			// specific list is stored once.
 			lightmapIndexData.Add(ren, ren.lightmapIndex);
 		}
 		foreach (Renderer ren in specificRenderersToUnLightmap)
 		{
-			lightmapIndexData.Add(ren, ren.lightmapIndex);
+			lightmapIndexData[ren] = ren.lightmapIndex;
 		}
 	}
 
