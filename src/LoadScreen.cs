@@ -32,6 +32,7 @@ public class LoadScreen : MonoBehaviour {
 	IEnumerator ShowLoad(float delay, string levelName) {
 		AppMaster aM = AppMaster.Instance;
 		yield return new WaitForSeconds(delay);
+		BackgroundImage.CrossFadeAlpha(1f, 0.2f, true);
 		LoadIcon.CrossFadeAlpha(1f, 0.2f, true);
 		string levelId = GetLevelSignIdFromLevelName(levelName);
 		if(!string.IsNullOrEmpty(levelId)) {
