@@ -1067,7 +1067,7 @@ public class MenuBar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
 	}
 
 	public void CloseWorldMap() {
-		StartCoroutine(CloseViewTransition(worldMapActiveObj, null, worldMapView));
+		StartCoroutine(CloseViewTransition(worldMapActiveObj, worldMapButton, worldMapView));
 	}
 
 	public void CloseMenu() {
