@@ -152,9 +152,8 @@ public class Minigame : MonoBehaviour
 
 		// Store progress
 		if (!caller.storeProgressInVariable.IsNone) {
-			// Stores the same checkpoint that was played, so the value only changes if something
-			// else moves it on.
-			caller.storeProgressInVariable.Value = currentCheckpoint;
+			// Stores the checkpoint after the one that was played, so the next run moves on.
+			caller.storeProgressInVariable.Value = currentCheckpoint + 1;
 		}
 
 		doneCallback ();

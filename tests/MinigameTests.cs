@@ -128,7 +128,7 @@ public class MinigameTests : GameTest
 
 		Assert.Equal("FINISHED", pm.Fsm.ActiveState.Name);
 		Assert.False(game.gameObject.activeSelf);
-		Assert.Equal(2, pm.FsmVariables.GetFsmInt("checkpoint").Value);
+		Assert.Equal(3, pm.FsmVariables.GetFsmInt("checkpoint").Value);
 	}
 
 	[Fact]
