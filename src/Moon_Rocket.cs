@@ -38,18 +38,18 @@ public class Moon_Rocket : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Reads index counter + 1 with no bounds check, so a call on the last rocket throws
-    /// IndexOutOfRangeException.
+    /// Reads index counter + 1 only when it lies within the arrays, so a call on the last rocket
+    /// only releases it.
     /// </summary>
     public void ReleaseRocket() {
         if (rockets[counter] != null) {
             rockets[counter].Release();
         }
-        if (rockets[counter+1] != null) {
+        if (counter + 1 < rockets.Length && rockets[counter+1] != null) {
             rockets[counter + 1].gameObject.SetActive(true);
             rockets[counter + 1].Active();
         }
-        if (camSettings[counter+1] != null) {
+        if (counter + 1 < camSettings.Length && camSettings[counter+1] != null) {
             sC.camControl.camSettings = camSettings[counter + 1];
         }
         counter += 1;
