@@ -25,6 +25,7 @@ public class MoveToScript : MonoBehaviour {
             // Loads build index 0.
             SceneManager.LoadScene(0);
         }
+        GUILayout.EndHorizontal ();
         GUI.matrix = m;
     }
 }
