@@ -38,6 +38,7 @@ public class ProgressAction_SetPlayMakerVar_Bool : ProgressAction_SetPlayMakerVa
 
 		pavar.fsmTarget = fsmTarget;
 		pavar.variableName = variableName;
+		pavar.playMakerVar = playMakerVar;
 		// value is copied here as well as by the generic base.
 		pavar.value = value;
 

@@ -27,9 +27,10 @@ public class ProgressAction_SetPlayMakerVar_Int : ProgressAction_SetPlayMakerVar
 
     public override ProgressAction GetCopy ()
     {
-        // Only value is set on the copy here; the cast relies on base.GetCopy returning this same
-        // type.
+        // The variable and value are set on the copy here; the cast relies on base.GetCopy
+        // returning this same type.
         ProgressAction_SetPlayMakerVar_Int copy = base.GetCopy () as ProgressAction_SetPlayMakerVar_Int;
+        copy.playMakerVar = playMakerVar;
         copy.value = value;
         return copy;
     }
