@@ -28,9 +28,10 @@ public class ProgressAction_SetPlayMakerVar_Float : ProgressAction_SetPlayMakerV
 
     public override ProgressAction GetCopy ()
     {
-        // The cast relies on base.GetCopy returning this same type. Only value is set on the copy
-        // here.
+        // The cast relies on base.GetCopy returning this same type. The variable and value are set
+        // on the copy here.
         ProgressAction_SetPlayMakerVar_Float copy = base.GetCopy () as ProgressAction_SetPlayMakerVar_Float;
+        copy.playMakerVar = playMakerVar;
         copy.value = value;
         return copy;
     }
