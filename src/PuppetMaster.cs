@@ -296,7 +296,7 @@ public class PuppetMaster
     {
         FsmState currentState = lAR.fsm.ActiveState;
 
-        return currentState == null || currentState.ActiveActions.Count == 0 || !lAR.lookAtTrans.gameObject.activeInHierarchy;
+        return currentState == null || currentState.ActiveActions.Count == 0 || lAR.lookAtTrans == null || !lAR.lookAtTrans.gameObject.activeInHierarchy;
     }
     private class LookAtRequest
     {
