@@ -334,13 +334,13 @@ public class RedactAll : MonoBehaviour
 			aS = aM.settings;
 		}
 		canUnRedact = true;
-		foreach (Image redactImg in redactImgs)
+		for (int i = 0; i < redactImgs.Count; i++)
 		{
+			Image redactImg = redactImgs[i];
 			if (!redactImg.gameObject.GetComponent<RedactSwipe>())
 			{
 				// The start image is swapped for aS.unRedactImage at the same position and size,
-				// replacing the list entry in place so the enumeration is not disturbed by Add or
-				// Remove.
+				// replacing the list entry in place.
 				if (redactImg == unRedactStartImage)
 				{
 					Vector3 position = redactImg.rectTransform.position;
@@ -377,7 +377,9 @@ public class RedactAll : MonoBehaviour
 		{
 			UnityEngine.Object.Destroy(redactImg.gameObject);
 		}
-		// redactsSwiped is not reset here, so a later round counts on top of earlier swipes.
+		// Swipe count and completion flag start afresh so a later round can complete again.
+		redactsSwiped = 0;
+		removed = false;
 		numberOfRedacts = 0;
 		redactImgs.Clear();
 		firsts.Clear();
