@@ -23,10 +23,11 @@ public class SaveCameraTexture : MonoBehaviour
     }
 
     /// <summary>
-    /// ReadPixels in SavePNG reads from the active render target, so the save runs before the blit.
+    /// ReadPixels in SavePNG reads from the active render target, so the save runs after the blit.
     /// </summary>
     public void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
+        Graphics.Blit(source, destination);
         if (save)
         {
             SavePNG(destination);
@@ -34,13 +35,17 @@ public class SaveCameraTexture : MonoBehaviour
             // Disabling stops further image passes until a new save enables it again.
             enabled = false;
         }
-        Graphics.Blit(source, destination);
     }
 
     private void SavePNG(RenderTexture rendText)
     {
-        Texture2D texture = new Texture2D(rendText.width, rendText.height, TextureFormat.RGBA32, false);
+        int width = rendText != null ? rendText.width : Screen.width;
+        int height = rendText != null ? rendText.height : Screen.height;
+        Texture2D texture = new Texture2D(width, height, TextureFormat.RGBA32, false);
+        RenderTexture previous = RenderTexture.active;
+        RenderTexture.active = rendText;
         texture.ReadPixels(new Rect(0, 0, texture.width, texture.height), 0, 0);
+        RenderTexture.active = previous;
         byte[] bytes = texture.EncodeToPNG();
         System.IO.File.WriteAllBytes(fileName, bytes);
     }
