@@ -117,7 +117,7 @@ public class ScheduledAudioPolyPlayer : MonoBehaviour{
         if (waitTime <= 0)
         {
 			// Late requests still play if they are less than pastTimeTolerance (0.15 s) overdue.
-			if (timeFromNow > 0 || ScheduledAudioStillRelevant(c))
+			if (timeFromNow > 0 || c.PlayTime < 0 || ScheduledAudioStillRelevant(c))
 			{
 				SendScheduledToFreeSource(c);
 			}
