@@ -44,7 +44,10 @@ public class SimpleAudioZone : LevelPhaseDependantObject
 	#region implemented abstract members of LevelPhaseDependantObject
 	protected override void Setup ()
 	{
-		startVolume = AudSource.volume;
+		if (startVolume < 0)
+		{
+			startVolume = AudSource.volume;
+		}
 		targetVolume = startVolume * AppMaster.Instance.AudioControllerInstance.CurrentAtmosVolumeFaded;
 		AppMaster.Instance.AudioControllerInstance.RegisterVolumeFadeListener(UpdateAudio);
 
