@@ -28,6 +28,7 @@ public class SimpleMoviePlayer : MonoBehaviour
 	private AppSettings			aS;
 	private SceneController		sC;
 	private	bool                worldPosStays = true;
+	private bool                pausedByTimeScale;
 
 	public bool		WorldPosStays
 	{
@@ -56,14 +57,17 @@ public class SimpleMoviePlayer : MonoBehaviour
 
         if(AutoPlay)
         {
-            playMovieButtonBig.gameObject.SetActive(false);
+            if (playMovieButtonBig != null)
+            {
+                playMovieButtonBig.gameObject.SetActive(false);
+            }
             Invoke("PlayOrResumeMovie", 0.5f);
         }
 	}
 
     /// <summary>
-    /// While time is frozen a playing movie is paused, and once time runs again a paused movie
-    /// (time above zero) resumes on its own.
+    /// While time is frozen a playing movie is paused, and once time runs again the movie paused
+    /// that way resumes on its own; a movie paused by the player stays paused.
     /// </summary>
     void Update()
     {
@@ -72,12 +76,14 @@ public class SimpleMoviePlayer : MonoBehaviour
             if(videoPlayerManager.videoPlayer.isPlaying)
             {
                 PauseClick();
+                pausedByTimeScale = true;
             }
         }
         else
         {
-            if (!videoPlayerManager.videoPlayer.isPlaying)
+            if (pausedByTimeScale && !videoPlayerManager.videoPlayer.isPlaying)
             {
+                pausedByTimeScale = false;
                 if (videoPlayerManager.videoPlayer.time > 0)
                 {
                     PlayOrResumeMovie();
@@ -249,6 +255,7 @@ public class SimpleMoviePlayer : MonoBehaviour
 	{
 		// Releases the damping registered at start; this object is the key for that request.
 		AppMaster.Instance.AudioControllerInstance.UnRegisterDampingRequest(this);
+		videoPlayerManager.onStop -= OnMovieStop;
 
 		if (puppetFSM != null)
 		{

@@ -56,6 +56,8 @@ public class AudioVideoTests : GameTest
 		SimpleMoviePlayer player = screen.AddComponent<SimpleMoviePlayer>();
 		player.videoPlayerManager = manager;
 		player.playMovieButton = new GameObject("Play").AddComponent<Button>();
+		player.playMovieButtonBig = new GameObject("PlayBig").AddComponent<Button>();
+		player.pauseMovieButtonBig = new GameObject("PauseBig").AddComponent<Button>();
 		player.multiMovieTexture = Movie("Movies/Intro.mp4");
 		player.OnEndBroadCast = "INTRO_SEEN";
 		screen.SetActive(true);
@@ -72,6 +74,11 @@ public class AudioVideoTests : GameTest
 		Assert.Equal(0f, AppMaster.Instance.AudioControllerInstance.CurrentMusicVolumeFaded);
 		Assert.Equal("SimplePlayMovie", level.Fsm.ActiveState.Name);
 
+		// The player's pause holds until the player resumes.
+		player.pauseMovieButtonBig.onClick.Invoke();
+		PlayerLoop.Frames(5);
+		Assert.False(manager.videoPlayer.isPlaying);
+		player.playMovieButtonBig.onClick.Invoke();
 		PlayerLoop.Frames(40);	// the movie (1 s) has ended
 		Assert.True(stopped);
 		Assert.False(manager.videoPlayer.isPlaying);
