@@ -25,7 +25,7 @@ public class TAnimatorTest : MonoBehaviour
 		// 0.75 times at 1024.
 		GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one * 1.5f * ((float)Screen.width / 2048f));
 		
-		int buttonsPerRow = Screen.width / buttonWidth;
+		int buttonsPerRow = (int)(Screen.width / GUI.matrix.m00) / buttonWidth;
 		for (int i = 0; i < animationLibrary.animations.Count; i++)
 		{
 			int column = i % buttonsPerRow;
@@ -54,6 +54,7 @@ public class TAnimatorTest : MonoBehaviour
         {
 			SceneManager.LoadScene(0);
 		}
+		GUILayout.EndHorizontal();
 
 		GUI.matrix = restoreMatrix;
 	}
