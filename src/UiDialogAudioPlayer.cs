@@ -85,7 +85,7 @@ public class UiDialogAudioPlayer : MonoBehaviour
 	// Called from the FSM when to play the dialog audio
 	public void PlayDialog (float startDelay = 0)
 	{
-		if (coroutine != null)
+		if (coroutine != null && dialogsQueued.Count > 0)
 		{
 			StopCoroutine(coroutine);
 		}
@@ -112,6 +112,7 @@ public class UiDialogAudioPlayer : MonoBehaviour
 				sC.AudioPlayerInstance.Play2DAudio(aM.settings.colDialogAudioStop);
 			}
 		}
+		isPlaying = false;
 		
 		aM.AudioControllerInstance.UnRegisterDampingRequest(this);
 

@@ -344,6 +344,10 @@ public class AudioVideoTests : GameTest
 		player.Build();
 		PlayerLoop.Frame();
 		DialogueAudioBank bank = AppMaster.Instance.settings.dialogueAudio;
+		// A line stopped before its clip starts leaves the player free for the next one.
+		player.AddToQueueAndPlay("Collectable_Photo_Desc");
+		PlayerLoop.Frame();
+		player.StopDialog();
 		player.AddToQueueAndPlay("Collectable_Photo_Desc");
 		PlayerLoop.Frames(60);
 		AudioSource source = player.GetComponent<AudioSource>();
