@@ -94,7 +94,7 @@ public class UiDraging : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 
 			// Plays the roll-down sound on every drag start, including drags on a panel that is
 			// already open.
-			if (draggingDS.rollDownSound.clip != null) sC.AudioPlayerInstance.Play2DAudio(draggingDS.rollDownSound);
+			if (draggingDS != null && draggingDS.rollDownSound.clip != null) sC.AudioPlayerInstance.Play2DAudio(draggingDS.rollDownSound);
 		}
 
 		dragTime = Time.time;
@@ -147,6 +147,14 @@ public class UiDraging : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 	public void OnEndDrag(PointerEventData eventData)
 	{
 		float dist = Vector2.Distance (dragStartPos, eventData.position);
+
+		if (draggingDS == null)
+		{
+			dragTime = 0;
+			fastDragUp = false;
+			fastDragDown = false;
+			return;
+		}
 
 		// Order matters: a flick up closes and a flick down opens. A short tap (under 0.8 s and 20
 		// px) toggles by the panel's side of zero. Anything else settles by how far the panel sits
