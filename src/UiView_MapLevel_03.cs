@@ -29,6 +29,7 @@ public class UiView_MapLevel_03 : UiView_MapLevel {
 
 
 	private QuadrantScene qS;
+	private bool nightTextsInverted;
 
 	/// <summary>
 	/// qS is cached here; UpdateMap uses it without a null check.
@@ -137,12 +138,14 @@ public class UiView_MapLevel_03 : UiView_MapLevel {
 					counter2++;
 				}
 			}
-			// Applying this on every UpdateMap call flips the text colors back and forth each
-			// time; alpha is reset to 1.
+			// Text colors are inverted only once; alpha is kept.
 			mapGFX.sprite = nightBG;
-			foreach (Text txt in nightTexts) {
-				Color newColor = new Color (1f - txt.color.r, 1f - txt.color.g, 1f - txt.color.b);
-				txt.color = newColor;
+			if (!nightTextsInverted) {
+				nightTextsInverted = true;
+				foreach (Text txt in nightTexts) {
+					Color newColor = new Color (1f - txt.color.r, 1f - txt.color.g, 1f - txt.color.b, txt.color.a);
+					txt.color = newColor;
+				}
 			}
 			break;
 		}
