@@ -87,9 +87,9 @@ public class UiView_Matrix : UiView {
 			matrixDrag.Close();
 		}
 
-		// A movie still playing is ended through OnMovieEnd so menu buttons, audio damping and
-		// puppets are restored before the object goes away.
-		if (videoPlayerManager != null && videoPlayerManager.videoPlayer.isPlaying) {
+		// A movie still playing or paused is ended through OnMovieEnd so menu buttons, audio
+		// damping and puppets are restored before the object goes away.
+		if (videoPlayerManager != null && (videoPlayerManager.videoPlayer.time > 0 || videoPlayerManager.videoPlayer.isPlaying)) {
 			OnMovieEnd();
 		}
 		Destroy(gameObject);
