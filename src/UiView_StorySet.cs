@@ -670,7 +670,7 @@ public class UiView_StorySet : UiView
     {
 
         // Stop movie if playing
-        if ((videoPlayerManager != null) && (videoPlayerManager.videoPlayer.isPlaying))
+        if ((videoPlayerManager != null) && ((videoPlayerManager.videoPlayer.isPlaying) || (videoPlayerManager.videoPlayer.time > 0.0)))
         {
             // Menu buttons are hidden while a movie plays, so they are shown again when the view
             // closes mid-movie.
