@@ -93,8 +93,8 @@ public class VectorHistory {
 		// Example: velocities (2,0,0) and (4,0,0) inside the window average to (3,0,0).
 		Vector3 rV = v / countedElements;
 
-		// The result of this call is not assigned, so rV is returned as computed above.
-		MathUtils.LimitVectorFromDirection (rV, limitedDirection);
+		// The mean is limited against the given direction before it is returned.
+		rV = MathUtils.LimitVectorFromDirection (rV, limitedDirection);
 		return rV;
 
 	}
