@@ -89,7 +89,7 @@ public class WELVANIXTweakSliders
         {
             if (Debug.isDebugBuild && Application.isPlaying) 
 			{
-                    if ( isInitialized )
+                    if ( !isInitialized )
                         Init();
                     if(!typeEntries.ContainsKey(type))
 						typeEntries[type] = new List<GlitchTweakSliderEntry>();
@@ -106,7 +106,12 @@ public class WELVANIXTweakSliders
                 return;
 
             float yPosition = 0f;
-            foreach (KeyValuePair<Object, List<GlitchTweakSliderEntry>> pair in objectEntries)
+            List<KeyValuePair<object, List<GlitchTweakSliderEntry>>> allEntries = new List<KeyValuePair<object, List<GlitchTweakSliderEntry>>>();
+            foreach (KeyValuePair<Object, List<GlitchTweakSliderEntry>> objPair in objectEntries)
+                allEntries.Add(new KeyValuePair<object, List<GlitchTweakSliderEntry>>(objPair.Key, objPair.Value));
+            foreach (KeyValuePair<Type, List<GlitchTweakSliderEntry>> typePair in typeEntries)
+                allEntries.Add(new KeyValuePair<object, List<GlitchTweakSliderEntry>>(typePair.Key, typePair.Value));
+            foreach (KeyValuePair<object, List<GlitchTweakSliderEntry>> pair in allEntries)
             {
                 List<GlitchTweakSliderEntry> valueList = pair.Value;
                 float totalElementHeight = WELVANIXTweakSliders.sliderHeight + WELVANIXTweakSliders.labelHeight + WELVANIXTweakSliders.spacing;
