@@ -25,11 +25,11 @@ namespace HutongGames.PlayMaker.Actions
             if (this.gameObject != null)
             {
                 UnityEngine.GameObject gameObject = base.Fsm.GetOwnerDefaultTarget(this.gameObject);
-                if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null)
+                if (gameObject != null)
                 {
                     // An existing Rigidbody is reused; otherwise a new one is added.
                     UnityEngine.Rigidbody rigidbody = gameObject.GetComponent<UnityEngine.Rigidbody>();
-                    if ((UnityEngine.Object)rigidbody == (UnityEngine.Object)null)
+                    if (rigidbody == null)
                     {
                         rigidbody = gameObject.AddComponent<UnityEngine.Rigidbody>();
                     }

@@ -18,7 +18,7 @@ namespace HutongGames.PlayMaker.Actions
             ScreenFade component = UnityEngine.Camera.main.GetComponent<ScreenFade>();
             // Without a ScreenFade component this returns without Finish, so the state never
             // finishes.
-            if ((UnityEngine.Object)component == (UnityEngine.Object)null)
+            if (component == null)
             {
                 return;
             }

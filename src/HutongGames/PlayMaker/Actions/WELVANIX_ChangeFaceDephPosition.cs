@@ -26,7 +26,7 @@ namespace HutongGames.PlayMaker.Actions
         
         public override void OnEnter()
         {
-            if ((UnityEngine.Object)this.characterFace != (UnityEngine.Object)null)
+            if (this.characterFace != null)
             {
                 this.characterFace.ChangeFaceDephPosition(newValue.Value);
             }

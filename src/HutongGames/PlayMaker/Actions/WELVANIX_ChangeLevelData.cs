@@ -22,7 +22,7 @@ namespace HutongGames.PlayMaker.Actions
         
         public override void OnEnter()
         {
-            if ((UnityEngine.Object)this.newLevelData != (UnityEngine.Object)null)
+            if (this.newLevelData != null)
             {
                 SceneController.Instance.currentLevel = this.newLevelData;
             }

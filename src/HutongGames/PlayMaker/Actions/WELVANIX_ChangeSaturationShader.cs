@@ -20,7 +20,7 @@ namespace HutongGames.PlayMaker.Actions
         
         public override void OnEnter()
         {
-            if ((UnityEngine.Object)this.changeSaturationShader != (UnityEngine.Object)null)
+            if (this.changeSaturationShader != null)
             {
                 // The fade keeps running on the component after this action has finished.
                 this.changeSaturationShader.FadeToNewValues(this.newSaturation, this.newContrast, this.speed);

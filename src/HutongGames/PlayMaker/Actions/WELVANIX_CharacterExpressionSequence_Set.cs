@@ -32,15 +32,15 @@ namespace HutongGames.PlayMaker.Actions
             }
             // As with the expression action, a set targetFaceObject without a CharacterFace skips
             // characterFace. With finnishOnlyWhenDone that leaves the state unfinished.
-            if ((UnityEngine.Object)this.targetFaceObject.Value != (UnityEngine.Object)null)
+            if (this.targetFaceObject.Value != null)
             {
                 CharacterFace component = this.targetFaceObject.Value.GetComponent<CharacterFace>();
-                if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+                if (component != null)
                 {
                     component.PlaySequence(this.sequence, this.loop, callBack, this.preventBlinking, this.preventLookingAtTalker);
                 }
             }
-            else if ((UnityEngine.Object)this.characterFace != (UnityEngine.Object)null)
+            else if (this.characterFace != null)
             {
                 this.characterFace.PlaySequence(this.sequence, this.loop, callBack, this.preventBlinking, this.preventLookingAtTalker);
             }
@@ -63,7 +63,7 @@ namespace HutongGames.PlayMaker.Actions
         
         public override string ErrorCheck()
         {
-            if ((UnityEngine.Object)this.targetFaceObject.Value != (UnityEngine.Object)null && (UnityEngine.Object)this.targetFaceObject.Value.GetComponent<CharacterFace>() == (UnityEngine.Object)null)
+            if (this.targetFaceObject.Value != null && this.targetFaceObject.Value.GetComponent<CharacterFace>() == null)
             {
                 return "targetFaceObject must have a CharacterFace component!";
             }

@@ -25,15 +25,15 @@ namespace HutongGames.PlayMaker.Actions
         {
             // When targetFaceObject is set but has no CharacterFace, targetFace is not tried;
             // nothing is applied.
-            if ((UnityEngine.Object)this.targetFaceObject.Value != (UnityEngine.Object)null)
+            if (this.targetFaceObject.Value != null)
             {
                 CharacterFace component = this.targetFaceObject.Value.GetComponent<CharacterFace>();
-                if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+                if (component != null)
                 {
                     component.SetExpressionExternally(this.expression, this.preventBlinking, this.preventLookingAtTalker);
                 }
             }
-            else if ((UnityEngine.Object)this.targetFace != (UnityEngine.Object)null)
+            else if (this.targetFace != null)
             {
                 this.targetFace.SetExpressionExternally(this.expression, this.preventBlinking, this.preventLookingAtTalker);
             }
@@ -45,7 +45,7 @@ namespace HutongGames.PlayMaker.Actions
         /// </summary>
         public override string ErrorCheck()
         {
-            if ((UnityEngine.Object)this.targetFaceObject.Value != (UnityEngine.Object)null && (UnityEngine.Object)this.targetFaceObject.Value.GetComponent<CharacterFace>() == (UnityEngine.Object)null)
+            if (this.targetFaceObject.Value != null && this.targetFaceObject.Value.GetComponent<CharacterFace>() == null)
             {
                 return "targetFaceObject must have CharacterFace a component!";
             }

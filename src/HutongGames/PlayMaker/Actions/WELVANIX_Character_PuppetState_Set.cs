@@ -83,12 +83,12 @@ namespace HutongGames.PlayMaker.Actions
             this.textID = this.textID.Trim();
             // The puppet field takes priority. puppetObject is resolved only when puppet is empty,
             // and the result is stored, so later enters reuse it.
-            if ((UnityEngine.Object)this.puppet == (UnityEngine.Object)null)
+            if (this.puppet == null)
             {
-                if ((UnityEngine.Object)this.puppetObject.Value != (UnityEngine.Object)null)
+                if (this.puppetObject.Value != null)
                 {
                     this.puppet = this.puppetObject.Value.GetComponent<SpeechBubbleProducer>();
-                    if ((UnityEngine.Object)this.puppet == (UnityEngine.Object)null)
+                    if (this.puppet == null)
                     {
                         Debug.LogError("No puppet assigned to PuppetState_Set action: " + base.Name + "\nContinuing to next action.");
                         // With no puppet the state still advances, so the scene does not stall.

@@ -18,7 +18,7 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnEnter()
         {
             base.OnEnter();
-            if ((UnityEngine.Object)this.TransformToLookAt != (UnityEngine.Object)null)
+            if (this.TransformToLookAt != null)
             {
                 // A null transform registers nothing, but the action still finishes.
                 SceneController.Instance.PuppetMasterInstance.RegisterEyesLookatTarget(this.TransformToLookAt, base.Fsm, this.ignoreMaxDistance);

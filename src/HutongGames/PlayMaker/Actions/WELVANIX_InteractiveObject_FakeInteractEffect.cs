@@ -21,7 +21,7 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnEnter()
         {
             // With no object assigned nothing happens, yet the state still moves on.
-            if ((UnityEngine.Object)this.interactiveObject != (UnityEngine.Object)null)
+            if (this.interactiveObject != null)
             {
                 this.interactiveObject.FakeInteractEffect(this.active.Value, this.collider.Value);
             }

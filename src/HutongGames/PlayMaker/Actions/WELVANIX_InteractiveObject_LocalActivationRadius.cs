@@ -23,7 +23,7 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnEnter()
         {
             // A missing object is skipped without error, but the action still finishes.
-            if ((UnityEngine.Object)this.interactiveObject != (UnityEngine.Object)null)
+            if (this.interactiveObject != null)
             {
                 this.interactiveObject.useLocalActivationRadius = this.useLocalActivationRadius.Value;
                 this.interactiveObject.activationRadiusSquared = this.activationRadiusSquared.Value;

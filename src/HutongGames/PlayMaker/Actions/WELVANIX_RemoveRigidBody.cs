@@ -20,10 +20,10 @@ namespace HutongGames.PlayMaker.Actions
             if (this.gameObject != null)
             {
                 UnityEngine.GameObject gameObject = base.Fsm.GetOwnerDefaultTarget(this.gameObject);
-                if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null)
+                if (gameObject != null)
                 {
                     UnityEngine.Rigidbody component = gameObject.GetComponent<UnityEngine.Rigidbody>();
-                    if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+                    if (component != null)
                     {
                         // Destroy is deferred to the end of the frame, so the component is still
                         // present for the rest of this frame.

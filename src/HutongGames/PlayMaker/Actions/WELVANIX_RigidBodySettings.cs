@@ -28,10 +28,10 @@ namespace HutongGames.PlayMaker.Actions
             if (this.gameObject != null)
             {
                 UnityEngine.GameObject gameObject = base.Fsm.GetOwnerDefaultTarget(this.gameObject);
-                if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null)
+                if (gameObject != null)
                 {
                     UnityEngine.Rigidbody component = gameObject.GetComponent<UnityEngine.Rigidbody>();
-                    if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+                    if (component != null)
                     {
                         if (this.isKinematic != null)
                         {
