@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using static SceneObjects;
 
-// J50: the PlayMaker actions, one test per kind of §J50's table, each running several actions of its kind in a
+// The PlayMaker actions, one test per kind of action, each running several actions of its kind in a
 // level FSM built as the editor would, and asserting what each did and that the FSM moved on. The actions of the
 // other jobs' areas are tested with their jobs.
 public class ActionTests : GameTest

@@ -9,7 +9,7 @@ using UnityEngine.Video;
 using Xunit;
 using static SceneObjects;
 
-// J45 video, J46 audio and music, J47 visual effects, J49 dynamic assets, J51 debug tools.
+// Video, audio and music, visual effects, dynamic assets, debug tools.
 public class AudioVideoTests : GameTest
 {
 	static AudioClip Clip(string name, float seconds)
@@ -42,7 +42,7 @@ public class AudioVideoTests : GameTest
 		return (Material)effect.GetType().GetField("material", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(effect);
 	}
 
-	// J45: the play button starts the movie from StreamingAssets; the music is damped while it plays, and at its end
+	// The play button starts the movie from StreamingAssets; the music is damped while it plays, and at its end
 	// the player calls back, the level FSM hears the end broadcast and the music comes back.
 	[Fact]
 	public void SimpleMoviePlayerPlaysAStreamingAssetsMovieToItsEndAndCallsBack()
@@ -87,7 +87,7 @@ public class AudioVideoTests : GameTest
 		Assert.True(AppMaster.Instance.AudioControllerInstance.CurrentMusicVolumeFaded > 0.3f);
 	}
 
-	// J45: a puppet's pause in a movie counts only while its speech bubbles run: pausing the movie holds it.
+	// A puppet's pause in a movie counts only while its speech bubbles run: pausing the movie holds it.
 	[Fact]
 	public void MoviePauseWaitsItsTimeOnlyWhileThePuppetTalks()
 	{
@@ -107,7 +107,7 @@ public class AudioVideoTests : GameTest
 		Assert.Equal("Talk", pm.Fsm.ActiveState.Name);
 	}
 
-	// J45: the matrix movie action needs the matrix menu open; without it the action warns and finishes.
+	// The matrix movie action needs the matrix menu open; without it the action warns and finishes.
 	[Fact]
 	public void PlayMatrixMovieWithoutAnOpenMatrixViewWarnsAndFinishes()
 	{
@@ -123,7 +123,7 @@ public class AudioVideoTests : GameTest
 		Assert.Equal("Seen", pm.Fsm.ActiveState.Name);
 	}
 
-	// J45: an in-scene movie loads through the platform player, plays its file from StreamingAssets and reports its
+	// An in-scene movie loads through the platform player, plays its file from StreamingAssets and reports its
 	// start and end.
 	[Fact]
 	public void InSceneMoviePlayerPlaysThroughItsPlatformPlayerAndReportsStartAndEnd()
@@ -157,7 +157,7 @@ public class AudioVideoTests : GameTest
 		}
 	}
 
-	// J46: damping by requester: general requests multiply, dialogue requests take the lowest, each bus fades at one
+	// Damping by requester: general requests multiply, dialogue requests take the lowest, each bus fades at one
 	// unit a second, and a requester's removal opens its bus again.
 	[Fact]
 	public void AudioControllerDampsEachBusByItsRequestersAndFades()
@@ -188,7 +188,7 @@ public class AudioVideoTests : GameTest
 		Assert.Equal(0.5f, AppProgressionManager.GetMusicVolume());
 	}
 
-	// J46: a level FSM cross-fades to its track, plays a temporary jingle, returns to the track at its volume, and ducks
+	// A level FSM cross-fades to its track, plays a temporary jingle, returns to the track at its volume, and ducks
 	// the music with a dampener that only its own object removes.
 	[Fact]
 	public void MusicActionsCrossFadeReturnToTheLastTrackAndDampTheMusic()
@@ -232,7 +232,7 @@ public class AudioVideoTests : GameTest
 		Assert.Equal(0.8f, music.volume, 2);
 	}
 
-	// J46: a higher priority sound mutes the lower ones while it plays; when it ends they come back.
+	// A higher priority sound mutes the lower ones while it plays; when it ends they come back.
 	[Fact]
 	public void AudioPlayerMutesLowerPrioritiesWhileAHigherOnePlays()
 	{
@@ -249,7 +249,7 @@ public class AudioVideoTests : GameTest
 		Assert.Equal(0.6f, birds.volume, 3);
 	}
 
-	// J46: the atmosphere fades to the nearest zone's clip in range of T, an audio zone plays at the atmosphere bus
+	// The atmosphere fades to the nearest zone's clip in range of T, an audio zone plays at the atmosphere bus
 	// and a suppressor near T ducks it.
 	[Fact]
 	public void AtmosphereFollowsTheNearestZoneAndZonesFollowTheBus()
@@ -297,7 +297,7 @@ public class AudioVideoTests : GameTest
 		Assert.False(atmos.isPlaying);
 	}
 
-	// J46: T's sounds: flicking T into flight schedules an enter-fly clip on its poly player and the wind loop follows the
+	// T's sounds: flicking T into flight schedules an enter-fly clip on its poly player and the wind loop follows the
 	// flight; standing again stops the wind.
 	[Fact]
 	public void TAudioControllerPlaysTheFlightSoundsOnItsScheduledPolyPlayer()
@@ -333,7 +333,7 @@ public class AudioVideoTests : GameTest
 		Assert.Equal(5, poly.NumFreeSources);
 	}
 
-	// J46: dialogue audio is found by language; a language without its own recording falls back to Danish. The
+	// Dialogue audio is found by language; a language without its own recording falls back to Danish. The
 	// dialogue is the scene's first sound: it makes the audio player and plays.
 	[Fact]
 	public void CollectableDialoguePlaysInTheLanguageOrFallsBackToDanish()
@@ -356,7 +356,7 @@ public class AudioVideoTests : GameTest
 		Assert.Null(bank.GetClipFromMenu("IT", "Collectable_Photo_Desc"));
 	}
 
-	// J47: the camera's image effects set the shader values from T's distance to Dad, an FSM switches Dad off, and the
+	// The camera's image effects set the shader values from T's distance to Dad, an FSM switches Dad off, and the
 	// rain zone T stands in darkens the picture and raises the rain's sound.
 	[Fact]
 	public void ImageEffectsAndRainSetWhatTheCameraRendersFromTsPlace()
@@ -397,7 +397,7 @@ public class AudioVideoTests : GameTest
 		Assert.Equal(0f, manager.aSource.volume);
 	}
 
-	// J47: props rise as T comes near and fall as it leaves; a small prop falls away from T when T runs into it and
+	// Props rise as T comes near and fall as it leaves; a small prop falls away from T when T runs into it and
 	// stands up again once T is gone.
 	[Fact]
 	public void PropsRiseAndFallAsTApproachesAndLeaves()
@@ -429,7 +429,7 @@ public class AudioVideoTests : GameTest
 		Assert.Equal(0f, sign.transform.localEulerAngles.x, 1);
 	}
 
-	// J49: a collectable's asset bundle is read from StreamingAssets once for all its users and unloaded when the last
+	// A collectable's asset bundle is read from StreamingAssets once for all its users and unloaded when the last
 	// one lets go; an item without a bundle gets the default assets.
 	[Fact]
 	public void DynamicAssetLoaderSharesAnItemsBundleAmongItsUsersAndUnloadsIt()
@@ -469,7 +469,7 @@ public class AudioVideoTests : GameTest
 		}
 	}
 
-	// J51: holding the secret button five seconds toggles the debug menu; quick logs and the console draw in it, and the
+	// Holding the secret button five seconds toggles the debug menu; quick logs and the console draw in it, and the
 	// tweak sliders reach T's tunables, a drag on one changes it; the level selector's second button loads the
 	// second scene of the build list.
 	[Fact]
@@ -538,7 +538,7 @@ public class AudioVideoTests : GameTest
 		return renderer.material;
 	}
 
-	// J47: a saturation fade runs from the material's present values to the new ones over its time and a set jumps;
+	// A saturation fade runs from the material's present values to the new ones over its time and a set jumps;
 	// the saturation animation bounces down and up with contrast alike; colours and texture offsets follow the clock,
 	// scrolling offsets wrapping below 1.
 	[Fact]
@@ -586,7 +586,7 @@ public class AudioVideoTests : GameTest
 		Assert.Equal((t * 2.5f) % 1f, riverMat.mainTextureOffset.x, 4);
 	}
 
-	// J47: a camera colour object sets the main camera's background while enabled; the rain fader fades its renderers and
+	// A camera colour object sets the main camera's background while enabled; the rain fader fades its renderers and
 	// particles by T's place in the range, less where the excluder reaches; the effect fader stops emitting at zero.
 	[Fact]
 	public void CameraColourAndRainFadersFollowTheirRanges()
@@ -632,7 +632,7 @@ public class AudioVideoTests : GameTest
 		Assert.False(effect.system.emission.enabled);
 	}
 
-	// J47: particle effects: a stop-emission object cuts its systems' rate after four seconds; a speed object slows its
+	// Particle effects: a stop-emission object cuts its systems' rate after four seconds; a speed object slows its
 	// systems' speed and emission over its duration.
 	[Fact]
 	public void ParticleEffectsStopAndSlowTheirSystemsOverTime()
@@ -658,7 +658,7 @@ public class AudioVideoTests : GameTest
 		Assert.Equal(2f, spark.startSpeed, 1);
 	}
 
-	// J47: T running into water plays a water clip and moves the one shared splash to T, at most once a second.
+	// T running into water plays a water clip and moves the one shared splash to T, at most once a second.
 	[Fact]
 	public void WaterPlaysASplashAtTAtMostOnceASecond()
 	{
@@ -695,7 +695,7 @@ public class AudioVideoTests : GameTest
 		Assert.True(Vector3.Distance(expected, actual) < 0.01f, "expected " + expected + ", was " + actual);
 	}
 
-	// J47: a shred blown off T swings down its fall path and lands at its end in the time it reports (the stand-in's
+	// A shred blown off T swings down its fall path and lands at its end in the time it reports (the stand-in's
 	// sphere cast finds no ground, so the path ends at the origin); a leaf in motion swings from its start to its end and
 	// lies there without its motion.
 	[Fact]
@@ -721,7 +721,7 @@ public class AudioVideoTests : GameTest
 		Assert.Null(leaf.GetComponent<LeafMotion>());
 	}
 
-	// J47: a shadow lies on the ground under its object, fading and growing with the height; it follows the object and
+	// A shadow lies on the ground under its object, fading and growing with the height; it follows the object and
 	// is switched off with no ground below or with the object disabled.
 	[Fact]
 	public void ShadowLiesOnTheGroundUnderItsObjectAndFadesWithHeight()
@@ -758,7 +758,7 @@ public class AudioVideoTests : GameTest
 		Assert.False(renderer.enabled);
 	}
 
-	// J47: a following line keeps its first point on its object and the others trailing, the farther ones slower.
+	// A following line keeps its first point on its object and the others trailing, the farther ones slower.
 	[Fact]
 	public void LinesFollowTheirObjectAndARopeKeepsItsLayout()
 	{
@@ -777,7 +777,7 @@ public class AudioVideoTests : GameTest
 		Near(new Vector3(3.8f, 0f, 0f), tail.GetPosition(4));
 	}
 
-	// J47: a head unparented from its legs stands at the root with its own scale and goes off, on and away with them; an
+	// A head unparented from its legs stands at the root with its own scale and goes off, on and away with them; an
 	// effect that is disabled is destroyed.
 	[Fact]
 	public void UnparentedHeadsFollowTheirBodyAndDisabledEffectsAreDestroyed()
@@ -806,7 +806,7 @@ public class AudioVideoTests : GameTest
 		Assert.True(head == null);
 	}
 
-	// J47: simple animations turn and bob their objects after their delay, one out of view keeps on a second and then
+	// Simple animations turn and bob their objects after their delay, one out of view keeps on a second and then
 	// stops; spin turns a degree a frame.
 	[Fact]
 	public void SimpleAnimationsTurnAndBobAndStopOutOfView()
@@ -845,7 +845,7 @@ public class AudioVideoTests : GameTest
 		Assert.Equal(y, buoy.transform.position.y);
 	}
 
-	// J47: an animator waits out its particle system's start delay before it is enabled; a disabling flag and a cardboard
+	// An animator waits out its particle system's start delay before it is enabled; a disabling flag and a cardboard
 	// explosion keep their animators off.
 	[Fact]
 	public void AnimatorsStartAfterTheirParticlesAndStayOffWhenDisabled()
@@ -879,7 +879,7 @@ public class AudioVideoTests : GameTest
 		Assert.False(doorAnim.enabled);
 	}
 
-	// J47: the lightmap toggle takes the lightmaps off its graphics' renderers and the listed ones, and gives each its own
+	// The lightmap toggle takes the lightmaps off its graphics' renderers and the listed ones, and gives each its own
 	// back.
 	[Fact]
 	public void LightmapToggleTakesOffAndGivesBackEachRenderersLightmap()
@@ -903,7 +903,7 @@ public class AudioVideoTests : GameTest
 		Assert.Equal(new[] { 2, 5, 1 }, new[] { wall.lightmapIndex, roof.lightmapIndex, tree.lightmapIndex });
 	}
 
-	// J47: a mouse effect is spawned at a spawn point under its parent; lines are drawn between neighbouring points,
+	// A mouse effect is spawned at a spawn point under its parent; lines are drawn between neighbouring points,
 	// centred, shortened at the ends and turned to the gap.
 	[Fact]
 	public void UiEffectsSpawnAtTheirPointsAndLinesJoinThePoints()
@@ -942,7 +942,7 @@ public class AudioVideoTests : GameTest
 		Assert.Equal(270f, second.eulerAngles.z, 1);
 	}
 
-	// J47: layout overrides cap an image's size keeping its aspect and a text's width; a description longer than its box
+	// Layout overrides cap an image's size keeping its aspect and a text's width; a description longer than its box
 	// unfolds from its expand button and folds back from its background; the scroll check lets the list scroll and shows
 	// its arrow only while the content is taller than the view, else snaps it back.
 	[Fact]
@@ -996,7 +996,7 @@ public class AudioVideoTests : GameTest
 		Assert.True(description.expandButton.gameObject.activeSelf);
 	}
 
-	// J47: the story's saturation actions hand the camera's effect to the light once Dad is gone and set a wall's shader
+	// The story's saturation actions hand the camera's effect to the light once Dad is gone and set a wall's shader
 	// values; the rise actions stand a fallen prop, or all those under a parent, up at once.
 	[Fact]
 	public void ProgressActionsSetSaturationAndRaisePropsAtOnce()

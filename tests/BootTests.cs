@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// J1: the first scene boots the game: the saved version, then the last profile's scene or 0_50_Space.
+// The first scene boots the game: the saved version, then the last profile's scene or 0_50_Space.
 public class BootTests : GameTest
 {
 	// A new run of the game: a fresh player loop and fresh statics, the saves left on disk.

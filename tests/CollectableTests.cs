@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// J27-J31: collecting, viewing a collectable, the e-section and story sets, the matrix, redact swipes.
+// Collecting, viewing a collectable, the e-section and story sets, the matrix, redact swipes.
 public class CollectableTests : GameTest
 {
 	AppMaster aM;
@@ -146,7 +146,7 @@ public class CollectableTests : GameTest
 	}
 
 	[Fact]
-	public void J27_PickupsCountTheFindPerLevelMarkItNewAndSaveIt()
+	public void PickupsCountTheFindPerLevelMarkItNewAndSaveIt()
 	{
 		Scene(1, "EN");
 		InteractiveObject_Pickup letter = Pickup<InteractiveObject_Pickup>("Pickup_Letter", new Vector3(40, 0, 0));
@@ -221,7 +221,7 @@ public class CollectableTests : GameTest
 	}
 
 	[Fact]
-	public void J27_TRollingIntoAFerriteCoreCollectsItForTheLevelAndSavesIt()
+	public void TRollingIntoAFerriteCoreCollectsItForTheLevelAndSavesIt()
 	{
 		Scene(1, "EN", true);
 		InteractiveObject_AutoPickup core = Pickup<InteractiveObject_AutoPickup>("FerriteCore_7", new Vector3(0, 0, 2));
@@ -241,7 +241,7 @@ public class CollectableTests : GameTest
 	}
 
 	[Fact]
-	public void J28_OpeningACollectableShowsItsTextsRecordsInspectedNotesAndCountsItSeen()
+	public void OpeningACollectableShowsItsTextsRecordsInspectedNotesAndCountsItSeen()
 	{
 		Scene(1, "DK");
 		aM.AddCollectableWithName("Collectable_Letter", false);
@@ -270,7 +270,7 @@ public class CollectableTests : GameTest
 	}
 
 	[Fact]
-	public void J29_ESectionShowsReachedOrFoundSetsAndACompletedSetGivesItsReward()
+	public void ESectionShowsReachedOrFoundSetsAndACompletedSetGivesItsReward()
 	{
 		Scene(1, "EN");
 		aM.AddCollectableWithName("Collectable_Photo");
@@ -330,7 +330,7 @@ public class CollectableTests : GameTest
 	}
 
 	[Fact]
-	public void J30_MatrixFaceShowsItsNineFindsAndTurningShowsTheNextLevel()
+	public void MatrixFaceShowsItsNineFindsAndTurningShowsTheNextLevel()
 	{
 		Scene(1, "EN");
 		aM.GivePreviousCollectables(1, false);
@@ -366,7 +366,7 @@ public class CollectableTests : GameTest
 	}
 
 	[Fact]
-	public void J31_SwipingAFoundSetsRedactionRightwardUnredactsAndOpensIt()
+	public void SwipingAFoundSetsRedactionRightwardUnredactsAndOpensIt()
 	{
 		Scene(1, "EN");
 		aM.AddCollectableWithName("Collectable_Medal");
@@ -453,7 +453,7 @@ public class CollectableTests : GameTest
 		wheel.OnEndDrag(at(degrees));
 	}
 
-	// J28: the radio stays silent and locked until its level is passed or the hints were shown; then it plays the channel
+	// The radio stays silent and locked until its level is passed or the hints were shown; then it plays the channel
 	// of its frequency, and turning the wheel tunes down to the target channel, lights the light and tells the level.
 	[Fact]
 	public void RadioCollectableUnlocksWithTheHintsAndTunesToItsChannel()
@@ -496,7 +496,7 @@ public class CollectableTests : GameTest
 		Assert.False(radio.correctLight.activeSelf);
 	}
 
-	// J28: an encrypted item's hint shows only at the level reached, with all nine matrix finds of its level and the
+	// An encrypted item's hint shows only at the level reached, with all nine matrix finds of its level and the
 	// hints switched on; its text stays hidden until the decrypt button is pressed.
 	[Fact]
 	public void EncryptionHintShowsForACompleteMatrixAtTheLevelReachedAndRevealsOnPress()
@@ -531,7 +531,7 @@ public class CollectableTests : GameTest
 		Assert.False(Open("Collectable_Medal").encryptionObject.activeSelf);
 	}
 
-	// J28: each link with an address in the language gets a hidden box under the description, named by its text or by the
+	// Each link with an address in the language gets a hidden box under the description, named by its text or by the
 	// address; a tap opens the address. A language without the address gets none; a collage tilts its pieces.
 	[Fact]
 	public void CollectableLinksAndCollageAreBuiltIntoTheView()
@@ -558,7 +558,7 @@ public class CollectableTests : GameTest
 		Assert.Empty(view.headerDescription.transform.parent.GetComponentsInChildren<UiLinkBox>(true));
 	}
 
-	// J28: an item that asks for a vertical image opens in the vertical view, unless it is a movie: a movie opens in the
+	// An item that asks for a vertical image opens in the vertical view, unless it is a movie: a movie opens in the
 	// standard view, fitted to its aspect, and plays.
 	[Fact]
 	public void VerticalItemsOpenTheVerticalViewButMoviesKeepTheStandardOne()
@@ -575,7 +575,7 @@ public class CollectableTests : GameTest
 		Assert.True(view.videoPlayerManager.videoPlayer.isPlaying || view.videoPlayerManager.videoPlayer.url.EndsWith("Movies/Collectable_Film.mp4"));
 	}
 
-	// J29: a completed set with a movie reward: the button plays the movie with the menu buttons hidden and the other
+	// A completed set with a movie reward: the button plays the movie with the menu buttons hidden and the other
 	// sound off; a puppet cast missing the language is replaced by the message; at the movie's end all comes back.
 	[Fact]
 	public void MovieRewardPlaysWithTheMenuHiddenAndShowsTheMissingTranslationMessage()
@@ -608,7 +608,7 @@ public class CollectableTests : GameTest
 		Assert.True(aM.AudioControllerInstance.CurrentMusicVolumeFaded > 0.3f);
 	}
 
-	// J29: a completed set without reward only unredacts; with an audio reward the button starts the reward's FSM prefab
+	// A completed set without reward only unredacts; with an audio reward the button starts the reward's FSM prefab
 	// under the audio holder with the other sound off, a second press stops it and a third plays the same one again.
 	[Fact]
 	public void NoRewardOnlyUnredactsAndAnAudioRewardTogglesItsFsmPrefab()
@@ -652,7 +652,7 @@ public class CollectableTests : GameTest
 		Assert.Equal("Playing", reward.Fsm.ActiveState.Name);
 	}
 
-	// J29: at level 0 the total set is hidden until the story allows unredacting it.
+	// At level 0 the total set is hidden until the story allows unredacting it.
 	[Fact]
 	public void TotalSetIsHiddenAtLevelZeroUntilTheStoryAllowsIt()
 	{
@@ -695,7 +695,7 @@ public class CollectableTests : GameTest
 		return rect;
 	}
 
-	// J31: RedactAll lays one bar per rendered line; swipable bars send the FSM event when all are swiped; for the
+	// RedactAll lays one bar per rendered line; swipable bars send the FSM event when all are swiped; for the
 	// credits the bars have no hit box and sit beside the text, outside the layout.
 	[Fact]
 	public void RedactAllCoversEachLineAndCreditsBarsStayOutOfLayout()
@@ -734,7 +734,7 @@ public class CollectableTests : GameTest
 		Assert.Equal("Open", fsm.Fsm.ActiveState.Name);
 	}
 
-	// J31: an image's tiled bars each swipe away; with sendEventAfterFirstSwipe the first swipe already sends the event,
+	// An image's tiled bars each swipe away; with sendEventAfterFirstSwipe the first swipe already sends the event,
 	// and the last sends it again, once.
 	[Fact]
 	public void RedactImageSwipeSignalsAfterTheFirstAndTheLastOfItsTiledBars()

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Xunit;
 
-// J18-J22: the menu bar of a level scene and its views (event log, map, world map, end screen).
+// The menu bar of a level scene and its views (event log, map, world map, end screen).
 public class MenuTests : GameTest
 {
 	SceneController sc;

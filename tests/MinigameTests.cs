@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static SceneObjects;
 
-// The minigames (J33-J43): each started as its level starts it, played as a player plays it, ending in its result.
+// The minigames: each started as its level starts it, played as a player plays it, ending in its result.
 public class MinigameTests : GameTest
 {
 	const string Level = "10_0_ArmySportsTraining";
@@ -49,7 +49,7 @@ public class MinigameTests : GameTest
 		return box;
 	}
 
-	// J33: a grenade landing beside two crates tips the one within its radius, which is recorded and saved.
+	// A grenade landing beside two crates tips the one within its radius, which is recorded and saved.
 	[Fact]
 	public void GrenadeTippingTipsRecordsSavesAndLoadsTipped()
 	{
@@ -136,7 +136,7 @@ public class MinigameTests : GameTest
 	{
 		SceneController sc = Scene();
 		MenuBar menu = Menu(sc);
-		menu.mapView = new GameObject("UiView_Map").AddComponent<UiView_Map>();	// the open map (J20's view) that holds the card
+		menu.mapView = new GameObject("UiView_Map").AddComponent<UiView_Map>();	// the open map that holds the card
 		menu.quadrantScene = new GameObject("Quadrants").AddComponent<QuadrantScene>();
 		ClippingGameData clipping = new GameObject("ClippingGame").AddComponent<ClippingGameData>();
 		sc.MiniGameProgression.Add(clipping);
@@ -610,7 +610,7 @@ public class MinigameTests : GameTest
 		return animation;
 	}
 
-	// J33: a crate switched off ignores the blast; a reset stands it up at once without its event and arms it again.
+	// A crate switched off ignores the blast; a reset stands it up at once without its event and arms it again.
 	[Fact]
 	public void GrenadeTippingAResetCrateStandsUpWithoutItsEventAndTipsAgain()
 	{
@@ -644,7 +644,7 @@ public class MinigameTests : GameTest
 		Assert.Equal(new[] { Level + "|Crate" }, new List<string>(AppMaster.Instance.GrenadeTippingObjectNames));
 	}
 
-	// The map's clipping card (J20's view), opened as UiView_Map.BuildMap puts it in.
+	// The map's clipping card, opened as UiView_Map.BuildMap puts it in.
 	static UiView_ClippingCard ClippingCard(MenuBar menu)
 	{
 		UiView_ClippingCard card = Object.Instantiate(AppMaster.Instance.settings.uiClippingCard).GetComponent<UiView_ClippingCard>();
@@ -686,7 +686,7 @@ public class MinigameTests : GameTest
 		}, "PUNCHED");
 	}
 
-	// J35: the puncher dropped on a hole that is not next (hole 2 while hole 1 is due) punches nothing and saves nothing.
+	// The puncher dropped on a hole that is not next (hole 2 while hole 1 is due) punches nothing and saves nothing.
 	[Fact]
 	public void ClippingCardPunchingAHoleOutOfOrderPunchesNothing()
 	{
@@ -705,7 +705,7 @@ public class MinigameTests : GameTest
 		Assert.False(FileBasedPrefs.HasKey("0Profile_" + Level + "_minigameClippingGame"));
 	}
 
-	// J35: the course timed by its clock from start to stop; the card of the finished course has all twelve holes
+	// The course timed by its clock from start to stop; the card of the finished course has all twelve holes
 	// punched, none due, and shows the end as a clock time from 17:45.
 	[Fact]
 	public void ClippingCardOfAFinishedCourseShowsAllHolesPunchedAndTheEndClockTime()
@@ -755,7 +755,7 @@ public class MinigameTests : GameTest
 		return pm;
 	}
 
-	// J36: an ENIGMA keypad (a level's own prefab: the keypad with another type and target) shows the cipher of each
+	// An ENIGMA keypad (a level's own prefab: the keypad with another type and target) shows the cipher of each
 	// key pressed, the key itself in clear, and its hint gives the keys that make the target.
 	[Fact]
 	public void EnterCodeEnigmaShowsTheCipherOfEachKeyAndItsHintGivesTheKeysToPress()
@@ -785,7 +785,7 @@ public class MinigameTests : GameTest
 		Assert.Equal("Opened", pm.Fsm.ActiveState.Name);
 	}
 
-	// J36 hints: at the keypad's check, a right beginning ("12--" of 1234) passes the hint test that ignores the empty
+	// Hints: at the keypad's check, a right beginning ("12--" of 1234) passes the hint test that ignores the empty
 	// places and fails the one that does not, and two keys are not more than three; a wrong beginning fails both.
 	[Fact]
 	public void EnterCodeHintsJudgeTheBeginningTypedSoFar()
@@ -833,7 +833,7 @@ public class MinigameTests : GameTest
 		return pm;
 	}
 
-	// J38: in the follow round three mistakes fail, but two right presses in a row clear the count: miss, miss, hit,
+	// In the follow round three mistakes fail, but two right presses in a row clear the count: miss, miss, hit,
 	// hit, miss, miss still marches; the next miss fails.
 	[Fact]
 	public void MarchTwoRightPressesInARowClearTheMistakes()

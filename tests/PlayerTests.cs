@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using static SceneObjects;
 
-// The player's jobs (J23-J26, J32, J44): T and its control states, the camera, characters and their dialogue,
+// The player's jobs: T and its control states, the camera, characters and their dialogue,
 // interaction, abilities and level phases, with the level objects a scene holds and the input a player gives.
 public class PlayerTests : GameTest
 {
@@ -152,7 +152,7 @@ public class PlayerTests : GameTest
 		Input.mousePosition = SceneController.Instance.camControl.cam.WorldToScreenPoint(tc.standingTouchCollider.bounds.center);
 	}
 
-	// J23: a level FSM stands T up; pressing on T rolls it, dragging keeps it rolling, releasing flicks it into flight.
+	// A level FSM stands T up; pressing on T rolls it, dragging keeps it rolling, releasing flicks it into flight.
 	[Fact]
 	public void PressingOnTRollsItAndReleasingFlicksItIntoFlight()
 	{
@@ -185,7 +185,7 @@ public class PlayerTests : GameTest
 		PlayerLoop.Frame();
 		Assert.Equal("Flying", pm.Fsm.ActiveState.Name);
 	}
-	// J24: the rig follows T; the right mouse button turns the camera by hand and holds T still, which a level FSM's
+	// The rig follows T; the right mouse button turns the camera by hand and holds T still, which a level FSM's
 	// look-at mode stops as it turns the camera to its target; the camera fades to black and back over the fade times.
 	[Fact]
 	public void CameraFollowsTTurnsByHandUntilLookAtModeAndFades()
@@ -233,7 +233,7 @@ public class PlayerTests : GameTest
 		PlayerLoop.Frames(20);
 		Assert.Equal("Shown", fade.Fsm.ActiveState.Name);
 	}
-	// J26: a switch near T is pressed by a click on its ring (the click is shown, T turns to it, its FSM is told);
+	// A switch near T is pressed by a click on its ring (the click is shown, T turns to it, its FSM is told);
 	// not while interaction is blocked, and never from out of range.
 	[Fact]
 	public void ClickingAnObjectInRangeActivatesItUnlessInteractionIsBlocked()
@@ -269,7 +269,7 @@ public class PlayerTests : GameTest
 		Assert.Equal(TStateType.STANDING, tc.TState);
 		Assert.False(sc.InteractiveObjectManagerInstance.InteractionBlocked);
 	}
-	// J44: a level FSM sets phase P1 and checks it, a story step sets P2: each sound zone plays only in its phases;
+	// A level FSM sets phase P1 and checks it, a story step sets P2: each sound zone plays only in its phases;
 	// the day effect and a story step's night scale the red owl's sound range.
 	[Fact]
 	public void LevelPhasesSwitchTheirObjectsAndDayNightScalesTheOwl()
@@ -306,7 +306,7 @@ public class PlayerTests : GameTest
 		Assert.True(crickets.isPlaying);
 		Assert.Equal(40f, owl.closeSource.maxDistance);
 	}
-	// J25: tapping Mom starts her dialogue FSM: a two-part bubble waits for its click, then says its line and lets the
+	// Tapping Mom starts her dialogue FSM: a two-part bubble waits for its click, then says its line and lets the
 	// FSM go on; an auto bubble says its line and goes on by itself; a branching bubble's clicked answer picks the
 	// FSM's branch. Each line is logged to the conversation log, newest first.
 	[Fact]
@@ -367,7 +367,7 @@ public class PlayerTests : GameTest
 		int askAt = log.IndexOf("Are you coming?"), carAt = log.IndexOf("The car is waiting."), hiAt = log.IndexOf("Hello T.");
 		Assert.True(askAt >= 0 && askAt < carAt && carAt < hiAt, log);
 	}
-	// J32: story steps grant the grenade, the glasses and the world map: their menu buttons come down and the abilities
+	// Story steps grant the grenade, the glasses and the world map: their menu buttons come down and the abilities
 	// are saved; the glasses button inverts every invertable object and back; the grenade button makes standing T
 	// turn and throw.
 	[Fact]
@@ -474,7 +474,7 @@ public class PlayerTests : GameTest
 		PlayerLoop.Frame();
 	}
 
-	// J23 shredding: T bursts into scraps that fall to the ground; each limb dragged onto its place on the torso is
+	// Shredding: T bursts into scraps that fall to the ground; each limb dragged onto its place on the torso is
 	// attached, and when all are, the scraps are put away and T folds up and flies again.
 	[Fact]
 	public void ShreddedTIsGatheredBackByDraggingEachScrapToItsPlaceOnTheTorso()
@@ -528,7 +528,7 @@ public class PlayerTests : GameTest
 		PlayerLoop.Frames(2);
 	}
 
-	// J23 buzzard: standing T is not caught by a buzzard's zone, rolling T is: it stands facing the camera until the
+	// Buzzard: standing T is not caught by a buzzard's zone, rolling T is: it stands facing the camera until the
 	// buzzard pushes it away along the zone's direction; a zone turned off releases a caught T to stand.
 	[Fact]
 	public void ABuzzardZoneCatchesRollingTAndPushesItAwayOrLetsItGo()
@@ -576,7 +576,7 @@ public class PlayerTests : GameTest
 		return new TController.TControlMode { controllerSettings = go.AddComponent<TControllerSettings>(), cameraSettings = go.AddComponent<CamControlParentedSettings>() };
 	}
 
-	// J23 march: T turns to march with the leader's or the follower's settings and the camera no longer looks around;
+	// March: T turns to march with the leader's or the follower's settings and the camera no longer looks around;
 	// leaving the march stands T with its normal settings again.
 	[Fact]
 	public void MarchingUsesTheLeadOrFollowerSettingsUntilTheMarchEnds()
@@ -608,7 +608,7 @@ public class PlayerTests : GameTest
 		Assert.Equal(TStateType.MARCH, tc.TState);
 	}
 
-	// J23 mid-air: a press on flying T steers it; releasing after an upward swipe launches it forward along the camera
+	// Mid-air: a press on flying T steers it; releasing after an upward swipe launches it forward along the camera
 	// within the mid-air flick speeds, and at least as high as the flick's added angle.
 	[Fact]
 	public void PressingOnFlyingTSteersItAndAnUpwardSwipeLaunchesItForward()
@@ -646,7 +646,7 @@ public class PlayerTests : GameTest
 		});
 	}
 
-	// J23/J11 airplane: T entering an updraft at rest is launched up it as a paper plane (model and settings swapped,
+	// Airplane: T entering an updraft at rest is launched up it as a paper plane (model and settings swapped,
 	// no gravity while inside); a press steers it, banking by the stored flying sensitivity with the cursor locked;
 	// the P key turns PC flying controls off (mouse axes then ignored, cursor free); leaving restores T.
 	[Fact]
@@ -712,7 +712,7 @@ public class PlayerTests : GameTest
 		Assert.Same(tc.TNormal.controllerSettings, tc.tSettings);
 	}
 
-	// J23 emergency teleporter (on T): T below the level's lower bound, or falling for over 10 s, is put back at the
+	// Emergency teleporter (on T): T below the level's lower bound, or falling for over 10 s, is put back at the
 	// last fixed position, or, with free position saving, at the nearest return point.
 	[Fact]
 	public void TOutOfTheLevelOrFallingForeverIsTeleportedBack()
@@ -745,7 +745,7 @@ public class PlayerTests : GameTest
 		Assert.Equal(far.position, tc.transform.position);
 	}
 
-	// J24 cull distances: a camera's per-layer cull distances are the app settings' ones, with its own overrides on top.
+	// Cull distances: a camera's per-layer cull distances are the app settings' ones, with its own overrides on top.
 	[Fact]
 	public void ACameraCullsLayersAtTheAppDistancesOrItsOverrides()
 	{
@@ -765,7 +765,7 @@ public class PlayerTests : GameTest
 		Assert.Equal(expected, cam.layerCullDistances);
 	}
 
-	// J24 wide-screen bars: the camera rig's borders come as an overlay camera above every other that draws them with
+	// Wide-screen bars: the camera rig's borders come as an overlay camera above every other that draws them with
 	// the app's bar material; removed, they go away after their outro, unless they are asked for again first.
 	[Fact]
 	public void WideScreenBarsComeAsAnOverlayCameraAndLeaveAfterTheirOutro()
@@ -796,7 +796,7 @@ public class PlayerTests : GameTest
 		Assert.True(bars == null);
 	}
 
-	// J24 screen fade: a fade started while another runs replaces it, and the replaced fade's caller goes on at once;
+	// Screen fade: a fade started while another runs replaces it, and the replaced fade's caller goes on at once;
 	// the new one calls back after its pause and time.
 	[Fact]
 	public void ANewScreenFadeReplacesARunningOneAndLetsItsCallerGoOn()
@@ -840,7 +840,7 @@ public class PlayerTests : GameTest
 		return pm;
 	}
 
-	// J25 skip: while a skippable puppet scene plays (T standing, held still), the skip button sends its FSM
+	// Skip: while a skippable puppet scene plays (T standing, held still), the skip button sends its FSM
 	// "SKIP_CUT_SCENE", which ends the scene and frees T; a scene that can't be skipped shows no button.
 	[Fact]
 	public void TheSkipButtonEndsOnlyASkippablePuppetScene()
@@ -881,7 +881,7 @@ public class PlayerTests : GameTest
 		return e;
 	}
 
-	// J25 faces: a sequence plays a group of expressions for its step's time, cut short, then its next expression,
+	// Faces: a sequence plays a group of expressions for its step's time, cut short, then its next expression,
 	// then calls back and lets the face blink again; a new expression cuts a running sequence off, calling its caller
 	// back once.
 	[Fact]
@@ -922,7 +922,7 @@ public class PlayerTests : GameTest
 		Assert.Same(neutral, face.CurrentExpression);
 	}
 
-	// J23 turbulence: only a plane is shaken; after its calm gap a gust blows the plane along the wind arrow.
+	// Turbulence: only a plane is shaken; after its calm gap a gust blows the plane along the wind arrow.
 	[Fact]
 	public void TurbulenceBlowsOnlyAPlaneAlongTheWindAfterItsCalmGap()
 	{
@@ -956,7 +956,7 @@ public class PlayerTests : GameTest
 		return d;
 	}
 
-	// J23 turning: standing T left looking away turns back to the camera after 1.5 s without a touch (folding for the
+	// Turning: standing T left looking away turns back to the camera after 1.5 s without a touch (folding for the
 	// turn); a level FSM flips it to look left or right, mirroring it at the peak of the fold; a flip to the side it
 	// already looks to stands it at once.
 	[Fact]
@@ -1008,7 +1008,7 @@ public class PlayerTests : GameTest
 		}
 	}
 
-	// J23 TTurnToFaceCam and TNoControl (states nothing in the game enters; run on a machine of their own): the turn
+	// TTurnToFaceCam and TNoControl (states nothing in the game enters; run on a machine of their own): the turn
 	// folds T, faces the camera at its fold's peak, unfolds and stands; no control stands T still facing the camera
 	// and ignores a press on it.
 	[Fact]
@@ -1056,7 +1056,7 @@ public class PlayerTests : GameTest
 		return tc;
 	}
 
-	// J23 paused plane: while the scene is blocked (a menu open) a flying plane is held still, and when it is unblocked
+	// Paused plane: while the scene is blocked (a menu open) a flying plane is held still, and when it is unblocked
 	// it flies on in the same state at the speed it had.
 	[Fact]
 	public void APlaneIsPausedWhileTheSceneIsBlockedAndFliesOnAsItWas()
@@ -1081,7 +1081,7 @@ public class PlayerTests : GameTest
 		Assert.True(Vector3.Distance(speed, tc.MyRigidBody.velocity) < 0.5f, speed + " " + tc.MyRigidBody.velocity);
 	}
 
-	// J23 cruising: a cruising plane holds its height with no gravity; a blocked scene pauses it too, except on the moon.
+	// Cruising: a cruising plane holds its height with no gravity; a blocked scene pauses it too, except on the moon.
 	[Fact]
 	public void ACruisingPlaneHoldsItsHeightAndIsPausedOnlyOffTheMoon()
 	{
@@ -1109,7 +1109,7 @@ public class PlayerTests : GameTest
 		Assert.Equal(0f, tc.GravityScale);
 	}
 
-	// J23 landing: a landing trigger ends the plane when T's own body (a collider under T, on its rigidbody) touches it;
+	// Landing: a landing trigger ends the plane when T's own body (a collider under T, on its rigidbody) touches it;
 	// another body, or T not flying a plane, goes on as it was.
 	[Fact]
 	public void ALandingTriggerEndsThePlaneOnlyForTsOwnBody()
@@ -1133,7 +1133,7 @@ public class PlayerTests : GameTest
 		Assert.Equal(TStateType.STANDING, tc.TState);
 	}
 
-	// J23 turbulence zone: whatever enters the zone switches its turbulence and wind sound on, and leaving switches them
+	// Turbulence zone: whatever enters the zone switches its turbulence and wind sound on, and leaving switches them
 	// off.
 	[Fact]
 	public void ATurbulenceZoneSwitchesItsTurbulenceAndWindOnWhileSomethingIsInside()
@@ -1162,7 +1162,7 @@ public class PlayerTests : GameTest
 		Assert.False(wind.activeSelf);
 	}
 
-	// J23 holding: a level FSM puts an object in T's right hand at an offset and turn (keeping its size), another on its
+	// Holding: a level FSM puts an object in T's right hand at an offset and turn (keeping its size), another on its
 	// head where it is; letting go puts it at the scene's root; letting go of what T doesn't carry changes nothing.
 	[Fact]
 	public void TTakesObjectsInHandOrOnHeadAndLetsGoOfThem()
@@ -1200,7 +1200,7 @@ public class PlayerTests : GameTest
 		Assert.Same(hold.headObjTrans, hat.parent);
 	}
 
-	// J23 space path: the target along the path is the point after the one T is nearest, and the last point at its end.
+	// Space path: the target along the path is the point after the one T is nearest, and the last point at its end.
 	[Fact]
 	public void ASpacePathLeadsToThePointAfterTheNearest()
 	{
@@ -1219,7 +1219,7 @@ public class PlayerTests : GameTest
 		Assert.Equal(path.pathPoints[3].position, path.GetTarget(t));
 	}
 
-	// J23 no-flick rolling (what a press on standing T starts): the pointer held on the floor ahead pushes T toward it,
+	// No-flick rolling (what a press on standing T starts): the pointer held on the floor ahead pushes T toward it,
 	// tilting it between the start and full tilt speeds; Space on the ground jumps it forward along the camera at the no-flick roll speed;
 	// a blocked scene stands it up.
 	[Fact]

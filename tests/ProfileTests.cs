@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// J2 create, J3 choose and resume, J4 delete a profile, J13 share the profile's secret.
+// Create, choose and resume, delete a profile, share the profile's secret.
 public class ProfileTests : GameTest
 {
 	// A scene as it holds the profile views: a camera, the SceneController with its UI canvas (pop-ups) and the

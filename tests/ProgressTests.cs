@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// J5 save and restore progress, J6 restart the level, J48 the story progression graph.
+// Save and restore progress, restart the level, the story progression graph.
 public class ProgressTests : GameTest
 {
 	const string Army = "10_0_ArmySportsTraining";

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// J7-J12, J14-J17: the settings view (AppSettings.uiSettings) opened from a level scene's menu bar, and its pages.
+// The settings view (AppSettings.uiSettings) opened from a level scene's menu bar, and its pages.
 public class SettingsTests : GameTest
 {
 	readonly List<string> log = new List<string>();
