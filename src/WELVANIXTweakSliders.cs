@@ -106,14 +106,11 @@ public class WELVANIXTweakSliders
                 return;
 
             float yPosition = 0f;
-            List<KeyValuePair<object, List<GlitchTweakSliderEntry>>> allEntries = new List<KeyValuePair<object, List<GlitchTweakSliderEntry>>>();
-            foreach (KeyValuePair<Object, List<GlitchTweakSliderEntry>> objPair in objectEntries)
-                allEntries.Add(new KeyValuePair<object, List<GlitchTweakSliderEntry>>(objPair.Key, objPair.Value));
-            foreach (KeyValuePair<Type, List<GlitchTweakSliderEntry>> typePair in typeEntries)
-                allEntries.Add(new KeyValuePair<object, List<GlitchTweakSliderEntry>>(typePair.Key, typePair.Value));
-            foreach (KeyValuePair<object, List<GlitchTweakSliderEntry>> pair in allEntries)
+            // Object sliders first, then type sliders.
+            foreach (System.Collections.IDictionary entries in new System.Collections.IDictionary[] { objectEntries, typeEntries })
+            foreach (System.Collections.DictionaryEntry pair in entries)
             {
-                List<GlitchTweakSliderEntry> valueList = pair.Value;
+                List<GlitchTweakSliderEntry> valueList = (List<GlitchTweakSliderEntry>)pair.Value;
                 float totalElementHeight = WELVANIXTweakSliders.sliderHeight + WELVANIXTweakSliders.labelHeight + WELVANIXTweakSliders.spacing;
                 // Each entry uses 35 + 20 + 12 = 67 px, so three entries plus the 100 px header
                 // make a 301 px box.
