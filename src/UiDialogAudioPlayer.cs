@@ -104,7 +104,6 @@ public class UiDialogAudioPlayer : MonoBehaviour
 		if( managedAudio.audioSource.isPlaying )
 		{
 			managedAudio.audioSource.Stop();
-			isPlaying = false;
 
 			// only play end sound of dialog if there is a clip
 			if (aM.settings.colDialogAudioStop.clip != null)
