@@ -10,7 +10,7 @@ public class Moon_Rocket : MonoBehaviour {
     [Tooltip("List of rockets, in order from first to release to last")]
     public Moon_RocketRelease[] rockets;
     /// <summary>
-    /// The array must be at least as long as rockets, since indices go up to counter + 1.
+    /// Build and ReleaseRocket read an index only while it lies within the array; a missing entry leaves the camera as it is.
     /// </summary>
     [Tooltip("List of camSettings, in the same order and size as rockets (leave individual fields empty if they don't need to change)")]
     public CamControlParentedSettings[] camSettings;
@@ -33,7 +33,7 @@ public class Moon_Rocket : MonoBehaviour {
             build = true;
         }
         else {
-            if (camSettings[counter] != null)
+            if (counter < camSettings.Length && camSettings[counter] != null)
                 sC.camControl.camSettings = camSettings[counter];
         }
     }

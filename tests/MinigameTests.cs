@@ -483,6 +483,11 @@ public class MinigameTests : GameTest
 		Assert.Null(rocket1.parent);
 		Assert.True(rocket2.Find("Trail").gameObject.activeSelf);
 
+		// The second trigger fires the last rocket; the plane still cruises and lands after it.
+		new GameObject("RocketTrigger2").AddComponent<Moon_RocketTrigger>().SendMessage("OnTriggerEnter", tc.standingTouchCollider);
+		PlayerLoop.Frames(40);
+		Assert.True(rocket2.Find("Fire").gameObject.activeSelf);
+
 		pm.SendEvent("CRUISE");
 		Assert.Equal(TStateType.PLANE_CRUISE, tc.TState);
 		pm.SendEvent("LAND");
