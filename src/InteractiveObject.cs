@@ -20,9 +20,10 @@ public class InteractiveObject : MonoBehaviour {
 
     /// <summary>
     /// This is static, so it is shared by every interactive object. While any one click coroutine
-    /// runs, no other object accepts a click.
+    /// runs, no other object accepts a click. It holds the clicked object, which releases it when
+    /// it is disabled or destroyed before its coroutine ends.
     /// </summary>
-    private static bool acceptedClick = false;
+    private static InteractiveObject acceptedClick = null;
 
     // Renderers are used to check for visibility...
     public List<Renderer> renderersToSubstitute;
@@ -131,8 +132,8 @@ public class InteractiveObject : MonoBehaviour {
 
     /// <summary>
     /// Creates the ring and its click collider. When useOutlines is false nothing is spawned, so
-    /// interactEffect and clickCollider stay null, and Update's click and raycast paths then have
-    /// no collider to use.
+    /// interactEffect and clickCollider stay null, and Update then neither casts for the ring nor
+    /// takes clicks.
     /// </summary>
     public void SpawnInteractEffect(AppSettings aS, bool startState = false, bool fromEditor = false) {
         if (useOutlines) {
@@ -275,7 +276,7 @@ public class InteractiveObject : MonoBehaviour {
         // Line-of-sight check from the camera: the ring shows only when the first hit in the mask
         // is the object's own collider. The click collider is turned off during the cast so the
         // ring cannot be the hit. This needs colliderToClickOn to be set.
-        if (blockRaycast && isActive && isInsideRadius) {
+        if (blockRaycast && isActive && isInsideRadius && clickCollider != null) {
             Vector3 direction = Camera.main.transform.position;
             Ray ray = new Ray(direction, (colliderToClickOn.bounds.center - direction));
             clickCollider.enabled = false;
@@ -305,7 +306,7 @@ public class InteractiveObject : MonoBehaviour {
 
             } else {
                 RaycastHit hit;
-                if (clickCollider.Raycast(ray, out hit, raycastLength)) {
+                if (clickCollider != null && clickCollider.Raycast(ray, out hit, raycastLength)) {
                     StartCoroutine(ClickHitCheck(clickTimeAmount));
                 }
             }
@@ -324,6 +325,15 @@ public class InteractiveObject : MonoBehaviour {
     public virtual void OnEnable() {
         // probably not the best, but should solve most issues...
         Activate(isActive);
+    }
+
+    /// <summary>
+    /// A click's coroutine stops with its object, so the click it accepted is released here.
+    /// </summary>
+    public virtual void OnDisable() {
+        if (acceptedClick == this) {
+            acceptedClick = null;
+        }
     }
 
     protected void FindAndSetVisibleRenderers() {
@@ -376,7 +386,7 @@ public class InteractiveObject : MonoBehaviour {
     /// the delay. Feedback follows, then the player adjustment, then ActivationAction.
     /// </summary>
     IEnumerator ClickHitCheck(float timeDelay) {
-        acceptedClick = true;
+        acceptedClick = this;
 
         InteractiveObjectManager objMan = sC.InteractiveObjectManagerInstance;
         if (blocksWhenActivated) {
@@ -424,8 +434,11 @@ public class InteractiveObject : MonoBehaviour {
             tCon.FlipToLookAtTarget(trans.position, false, false, true);
         }
 
-        ActivationAction();
-        acceptedClick = false;
+        try {
+            ActivationAction();
+        } finally {
+            acceptedClick = null;
+        }
     }
 
     public virtual void ActivationAction() {

@@ -15,12 +15,12 @@ public class ProgressAction_SetCharacterFace : ProgressAction {
 
 	public override ProgressAction GetCopy ()
 	{
-		// Builds the copy with new rather than CreateInstance, so actionName and ProgressEnabled
-		// are not carried over.
-		return new ProgressAction_SetCharacterFace {
-			face = face,
-			expression = expression,
-			preventBlinking = preventBlinking
-		};
+		ProgressAction_SetCharacterFace paface = base.GetCopy() as ProgressAction_SetCharacterFace;
+
+		paface.face = face;
+		paface.expression = expression;
+		paface.preventBlinking = preventBlinking;
+
+		return paface;
 	}
 }

@@ -318,7 +318,7 @@ public class Redact : MonoBehaviour {
 					else
 					{
 						gotStart = true;
-						firstFound = 1;
+						firstFound = 0;
 					}
 
 					if (endIndex < textGen.lines[i].startCharIdx)
@@ -404,12 +404,14 @@ public class Redact : MonoBehaviour {
 				
 				if (startIndex > textGen.characterCountVisible)
 				{
-					numberOfRedacts--;
-
 					if (!newVis)
 					{
 						endIndex = 0;
 						startIndex = 0;
+					}
+					else
+					{
+						numberOfRedacts--;
 					}
 				}
 

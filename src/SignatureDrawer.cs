@@ -103,12 +103,11 @@ public class SignatureDrawer : MonoBehaviour
 
                 AddPointToCurrentLine(trackingPoint);
                 AddPointToCurrentLine(trackingPoint + new Vector3(0, lineRendererPrefab.GetComponent<LineRenderer>().endWidth / 2, 0));
-
-                // Only short strokes are stored here; longer ones are added to the list by
-                // StartNewLine.
-                lines.Add(currentLine);
-                currentLine = null;
             }
+
+            // Every stroke ends here, so only a new press draws again.
+            lines.Add(currentLine);
+            currentLine = null;
         }
     }
 
@@ -146,8 +145,8 @@ public class SignatureDrawer : MonoBehaviour
         // Destroy current line
         if (currentLine != null)
         {
-            // currentLine keeps its reference after being destroyed, so HasDrawn can still return
-            // true after a clear.
+            // A stroke begun since Clear keeps its reference after being destroyed, so HasDrawn can
+            // still return true after a clear.
             Destroy(currentLine.gameObject);
         }
     }

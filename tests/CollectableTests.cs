@@ -426,6 +426,19 @@ public class CollectableTests : GameTest
 		PlayerLoop.Frames(2);
 		Assert.Equal(2, redact.redactsSwiped);
 		Assert.Equal("Open", fsm.Fsm.ActiveState.Name);
+
+		// On a sign of one visible line a span at the first character is covered, and a span on the line cut
+		// off below is not counted.
+		RectTransform small = Ui("Small sign", sC.uiCanvas.transform);
+		small.gameObject.SetActive(false);
+		small.sizeDelta = new Vector2(800, 20);
+		Text line = small.gameObject.AddComponent<Text>();
+		line.fontSize = 20;
+		line.text = "<r>Lotte<r> met the Red Owl at the old radio mast by the river, late in the night, and then she <r>wrote<r>";
+		Redact cut = small.gameObject.AddComponent<Redact>();
+		small.gameObject.SetActive(true);
+		PlayerLoop.Frames(3);
+		Assert.Equal(1, cut.numberOfRedacts);
 	}
 
 	// Opens a collectable from the menu bar as a tap on it does, closing the one open before.

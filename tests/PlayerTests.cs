@@ -268,6 +268,29 @@ public class PlayerTests : GameTest
 		PlayerLoop.Frames(30);
 		Assert.Equal(TStateType.STANDING, tc.TState);
 		Assert.False(sc.InteractiveObjectManagerInstance.InteractionBlocked);
+
+		// A switch without a ring takes no click; one turned off while its click waits gives the click up,
+		// so it is pressed when it is back.
+		List<string> errors = new List<string>();
+		Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) errors.Add(message); };
+		InteractiveObject_Activate plain = Placed<InteractiveObject_Activate>("Plain Switch", o => {
+			o.transform.position = new Vector3(-2f, 1f, 2f);
+			o.useOutlines = false;
+		});
+		InteractiveObject_Activate lamp = Switch("Lamp", new Vector3(2f, 1f, 2f));
+		PlayMakerFSM lampFsm = lamp.GetComponent<PlayMakerFSM>();
+		PlayerLoop.Frames(2);
+		ClickAt(plain.transform.position);
+		Assert.Empty(errors);
+		ClickAt(lamp.transform.position);
+		lamp.gameObject.SetActive(false);
+		PlayerLoop.Frames(30);
+		Assert.Equal("Idle", lampFsm.Fsm.ActiveState.Name);
+		lamp.gameObject.SetActive(true);
+		PlayerLoop.Frames(2);
+		ClickAt(lamp.transform.position);
+		PlayerLoop.Frames(10);
+		Assert.Equal("Pressed", lampFsm.Fsm.ActiveState.Name);
 	}
 	// A level FSM sets phase P1 and checks it, a story step sets P2: each sound zone plays only in its phases;
 	// the day effect and a story step's night scale the red owl's sound range.

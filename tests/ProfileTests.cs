@@ -141,6 +141,27 @@ public class ProfileTests : GameTest
 		view.inputMail.text = "anna@example.com";
 		view.inputSecret.text = "I am afraid of moths";
 		Sign(view);
+
+		// A stroke dragged out of the pad and back in with the button held gets no more points.
+		LineRenderer stroke = null;
+		int points = 0;
+		view.signature.PointerEnter();
+		Input.SetMouseButton(0, true);
+		for (int i = 0; i < 90; i++) {
+			if (i == 30) {
+				view.signature.PointerExit();
+				LineRenderer[] strokes = view.signature.GetComponentsInChildren<LineRenderer>();
+				stroke = strokes[strokes.Length - 1];
+				points = stroke.positionCount;
+			} else if (i == 60) {
+				view.signature.PointerEnter();
+			}
+			Input.mousePosition = new Vector3(400 + i * 5, 200, 0);
+			PlayerLoop.Frame();
+		}
+		Input.SetMouseButton(0, false);
+		PlayerLoop.Frame();
+		Assert.Equal(points, stroke.positionCount);
 		view.closeButton.onClick.Invoke();
 		PlayerLoop.Frames(2);
 
